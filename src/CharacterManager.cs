@@ -113,7 +113,7 @@ public class CharacterManager : MonoBehaviour
 		return character;
 	}
 	// 랜덤배치
-	public Character CreateRandomPositionCharacter(int petSequentialNo, bool showEffect)
+	public Character CreateRandomPositionCharacter(int petSequentialNo, bool showEffect = false)
 	{
 		Character character = CreateCharacter(petSequentialNo);
 		PET_INFO petInfo = MyPlayerInfo.GetPet(petSequentialNo);

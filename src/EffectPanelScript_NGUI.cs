@@ -16,6 +16,7 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 	
 	public enum EFFECTPANEL_STATUS
 	{
+		INIT = -1,
 		NONE = 0,
 		PET_UPGRADE,
 		EGG_HATCH_BY_LOVELYPOINT,
@@ -265,7 +266,7 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 				break;
 		}
 		
-		switch ((PET_JOB)upgradePetEx.Job)
+		switch (upgradePetEx.Job)
 		{
 			case PET_JOB.NONE:
 				spritePetJob.gameObject.SetActive(false);
@@ -446,7 +447,7 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 				break;
 		}
 		
-		switch ((PET_JOB)pet.Job)
+		switch (pet.Job)
 		{
 			case PET_JOB.NONE:
 				spritePetJob.gameObject.SetActive(false);

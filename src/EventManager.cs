@@ -280,7 +280,7 @@ public class EventManager : MonoBehaviour
 			break;
 		case EVENTSTATE.NOTICE_VIEW:
 			eEventState = EVENTSTATE.NOTICE_WAIT;
-			UIManagerScript.instance.ShowPanel(UI_PANEL.NOTICE_PANEL, bBackOneOff: false);
+			UIManagerScript.instance.ShowPanel(UI_PANEL.NOTICE_PANEL, false);
 			break;
 		case EVENTSTATE.BUFF_START:
 		{
@@ -305,7 +305,7 @@ public class EventManager : MonoBehaviour
 			break;
 		case EVENTSTATE.BUFF_VIEW:
 			eEventState = EVENTSTATE.BUFF_WAIT;
-			UIManagerScript.instance.ShowPanel(UI_PANEL.NOTICE_PANEL, bBackOneOff: false);
+			UIManagerScript.instance.ShowPanel(UI_PANEL.NOTICE_PANEL, false);
 			break;
 		case EVENTSTATE.UPDATE_NOTICE_START:
 		{
@@ -340,7 +340,7 @@ public class EventManager : MonoBehaviour
 			break;
 		case EVENTSTATE.UPDATE_NOTICE_VIEW:
 			eEventState = EVENTSTATE.UPDATE_NOTICE_WAIT;
-			UIManagerScript.instance.ShowPanel(UI_PANEL.UPDATE_NOTICE_PANEL, bBackOneOff: false);
+			UIManagerScript.instance.ShowPanel(UI_PANEL.UPDATE_NOTICE_PANEL, false);
 			break;
 		case EVENTSTATE.MAILBOX_WAIT:
 			break;
@@ -438,7 +438,7 @@ public class EventManager : MonoBehaviour
 		}
 		else
 		{
-			NetworkManager.instance.setOnline(online: false);
+			NetworkManager.instance.setOnline(false);
 			if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 			{
 				Debug.Log("ALRARO === [E]Error : www.error[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + www.error);
@@ -464,7 +464,7 @@ public class EventManager : MonoBehaviour
 			eventID = res.EVENT_BASE_INFO[iEventCurrentCursor].eventID,
 			addCash = addCash
 		};
-		string text = JsonConvert.SerializeObject(obj);
+		string text = Newtonsoft.Json.JsonConvert.SerializeObject(obj);
 		if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 		{
 			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + text);
@@ -539,7 +539,7 @@ public class EventManager : MonoBehaviour
 		}
 		else
 		{
-			NetworkManager.instance.setOnline(online: false);
+			NetworkManager.instance.setOnline(false);
 			if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 			{
 				Debug.Log("ALRARO === [E]Error : www.error[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + www.error);
@@ -603,7 +603,7 @@ public class EventManager : MonoBehaviour
 			req.snsType = 24;
 		}
 		req.snsID = gcmregID;
-		string text = JsonConvert.SerializeObject(req);
+		string text = Newtonsoft.Json.JsonConvert.SerializeObject(req);
 		if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 		{
 			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + text);
@@ -660,7 +660,7 @@ public class EventManager : MonoBehaviour
 		}
 		else
 		{
-			NetworkManager.instance.setOnline(online: false);
+			NetworkManager.instance.setOnline(false);
 			if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 			{
 				Debug.Log("ALRARO === [E]Error : www.error[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + www.error);

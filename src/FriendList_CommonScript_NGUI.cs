@@ -13,6 +13,7 @@ public class FriendList_CommonScript_NGUI : MonoBehaviour
 {
 	public enum FRIENDLIST_COM_STATUS
 	{
+		INIT = -1,
 		NONE,
 		COOPERATION,
 		RAID

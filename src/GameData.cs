@@ -1,5 +1,302 @@
 using UnityEngine;
 
+// The sets from here to INVENTORY_CATEGORY were missing. Their values are chosen: src names only the
+// members, so each takes the codes its callers compare it with (price codes 1 coin, 2 cash, 3 friendly
+// point, 5 star point, 6 raid; OBJECT_KIND 1 object, 2 item; PRODUCE_STATUS for objstatus; CASH_TYPE for
+// the spend log codes; QUEST_COMPLETE_TYPE for quest progress; server result 0 ok, 1 session, 3 lock).
+
+public enum ActionType
+{
+    AT_GETEGGS = CASH_TYPE.EGG_HATCH,
+}
+
+public enum ADVENTURE_PET
+{
+    NUM = 3,    // adventure pet slots
+}
+
+// T_Skill.Type of the buff skills (SKILL_TYPE).
+public enum BUFF_TYPE
+{
+    GAME_MONEY = 1,
+    EXP = 2,
+    PRODUCTION = 3,
+}
+
+// Flags for BuildVersion.ISVERSION: all guard debug logs (256, off in this build).
+public struct BUILD_KEY
+{
+    public const int QA = 256;
+    public const int ALALYTICS = 256;
+}
+
+public struct BUILD_LOG
+{
+    public const int DEVELOPMENT = 256;
+}
+
+public struct BUILD_TYPE
+{
+    public const int DEBUG = 256;
+}
+
+public struct BUILD_VERSION
+{
+    public const int WEEKLY_BUILD_SEQUENCE = 256;
+    public const int DEV_VER = 256;
+    public const int REL_VER = 256;
+    public const int TEST = 256;
+}
+
+public struct BUILDING_STATUS
+{
+    public const int UPGRADING = (int)PRODUCE_STATUS.UPGRADE;
+}
+
+public struct BuildVersionType
+{
+    public const int DEBUG_BUILD = 256;
+}
+
+// INVEN_INFO.CD_type in the pocket list.
+public enum CD_TYPE
+{
+    EXTEND = OBJECT_KIND.SLOT_PLUS,
+    NONE = OBJECT_KIND.NONE,
+    ITEM = OBJECT_KIND.ITEM,
+}
+
+public enum COMMON_RESULT
+{
+    SUCCESS = 0,
+    G_KICK_USER = 1,
+    M_FORCE_UPDATE = 3,
+}
+
+// PLAYER_INFO.COOP_Stat (TileObject shows the working model for 2).
+public enum COOP_STATUS
+{
+    COOP_AVAILABLE = 0,
+    COOP_STANBY = 1,
+    COOP_ING = 2,
+    COOP_COMPLETE = 3,
+    COOP_FINISH = 4,
+}
+
+public struct CURRENCY_TYPE
+{
+    public const int GOLD = 1;
+    public const int POPCORN = 1;
+    public const int PVP_POINT = 1;
+    public const int DIAMOND = 2;
+    public const int MEMBERSHIPCARD = 2;
+    public const int SNS_POINT = 2;
+    public const int MILEAGE = 3;
+    public const int RAID_POINT = 5;
+}
+
+// SyncLocalDB actionType (SYNCDATA_ACTIONTYPE).
+public enum DB_ACTION
+{
+    ADD_LOCAL = SYNCDATA_ACTIONTYPE.AT_INSERT,
+    ADD = SYNCDATA_ACTIONTYPE.AT_UPDATE,
+    DELETE = SYNCDATA_ACTIONTYPE.AT_DELETE,
+}
+
+public enum DB_SAVE_TYPE
+{
+    UPDATE = SYNCDATA_ACTIONTYPE.AT_UPDATE,
+}
+
+public enum DB_TYPE
+{
+    CHARACTER = SYNCDATA_DATATYPE.DT_PLAYER,
+}
+
+public enum Debugging
+{
+    LOGGING = 256,
+    LINE = 256,
+}
+
+public struct Define
+{
+    public const int DEVELOPMENT_LOG = 256;
+
+    // QUEST_STATUS values of QUEST_INFO.questStatus
+    public const int QUEST_PROGRESS_ACCEPT = QUEST_STATUS.PROGRESS_READY;
+    public const int QUEST_PROGRESS = QUEST_STATUS.PROGRESS;
+    public const int QUEST_PUSH = QUEST_STATUS.PROGRESS_IDENTIFIED;
+    public const int QUEST_COMPLETE = QUEST_STATUS.COMPLETE;
+    public const int QUEST_COUNT_COMPLETE = 9;
+    public const int QUEST_PROGRESS_COMPLETE = QUEST_STATUS.END;
+
+    public const int QUEST_TYPE_DELIVERY = 3;
+    public const int QUEST_START_TYPE_PLAY = QUEST_START_TYPE.QUEST_ACCEPT;
+    public const int QUEST_PROCESS_ITEM = QUEST_COMPROCESS.ITEM_DELETE;
+    public const int TUTORIAL_CATEGORY_UNLOCK = 5;
+
+    // T_Quest.CompleteType1/2 (QUEST_COMPLETE_TYPE)
+    public const int QUEST_COMPLETE_TYPE_NONE = 0;
+    public const int QUEST_COMPLETE_TYPE_ITEM = 1;
+    public const int QUEST_COMPLETE_TYPE_OBJECT = 2;
+    public const int QUEST_COMPLETE_TYPE_PET = 3;
+    public const int QUEST_COMPLETE_TYPE_PRODUCTION = 4;
+    public const int QUEST_COMPLETE_TYPE_INTERACT = 5;
+    public const int QUEST_COMPLETE_TYPE_MOVE = 6;
+    public const int QUEST_COMPLETE_TYPE_SEND_ENERGY = 7;
+    public const int QUEST_COMPLETE_TYPE_HAPPY_POINT = 8;
+    public const int QUEST_COMPLETE_TYPE_STRENGTH = 9;
+    public const int QUEST_COMPLETE_TYPE_STRENTH_MIX = 10;
+    public const int QUEST_COMPLETE_TYPE_HATCH_EGG = 11;
+    public const int QUEST_COMPLETE_TYPE_PET_LEVEL = 12;
+    public const int QUEST_COMPLETE_TYPE_EDIT_BUILD = 13;
+    public const int QUEST_COMPLETE_TYPE_REGIST_PIC = 14;
+    public const int QUEST_COMPLETE_TYPE_ADD_FRIEND = 15;
+    public const int QUEST_COMPLETE_TYPE_REGIST_ID = 16;
+    public const int QUEST_COMPLETE_TYPE_CHANGE_NAME = 17;
+    public const int QUEST_COMPLETE_TYPE_ENERGY = 18;
+    public const int QUEST_COMPLETE_TYPE_UPGRADE_BUILD = 19;
+    public const int QUEST_COMPLETE_TYPE_LOOK_COLLECT = 20;
+    public const int QUEST_COMPLETE_TYPE_SPECIAL_OPEN1 = 21;
+    public const int QUEST_COMPLETE_TYPE_ADD_FRIEND2 = 22;
+    public const int QUEST_COMPLETE_TYPE_ADD_FRIEND3 = 23;
+    public const int QUEST_COMPLETE_TYPE_SPECIAL_OPEN2 = 24;
+    public const int QUEST_COMPLETE_TYPE_SPEEDUP = 25;
+    public const int QUEST_COMPLETE_TYPE_HAPPY_POINT2 = 26;
+    public const int QUEST_COMPLETE_TYPE_MIX = 27;
+    public const int QUEST_COMPLETE_TYPE_RENAME_PET = 28;
+    public const int QUEST_COMPLETE_TYPE_MONEY = 29;
+    public const int QUEST_COMPLETE_TYPE_PLACE = 30;
+    public const int QUEST_COMPLETE_TYPE_PET_WORK = 31;
+    public const int QUEST_COMPLETE_TYPE_DECO_POINT = 32;
+    // T_Quest.RewardType1..5 (QUEST_REWARD_TYPE): 1 item, 2 object, 3 cash, 4-6 shop openings
+    public const int QUEST_COMPLETE_TYPE_BOX1 = QUEST_REWARD_TYPE.ITEM_OPEN;
+    public const int QUEST_COMPLETE_TYPE_BOX2 = QUEST_REWARD_TYPE.OBJECT_OPEN;
+    public const int QUEST_COMPLETE_TYPE_BOX3 = QUEST_REWARD_TYPE.PET_OPEN;
+
+    public const int MY_INVENTORY_OBJECT = OBJECT_KIND.OBJECT;
+    public const int MY_INVENTORY_ITEM = OBJECT_KIND.ITEM;
+    public const int INVENCATEGORY_ITEM = INVENTORY_CATEGORY.INVENTORY;
+    public const int INVENCATEGORY_POCKET = INVENTORY_CATEGORY.POCKET;
+    public const int MY_MONEY_GOLD = PRICE_TYPE.GAMEMONEY;
+    public const int MY_MONEY_CASH = PRICE_TYPE.CASHMONEY;
+    public const int PRICE_TYPE_GOLD = PRICE_TYPE.GAMEMONEY;
+    public const int PRICE_TYPE_CASH = PRICE_TYPE.CASHMONEY;
+
+    public const int MIN_HOUR_SEC = 60;
+    public const float COORD_BUTTON_POS_ANIMATION_DISTANCE = 10f;
+
+    public struct BUILD_KIND
+    {
+        public const int CATHOLIC_ALL = 256;
+    }
+}
+
+public enum DEPLOY_CALC_TYPE
+{
+    TIMER_IMMEDIATE = 32,   // a T_Object.WorldObjectType no WORLD_OBJECT_TYPE uses
+}
+
+// DEPLOY_INFO.objstatus (PRODUCE_STATUS); ADVENTURE_ING is PET_INFO.petstatus (PET_STATUS).
+public enum DEPLOY_OBJ_STATUS
+{
+    EMPTY = (int)PRODUCE_STATUS.EMPTY,
+    FRUIT = (int)PRODUCE_STATUS.FRUIT,
+    ROT = (int)PRODUCE_STATUS.ROT,
+    ADVENTURE_ING = PET_STATUS.ADVENTURE,
+}
+
+public enum EINVEN_SLOT
+{
+    BORD = (int)WORLD_OBJECT_TYPE.FENCE,
+}
+
+public enum EmQUEST_GOALTYPE
+{
+    SNS_COUPON = QUEST_COMPLETE_TYPE.GAME_SHARE,
+}
+
+public enum EQUIP_CATEGORY
+{
+    OBJECT = OBJECT_KIND.OBJECT,
+    ITEM = OBJECT_KIND.ITEM,
+}
+
+public enum ERROR_CODE
+{
+    SUCCESS = 0,
+    GAMESERVER_ERROR = 1,
+    ALREADY_INVITED_ERROR = 3,
+}
+
+// PopupManager.ShowPopup(int) message kinds (MSG_TYPE).
+public struct ERROR_POPUP
+{
+    public const int USER_LOGOUT = MSG_TYPE.RESULT_CODE_NO_AUTHORIZE;
+    public const int HACKING_LOCK = MSG_TYPE.RESULT_SESSION_CHANGED;
+    public const int TIMEOUT = MSG_TYPE.SERVER_TIMEOUT;
+    public const int NETWORK_ERROR = MSG_TYPE.DEVICES_NETWORK_DISCONNECT;
+}
+
+// Server result codes (shown by PopupManager.ShowErrorPopup), and a ShowPopup(int) kind.
+public struct ErrorCode
+{
+    public const int CHAR_STATE_COOP = MSG_TYPE.NOT_INVEN_OBJECT;
+    public const int COUPON_USED_USER = 1601;
+    public const int COUPON_USED_ALL = 1602;
+}
+
+public enum FARM_STATUS
+{
+    EMPTY = (int)PRODUCE_STATUS.EMPTY,
+    COMPLETE = (int)PRODUCE_STATUS.FRUIT,
+    ROT = (int)PRODUCE_STATUS.ROT,
+}
+
+public enum GAME_MONEY_TYPE
+{
+    IGAME_MONEY_TYPE_CASH = PRICE_TYPE.CASHMONEY,
+}
+
+public enum GAMESERVER_ERROR
+{
+    SUCCESS = 0,
+    INVALID_SESSION = 1,
+    DUPLICATED_PLAYER_NM = 3,
+    FRIEND_SELF = 1201,
+    FRIEND_ALREADY_INVITE = 1202,
+}
+
+public enum GameServerError
+{
+    SUCCESS = 0,
+    GUESTBOOK_FULL = 1301,
+    GUESTBOOK_NOT_FOUND = 1302,
+}
+
+public struct Global
+{
+    public const int WORLD_OBJECT_PET = 31;     // a T_Object.WorldObjectType no WORLD_OBJECT_TYPE uses
+
+    public struct ObjectProduceStatus
+    {
+        public const PRODUCE_STATUS SALE = PRODUCE_STATUS.EMPTY;   // idle objects may be stored
+    }
+}
+
+// ITEM_GROUPEX_TYPE of T_ItemGroupEx.RewardType.
+public enum GOLD_TYPE
+{
+    EXP = ITEM_GROUPEX_TYPE.EXP,
+    COIN = ITEM_GROUPEX_TYPE.COLLIE,
+    CASH = ITEM_GROUPEX_TYPE.POP,
+    FRIENDLYPOINT = ITEM_GROUPEX_TYPE.LOVELY,
+    ITEM = ITEM_GROUPEX_TYPE.ITEM,
+    OBJECT = ITEM_GROUPEX_TYPE.OBJECT,
+}
+
+
 /// <summary>
 /// Category IDs 3 and 4 are not defined here. INVENTORY_DATA_MAX is one above the highest ID (5),
 /// so arrays indexed by category need length 6.
@@ -14,6 +311,39 @@ public struct INVENTORY_CATEGORY
     /// This is a bound, not a category. Keep it greater than every category ID above.
     /// </summary>
     public const int INVENTORY_DATA_MAX = 6;
+    /// <summary>
+    /// Not a category: the OBJECT_KIND of items, as WorldUIScript passes it to AddInventoryItem.
+    /// </summary>
+    public const int ITEM = OBJECT_KIND.ITEM;
+}
+
+// ITEM and INVENTORY are OBJECT_KIND values; the others index PLAYER_INFO.InvenMax (INVENTORY_CATEGORY).
+public struct INVENTORY_TYPE
+{
+    public const int EQUIP = INVENTORY_CATEGORY.INVENTORY;
+    public const int POCKET = INVENTORY_CATEGORY.POCKET;
+    public const int PET = INVENTORY_CATEGORY.PETBOOK;
+    public const int SCARECROW = INVENTORY_CATEGORY.SCARECROW_FREE;
+    public const int FREE_SCARECROW = INVENTORY_CATEGORY.SCARECROW_FREE;
+    public const int ITEM = OBJECT_KIND.ITEM;
+    public const int INVENTORY = OBJECT_KIND.ITEM;
+}
+
+// OBJECT_KIND of INVEN_INFO.CD_type.
+public enum INVEN_TYPE
+{
+    OBJECT = OBJECT_KIND.OBJECT,
+    ITEM = OBJECT_KIND.ITEM,
+}
+
+public enum ITEM_CATEGORY
+{
+    TOOL = INVENTORY_CATEGORY.INVENTORY,
+}
+
+public enum ITEM_CLASSIFICATION
+{
+    CROP = OBJECT_KIND.ITEM,
 }
 
 public struct ITEM_GROUPEX_TYPE
@@ -50,6 +380,75 @@ public struct ITEM_TYPE
 
     public const int PET_EXPUP = 12;
     public const int HEART_LETTER = 13;
+    public const int MIXER = 14;
+    public const int MAKING_BOOK = 15;
+}
+
+public struct InvenCategory
+{
+    // INVEN_INFO.CD_type (OBJECT_KIND)
+    public enum CHAR_INFO
+    {
+        NONE = OBJECT_KIND.NONE,
+        CD_PET_OBJECT = OBJECT_KIND.OBJECT,
+        CD_PET_ITEM = OBJECT_KIND.ITEM,
+    }
+}
+
+public enum InventoryType
+{
+    IVTYPE_ITEM = OBJECT_KIND.ITEM,
+}
+
+public struct Item
+{
+    public enum CD_TYPE
+    {
+        CD_INVEN_LOCK = OBJECT_KIND.SLOT_PLUS,
+    }
+
+    public enum ITEM_INVEN_CATEGORY
+    {
+        INVEN = INVENTORY_CATEGORY.INVENTORY,
+        WAREHOUSE = INVENTORY_CATEGORY.POCKET,
+    }
+
+    // T_Item.Type (ITEM_TYPE)
+    public enum ITEM_TYPE
+    {
+        EGG_PIECE = global::ITEM_TYPE.EGGPIECE,
+        EGG = global::ITEM_TYPE.EGG,
+        GIFTBOX = global::ITEM_TYPE.BOX,
+        BALLOON = global::ITEM_TYPE.PET_LEVEL10,
+        SCARE_CROW_DEPLOY = global::ITEM_TYPE.FREE_POP,
+        PET_EXP = global::ITEM_TYPE.PET_EXPUP,
+        HEART_LETTER = global::ITEM_TYPE.HEART_LETTER,
+        EGG_NURSERY = 16,
+    }
+
+    // T_Production.Type of timed productions
+    public enum PRO_TYPE
+    {
+        TIME_PRO = PRODUCTION_TYPE.PRODUCT,
+        TIME_START = PRODUCTION_TYPE.MIX,
+    }
+
+    public enum SALE_PRICETYPE
+    {
+        MONEY = PRICE_TYPE.GAMEMONEY,
+        PLATINA = PRICE_TYPE.CASHMONEY,
+        HAPPYPOINT = PRICE_TYPE.FRIENDLY_POINT,
+    }
+
+    // T_Object.WorldObjectType
+    public enum WORLD_OBJECTTYPE
+    {
+        FARM = (int)WORLD_OBJECT_TYPE.FARM,
+        MATERIAL_PRODUCTION = (int)WORLD_OBJECT_TYPE.PRODUCTION,
+        FEED = 33,
+        HEALITEM = 34,
+        TIME_DURATION_HEAL_ITEM = 35,
+    }
 }
 
 /// <summary>
@@ -69,6 +468,7 @@ public enum LOADING
     NONE = 0,
     FADE_IN,
     FADE_OUT,
+    WWW_DOWNLOAD,
 }
 
 public enum LOADINGTYPE
@@ -76,6 +476,7 @@ public enum LOADINGTYPE
     FIRST = 0,
     VISIT,
     WAITING,
+    WEAK,
 }
 
 public struct LOGIN_EXTRA
@@ -83,6 +484,11 @@ public struct LOGIN_EXTRA
     public const int NONE = 0;
     public const int DOWNLOAD_DB_DATA = 1;
     public const int UPLOAD_DB_FILE = 2;
+}
+
+public enum LOG_CATEGORY
+{
+    MONEY_SPENT_ADVENTURE_SPEEDUP = CASH_TYPE.ADVEN_SPEEDUP,
 }
 
 //ID 로긴 방식
@@ -102,6 +508,54 @@ public struct MAX_SLOT_COUNT
     public const int POCKET = 100;
     public const int PETBOOK = 100;
 };
+
+public enum MONEY_LOG
+{
+    BUY_INVEN = CASH_TYPE.PETBOOK_EXTEND,
+    GET_REWARD = CASH_TYPE.PET_COLLECTION,
+}
+
+// Price codes (PRICE_TYPE) as MyPlayerInfo.BuyPossible/UpdateMoney read them.
+public enum MONEY_TYPE
+{
+    MT_ANYTHING = PRICE_TYPE.NONE,
+    MT_GAMEMONEY = PRICE_TYPE.GAMEMONEY,
+    MT_CASHMONEY = PRICE_TYPE.CASHMONEY,
+    MT_LOVELY_POINT = PRICE_TYPE.FRIENDLY_POINT,
+    MT_STAR_POINT = PRICE_TYPE.STAR_POINT,
+    MT_CHAT_COUPON = 7,
+    GAMEMONEY = PRICE_TYPE.GAMEMONEY,
+    GAME_MONEY = PRICE_TYPE.GAMEMONEY,
+    GOLD = PRICE_TYPE.GAMEMONEY,
+    CASHMONEY = PRICE_TYPE.CASHMONEY,
+    CASH = PRICE_TYPE.CASHMONEY,
+    RUBY = PRICE_TYPE.CASHMONEY,
+    LOVELY = PRICE_TYPE.FRIENDLY_POINT,
+    FRIENDLY = PRICE_TYPE.FRIENDLY_POINT,
+    FRIENDLY_POINT = PRICE_TYPE.FRIENDLY_POINT,
+    BLOCK_POINT = PRICE_TYPE.FRIENDLY_POINT,
+    RAID = PRICE_TYPE.STAR_POINT,
+    ADVENTURE = PRICE_TYPE.RAID_POINT,
+}
+
+// Spend log codes (CASH_TYPE).
+public enum MONEY_USE
+{
+    USE__CREATE_OBJECT = CASH_TYPE.MARKET_BUY,
+    USEWORLDPROSPEED = CASH_TYPE.PRO_SPPEDUP,
+    USEPRORESTORE = CASH_TYPE.PRO_RESTORE,
+    USEWORLDBUY = CASH_TYPE.WORLD_EXTEND,
+}
+
+public enum MONEY_USE_CATEGORY
+{
+    INVEN = CASH_TYPE.PETBOOK_EXTEND,
+}
+
+public enum MOUNT_STATUS
+{
+    COMPLETE = (int)PRODUCE_STATUS.FRUIT,
+}
 
 /// <summary>
 /// The values start at 1, so 0 is not a message type here.
@@ -154,10 +608,37 @@ public struct MoveTempObject
     public Index2 oldIndex;
     public bool isRotate;
 }
+public struct MyInventoryInfo
+{
+    public enum INVEN_DIVIDE_TYPE
+    {
+        ITEM = OBJECT_KIND.ITEM,
+    }
+}
+
+// SyncLocalDB dataType (SYNCDATA_DATATYPE).
+public enum NETWORK_TYPE
+{
+    INVENTORY = SYNCDATA_DATATYPE.DT_INVEN,
+    DEPLOY = SYNCDATA_DATATYPE.DT_DEPLOY,
+    PET = SYNCDATA_DATATYPE.DT_PET,
+    WORLD = SYNCDATA_DATATYPE.DT_WORLD,
+    SHOPOPEN = SYNCDATA_DATATYPE.DT_SHOPOPEN,
+    QUEST = SYNCDATA_DATATYPE.DT_QUEST,
+    VILLAIN = SYNCDATA_DATATYPE.DT_VILLAIN,
+    SKILL = SYNCDATA_DATATYPE.DT_SKILL,
+}
+
+public enum OBJECTIVE
+{
+    OBJECTIVE_BULDING = QUEST_COMPLETE_TYPE.OBJECT,
+}
+
 public enum OBJECT_INSTALL_TYPE
 {
     BUY = 0,
     USE,
+    INIT,
 }
 
 /// <summary>
@@ -183,6 +664,7 @@ public enum OBJECT_LAYER
     BOTTOM = 0,
     BUILDING,
     ENUM_SIZE,
+    MAX = ENUM_SIZE,
 }
 
 /// <summary>
@@ -194,11 +676,31 @@ public struct OBJECT_ROTATION
     public const int ROTATION = 2;
 }
 
+public enum OBJECT_STATUS
+{
+    OST_PRODUCT = (int)PRODUCE_STATUS.SEED,
+    OST_UPDATE = (int)PRODUCE_STATUS.UPGRADE,
+}
+
+// T_Sector.OpenType: 1 coins, 2 item, 3 object.
+public enum OPEN_TYPE
+{
+    TYPE1 = 1,
+    TYPE2 = 2,
+    TYPE3 = 3,
+}
+
 public struct PETUPGRADE_ITEM
 {
     public const int NONE = 0;
     public const int HEART = 1;
     public const int ITEM = 2;
+}
+
+public enum PET_COLLECTION_REWARD_STATUS
+{
+    REWARD_NOT = 0,
+    REWARD_OK = 1,
 }
 
 public struct PET_COLLECTION_REWARD_TYPE
@@ -229,6 +731,11 @@ public struct PET_JOB
     public const int PRODUCTION = 2;
     public const int COMPOUND = 3;
     public const int ADVENTURE = 4;
+    // jobs as EffectPanelScript_NGUI names them (its sprite is "PetJob" + number)
+    public const int BALL = FARM;
+    public const int RACKET = PRODUCTION;
+    public const int TROPICAL = COMPOUND;
+    public const int FLOWER = ADVENTURE;
 }
 public struct PET_STATUS
 {
@@ -237,12 +744,37 @@ public struct PET_STATUS
     public const int WORLD = 2;
     public const int WORK = 3;
     public const int ADVENTURE = 4;
+    // added with chosen values: a pet in the world is WORLD, one on an adventure ADVENTURE
+    public const int BOOK = PETBOOK;
+    public const int IDLE = WORLD;
+    public const int RIDING = WORLD;
+    public const int PS_COOL_TIME = WORLD;
+    public const int PS_ADVENTURE = ADVENTURE;
+    public const int ENCHANT = ADVENTURE;
+    public const int HOME = 5;
+    public const int HOSPITAL = 6;
+    public const int SLEEP = 7;
+}
+
+public enum PET_TYPE
+{
+    CAMPGROUND = 9,     // T_Pet.Type left out of the collection
 }
 
 public enum PICTURE_SIZE_TYPE
 {
     PST_PROFILE = 0,
     PST_UCC,
+}
+
+public struct POINT
+{
+    public const int CROW = PRICE_TYPE.GAMEMONEY;
+}
+
+public enum POINTHISTORY
+{
+    EGG = CASH_TYPE.ALL_FARM_HARVEST,
 }
 
 public struct POINT_TYPE
@@ -271,6 +803,75 @@ public enum POPUP
     LevelUp,
     Rating,
     MAX_POPUP,
+    SIZE = MAX_POPUP,
+    NETWORK = NetWork,
+    EVENT_REWARD = Event,
+    TYPE_RATE = Rating,
+    // message kinds (chosen values): below 1000 the kinds of PopupManager.ShowPopup(int), from 1000
+    // server result codes for ShowErrorPopup
+    TYPE0_INVENFULL = 1,
+    INVEN_SHORT0 = 1,
+    INVEN_FULL = 1,
+    TYPE0_INVENFULL_MAT = 2,
+    INVEN_SHORT1 = 2,
+    TYPE4 = 4,
+    INVALID_SESSION = 4,
+    WARNIG_KICK = 4,
+    TYPE_NOTOREGISTEREDUSER = 4,
+    TYPE5 = 5,
+    DUPLICATED_PLAYER_NM = 5,
+    WARNIG_FORCEUPDATE = 5,
+    TYPE_NOPRODUCTID = 5,
+    TYPE6 = 6,
+    NETWORK_TIMEOUT = 6,
+    ERROR_RES = 6,
+    TYPE7 = 7,
+    NETWORK_ERROR = 7,
+    SIMPLE_SERVER_ERR_MSG = 7,
+    WARNIG_URL = 7,
+    TYPE8 = 8,
+    ERROR = 9,
+    NOT_CONNECT = 9,
+    NO_CONNECTION = 9,
+    GUEST_FULL = (int)GameServerError.GUESTBOOK_FULL,
+    GUEST_NOT_FOUND = (int)GameServerError.GUESTBOOK_NOT_FOUND,
+    COUPON_USED_USER = ErrorCode.COUPON_USED_USER,
+    COUPON_USED_ALL = ErrorCode.COUPON_USED_ALL,
+}
+
+public struct POPUPBOX_ERROR_TYPE
+{
+    public const int NEED_VERSIONUP = MSG_TYPE.RESULT_CODE_NO_AUTHORIZE;
+    public const int SERVER_CHECK = MSG_TYPE.RESULT_SESSION_CHANGED;
+    public const int NO_XML = MSG_TYPE.DEVICES_NETWORK_DISCONNECT;
+}
+
+public struct POPUP_CASH_USED
+{
+    public const int LEVEL_UP = CASH_TYPE.LANDMARK_UPGRADE;
+}
+
+public enum POPUP_MSG
+{
+    INVENTORY_POPUP_MSG = MSG_TYPE.NOT_INVEN_OBJECT,
+    NETWOKR_OFFLINE_POPUP_MSG = MSG_TYPE.OFFLINE_MODE,
+}
+
+public enum POPUP_SLOT
+{
+    SERVER_DB_ERROR_1 = MSG_TYPE.RESULT_CODE_NO_AUTHORIZE,
+    SERVER_ERROR_NO_USER_DATA = MSG_TYPE.RESULT_SESSION_CHANGED,
+    SERVER_DB_ERROR_2 = MSG_TYPE.DEVICES_NETWORK_DISCONNECT,
+    SERVER_NONE = MSG_TYPE.OFFLINE_MODE,
+}
+
+public struct POPUP_TYPE
+{
+    public const int NOSPACE_FOR_PET = MSG_TYPE.NOT_PETBOOK_SLOT;
+    public const int POPUP_ERROR_NOT_EXIST_INFO = MSG_TYPE.RESULT_CODE_NO_AUTHORIZE;
+    public const int POPUP_ERROR_PARAMETER = MSG_TYPE.RESULT_SESSION_CHANGED;
+    public const int POPUP_ERROR_GOTO_TITLE = MSG_TYPE.DEVICES_NETWORK_DISCONNECT;
+    public const int RECEIVE_FULL = MSG_TYPE.NOT_INVEN_OBJECT;
 }
 
 public struct PRICE_TYPE
@@ -282,6 +883,15 @@ public struct PRICE_TYPE
     public const int DOLLAR = 4;
     public const int STAR_POINT = 5;
     public const int RAID_POINT = 6;
+    public const int GOLD = GAMEMONEY;
+    public const int TYPE_GOLD = GAMEMONEY;
+    public const int CASH = CASHMONEY;
+    public const int TYPE_CASH = CASHMONEY;
+    public const int POP = CASHMONEY;
+    // T_Adventure reward kinds (chosen values)
+    public const int BOX = 7;
+    public const int GROUP = 8;
+    public const int EXP = 9;
 }
 
 /// <summary>
@@ -302,6 +912,8 @@ public enum PRODUCE_STATUS
     ADVENTURE,
     ADVENTURE_END,
     SCARECROW_FREE,
+    NONE_STATUS = EMPTY,
+    PRODUCING = UPGRADE,
 }
 
 public struct PRODUCTION_TYPE
@@ -311,6 +923,24 @@ public struct PRODUCTION_TYPE
     public const int MIX = 2;
     public const int COOPERATION = 3;
     public const int UPGRADE = 4;
+    public const int PRODUCE = MIX;     // productions of the mix building
+}
+
+public enum PRODUCT_STATUS
+{
+    NONE = (int)PRODUCE_STATUS.EMPTY,
+    FINISH = (int)PRODUCE_STATUS.FRUIT,
+}
+
+// Indexes of AndroidManager.sProductID.
+public struct PURCHASED
+{
+    public const int PROID_POINT_1 = 0;
+    public const int PROID_POINT_2 = 1;
+    public const int PROID_POINT_3 = 2;
+    public const int PROID_POINT_4 = 3;
+    public const int PROID_POINT_5 = 4;
+    public const int PROID_POINT_6 = 5;
 }
 
 enum PatchPanelType
@@ -333,6 +963,63 @@ enum PatchProgress
     PATCH_END,
 };
 
+
+public enum PetStatus
+{
+    PETSTATUS_MAIN = PET_STATUS.WORLD,
+}
+
+public enum PriceType
+{
+    MONEY_TYPE_GOLD = PRICE_TYPE.GAMEMONEY,
+    MONEY_TYPE_CASH = PRICE_TYPE.CASHMONEY,
+    MONEY_TYPE_LOVELYPOINT = PRICE_TYPE.FRIENDLY_POINT,
+}
+
+public struct ProductInGridCell
+{
+    public enum ITEM_PROC_COLUMN
+    {
+        CONSUME = OBJECT_KIND.ITEM,
+    }
+}
+
+public enum ProductType
+{
+    ALL_FARM_FREE = INVENTORY_CATEGORY.SCARECROW_FREE,
+}
+
+public struct PropertyEnum
+{
+    public enum USED_POPCORN
+    {
+        SCARECROW = CASH_TYPE.ALL_FARM_SEED,
+    }
+}
+
+public struct Protocol
+{
+    public const int RES_SUCCESS = 0;
+}
+
+public struct ProtocolCode
+{
+    public const int INVENTORY_HAIR = OBJECT_KIND.OBJECT;
+    public const int CASH_TYPE_JELLY = PRICE_TYPE.GAMEMONEY;
+}
+
+// Quest progress kinds (QUEST_COMPLETE_TYPE) passed to CheckQuestProgress.
+public enum QUEST_ACTION_TYPE
+{
+    PETLIST = QUEST_COMPLETE_TYPE.OPEN_PETCOLLECTION,
+    RETURN_TO_WORLD = QUEST_COMPLETE_TYPE.PET_WORLD,
+}
+
+// T_Quest.Type
+public enum QUEST_CATEGORY
+{
+    QST_EXTRA = 3,
+}
 
 /// <summary>
 /// Values are consecutive from 1 to 32. Add new completion types after GAME_SHARE so existing
@@ -382,6 +1069,17 @@ public struct QUEST_COMPROCESS
     public const int QUEST_DELETE = 2;
 };
 
+public enum QUEST_CONDITION
+{
+    PRODUCT = QUEST_COMPLETE_TYPE.PRODUCTION,
+}
+
+public struct QUEST_LISTS
+{
+    public const int QA3_FRIEND = QUEST_COMPLETE_TYPE.FRIEND_COUNT;
+    public const int QA24_INVITE = QUEST_COMPLETE_TYPE.FRIEND_INVITE;
+}
+
 public struct QUEST_REWARD_TYPE
 {
     public const int NONE = 0;
@@ -425,14 +1123,66 @@ public struct QUEST_STATUS
     public const int PROGRESS_IDENTIFIED = 5;
     public const int COMPLETE_READY = 6;
     public const int END = 7;
+    // added with chosen values: START a new quest a pet holds, READY the intro quest before it starts,
+    // SAVE the first accepted status, PROGRESS_IP an item goal lost again, COMPLETE goals met
+    public const int READY = INTRO_READY;
+    public const int START = PET;
+    public const int SAVE = PROGRESS;
+    public const int PROGRESS_IP = PROGRESS_IDENTIFIED;
+    public const int COMPLETE = COMPLETE_READY;
+    public const int PROGRESS_READY_NPC = 8;
 };
+public struct QUEST_TABLE
+{
+    public const int TYPE_FURNITURE_MOVE = QUEST_COMPLETE_TYPE.DESIGN_MODE;
+}
+
 public struct QUEST_TYPE
 {
     public const int NONE = 0;
     public const int MAIN = 1;
     public const int SUB = 2;
     public const int EXTERA = 3;
+    public const int EXTRA = EXTERA;
+    // quest triggers (chosen): QUEST_START_TYPE for CheckQuestStart, QUEST_COMPLETE_TYPE for CheckQuestProgress
+    public const int QGT_LEVEL = QUEST_START_TYPE.LEVEL;
+    public const int QGT_ITEM_CNT = QUEST_START_TYPE.ITEM;
+    public const int QGT_PET_CNT = QUEST_START_TYPE.PET;
+    public const int QGT_TADIUM_CNT = QUEST_START_TYPE.OBJECT;
+    public const int QGT_ITEM = QUEST_COMPLETE_TYPE.ITEM;
+    public const int QGT_TADIUM = QUEST_COMPLETE_TYPE.OBJECT;
+    public const int QGT_PET = QUEST_COMPLETE_TYPE.PET;
+    public const int QGT_SECTOR = QUEST_COMPLETE_TYPE.MAP;
+    public const int WRITE_GUESTBOOK = QUEST_COMPLETE_TYPE.GUEST_BOOK_WRITE;
 };
+public struct QuestScript
+{
+    public enum QUEST_TYPE
+    {
+        ITEM_SELL = QUEST_COMPLETE_TYPE.ITEM_SELL,
+    }
+}
+
+public enum QuestType
+{
+    QTYPE_GETPET = QUEST_COMPLETE_TYPE.PET,
+    QTYPE_GETEGG = QUEST_COMPLETE_TYPE.EGG_HATCH,
+    QTYPE_PETUPGRADE = QUEST_COMPLETE_TYPE.PET_UPGRADE,
+    ACCOUNTTRANSFER = QUEST_COMPLETE_TYPE.REGISTER_ACCOUNT,
+}
+
+public enum RAID_COMPLETE
+{
+    REWARD_OK = RAID_STATUS.RAID_SUCCESS,
+}
+
+public struct RAID_MANAGE_STAT
+{
+    public const int PROGRESS = RAID_STATUS.RAID_ING;
+    public const int SUCCESS = RAID_STATUS.RAID_SUCCESS;
+    public const int FAIL = RAID_STATUS.RAID_FAILED;
+}
+
 public struct RAID_STATUS
 {
     public const int RAID_CLOSE     = 0;
@@ -449,12 +1199,79 @@ public struct RANK_TYPE
     public const int HELP = 1;
     public const int CREATURE = 2;
 }
+// dataSource of the LocalDB Save_* calls: 1 new-account data, 2 local DB load, 3 play, 4 server load,
+// 5 friend's farm; RAID_END is passed by no caller.
+public enum REQ_FROM
+{
+    INSTALL_END = 1,
+    GAME_END_INVENTORY = 2,
+    NOT_REQ = 3,
+    INVENTORY_UI = 3,
+    PETBOOK_UI = 3,
+    STORE = 3,
+    RESPONSE_SAVE_IMAGE = 3,
+    GET_SERVER_WORLD = 4,
+    GET_SERVER_INVENTORY = 4,
+    GET_FRIEND_WORLD = 5,
+    RAID_END = 6,
+}
+
+public enum REQ_ITEM_TYPE
+{
+    COIN = PRICE_TYPE.GAMEMONEY,
+    CASH = PRICE_TYPE.CASHMONEY,
+    FRIENDLYPOINT = PRICE_TYPE.FRIENDLY_POINT,
+}
+
+// T_PetCollectionReward.RewardType (PET_COLLECTION_REWARD_TYPE); 0 is a reward still to come.
+public enum REWARD_TYPE
+{
+    COMINGSOON = PET_COLLECTION_REWARD_TYPE.NONE,
+    GAMEMONEY = PET_COLLECTION_REWARD_TYPE.GAME_MONEY,
+    CASHMONEY = PET_COLLECTION_REWARD_TYPE.CASH_MONEY,
+    OBJECT = PET_COLLECTION_REWARD_TYPE.OBJECT,
+    ITEM = PET_COLLECTION_REWARD_TYPE.ITEM,
+}
+
+// T_Adventure reward type of an item box (PRICE_TYPE.BOX).
+public enum REWARD_TYPES
+{
+    ITEM = PRICE_TYPE.BOX,
+}
+
+// PlayerPrefs keys (chosen strings).
+public struct SAVEKEY
+{
+    public const string LOGIN_ID = "LOGIN_ID";
+    public const string PASSWORD = "PASSWORD";
+    public const string FRIEND_ID = "FRIEND_ID";
+    public const string LANGUAGE_TYPE = "LANGUAGE_TYPE";
+    public const string MUSIC = "MUSIC";
+    public const string SOUND = "SOUND";
+    public const string NOTIFICATION = "NOTIFICATION";
+    public const string TOOLTIP = "TOOLTIP";
+    public const string NOTHANKS = "NOTHANKS";
+    public const string GCM_ID = "GCM_ID";
+    public const string TIME_HACK_INFO = "TIME_HACK_INFO";
+    public const string TIME_HACK_CURRENT = "TIME_HACK_CURRENT";
+    public const string IAP_TID = "IAP_TID";
+    public const string IAP_TID_DATE = "IAP_TID_DATE";
+    public const string IAP_TOPLAYERID = "IAP_TOPLAYERID";
+    public const string IAP_PID = "IAP_PID";
+    public const string IAP_RECEIPT = "IAP_RECEIPT";
+    public const string IAP_KEYINDEX = "IAP_KEYINDEX";
+    public const string FACEBOOK_ID = "FACEBOOK_ID";
+    public const string FACEBOOK_NAME = "FACEBOOK_NAME";
+    public const string PHONE_NUMBER = "PHONE_NUMBER";
+}
+
 public enum SCENE_STATUS
 {
     NO_LOGIN = 0,
     INTRO_SCENE,
     FRIEND_SCENE,
     MY_SCENE,
+    START_SCENE = NO_LOGIN,
 }
 public struct SKILL_TYPE
 {
@@ -465,7 +1282,62 @@ public struct SKILL_TYPE
     public const int INVENTORY_SLOT = 4;
     public const int BOX_OPEN = 5;
     public const int EGG_HATCH = 6;
+    public const int DIRCT_GIVE_ITEM_GROUP = 7;
+    public const int DIRCT_GIVE_HATCH_PET = 8;
 }
+// snsType of Friend_Invite_Req / UPDATESNSDATA_REQ (11 and 101 as MainUIScript_NGUI and
+// ViralFacebookLoginScript_NGUI send them).
+public enum SNS_TYPE
+{
+    GAMEKEY = 11,
+    EMAIL = 12,
+    FACEBOOK = 101,
+}
+
+public struct SOCIAL_GAME_DATA
+{
+    public enum USE_CASHMONEY_TYPE
+    {
+        MONEY_SLOT_BUY = CASH_TYPE.INVEN_EXTEND,
+    }
+
+    public enum USE_GAMEMONEY_TYPE
+    {
+        MONEY_SLOT_BUY = CASH_TYPE.INVEN_EXTEND,
+    }
+}
+
+// PET_INFO.seqno of the pet book's blank and buy-a-slot rows.
+public enum STATIC_INDEX
+{
+    EMPTY = 0,
+    PET_PLUS = -1,
+}
+
+// String table keys.
+public struct STRKEY
+{
+    public const string COMMON_COUNT = "COMMON_COUNT";
+    public const string MINUTE = "MINUTE";
+    public const string POPUP_OK = "POPUP_OK";
+    public const string POPUP_NO = "POPUP_NO";
+    public const string SPEEDUP_TITLE = "SPEEDUP_TITLE";
+    public const string SPEEDUP_MSG = "SPEEDUP_MSG";
+    public const string MIX_REQ_LEVEL = "MIX_REQ_LEVEL";
+    public const string ALL_FARM_SEED = "ALL_FARM_SEED";
+    public const string ALL_FARM_SEED_MSG = "ALL_FARM_SEED_MSG";
+    public const string PRODUCTLIST_STR1 = "PRODUCTLIST_STR1";
+    public const string PRODUCTION_STR1 = "PRODUCTION_STR1";
+    public const string PRODUCTION_STR2 = "PRODUCTION_STR2";
+    public const string PRODUCTION_STR3 = "PRODUCTION_STR3";
+    public const string PRODUCTION_STR4 = "PRODUCTION_STR4";
+    public const string PRODUCTION_STR5 = "PRODUCTION_STR5";
+    public const string PRODUCTION_STR6 = "PRODUCTION_STR6";
+    public const string PRODUCTION_STR7 = "PRODUCTION_STR7";
+    public const string PRODUCTION_STR8 = "PRODUCTION_STR8";
+    public const string PRODUCTION_STR9 = "PRODUCTION_STR9";
+}
+
 /// <summary>
 /// AT_DEFAULT is 0, so a zeroed record reads as default rather than insert, update or delete.
 /// </summary>
@@ -501,6 +1373,42 @@ public struct SYNCDATA_STATUS
     public const int SUCCESS_SYNC = 3;
 }
 
+public struct ServerCommon
+{
+    public enum OBJECT_TYPE
+    {
+        FARM_TILE = (int)WORLD_OBJECT_TYPE.FARM,
+    }
+}
+
+public struct SkillInfo
+{
+    // T_ItemGroupEx.RewardType (ITEM_GROUPEX_TYPE)
+    public enum REWARD_TYPE
+    {
+        EXP = ITEM_GROUPEX_TYPE.EXP,
+        GAMEMONEY = ITEM_GROUPEX_TYPE.COLLIE,
+        CASHMONEY = ITEM_GROUPEX_TYPE.POP,
+        LOVELY = ITEM_GROUPEX_TYPE.LOVELY,
+        STARPOINT = ITEM_GROUPEX_TYPE.STAR,
+        ITEM = ITEM_GROUPEX_TYPE.ITEM,
+        OBJECT = ITEM_GROUPEX_TYPE.OBJECT,
+    }
+}
+
+public enum TASK_OBJECT_VERB
+{
+    TASK_PRODUCT_OBJECT = QUEST_COMPLETE_TYPE.PRODUCTION,
+}
+
+// DEPLOY_INFO.objstatus of an adventure object.
+public enum TILEOBJECT_STATUS
+{
+    DEPLOY = (int)PRODUCE_STATUS.EMPTY,
+    MAKING = (int)PRODUCE_STATUS.ADVENTURE,
+    DONE = (int)PRODUCE_STATUS.ADVENTURE_END,
+}
+
 /// <summary>
 /// NONE is -1, so SHOW is 0, the default value of a TIP_STATE field.
 /// </summary>
@@ -509,6 +1417,18 @@ public enum TIP_STATE
     NONE = -1,
     SHOW = 0,
     WAIT,
+}
+
+public enum TS_COUNT_MONEY
+{
+    COIN = PRICE_TYPE.GAMEMONEY,
+    CASH = PRICE_TYPE.CASHMONEY,
+    ITEM = OBJECT_KIND.ITEM,
+}
+
+public enum TS_LOG
+{
+    POPULATION_MIX = CASH_TYPE.MIX_UPGRADE,
 }
 
 /// <summary>
@@ -570,7 +1490,8 @@ public enum TUTORIAL_STEP
 
     STEP_FINISH,
 
-    STEP_MAX
+    STEP_MAX,
+    STEP_MAX_EVENT_NUM = STEP_MAX,
 }
 
 /// <summary>
@@ -1049,6 +1970,11 @@ public delegate void TutorialStartDelegate();
 
 public delegate void TutorialUpdateDelegate();
 
+public enum T_WORLDOBJECT_TYPE
+{
+    MYSTERYBAG = (int)WORLD_OBJECT_TYPE.MAGIC_BAG,
+}
+
 /// <summary>
 /// Contract for the Twitter client. Posting comes in text-only and text-plus-texture forms.
 /// Listeners are registered by string event name only.
@@ -1138,6 +2064,11 @@ public enum UI_PANEL
     MAX_PANEL,
 }
 
+public struct USED_PATH
+{
+    public const int RAID = CASH_TYPE.RAID_CONTINUE;
+}
+
 /// <summary>
 /// The codes are not contiguous. 7 and 26 to 29 are unused, and MUNERIS_OFFER jumps to 110. Keep
 /// existing numbers when adding codes.
@@ -1202,6 +2133,11 @@ public enum VARIABLE_TILE_IMAGE
     FULL
 };
 
+public enum VIEW_MENU
+{
+    MENU_INV_ELEMENT = INVENTORY_CATEGORY.PETBOOK,
+}
+
 public struct VILLAIN_TYPE
 {
     public const int NONE = 0;
@@ -1219,6 +2155,20 @@ public enum VIRAL_TYPE
     PET_LEVEL_UP = 1,
     VILLAIN_HIT = 2,
     FRIEND_VIRAL = 3,
+}
+
+public struct Value
+{
+    public enum MONEY_USE_LOG
+    {
+        INVEN_UPDATE = CASH_TYPE.INVEN_EXTEND,
+    }
+
+    public enum QUEST_TYPE
+    {
+        ITEM_USE = QUEST_COMPLETE_TYPE.ITEM_USE,
+        ITEM_SELL = QUEST_COMPLETE_TYPE.ITEM_SELL,
+    }
 }
 
 public enum VillainCreateState
@@ -1262,4 +2212,53 @@ public struct WORLDEXTEND_OPEN_TYPE
     public const int GAMEMONEY = 1;
     public const int ITEM = 2;
     public const int OBJECT = 3;
+}
+
+// T_Object.WorldObjectType. 0-12 follow the numbers TileObject and PetInfoScript_NGUI test (3 farm ...
+// 12 magic bag); RAID is the co-op building MainUIScript_NGUI.SelectCooperation looks for.
+public enum WORLD_OBJECT_TYPE
+{
+    NORMAL = 0,
+    FENCE = 1,
+    WATER = 2,
+    FARM = 3,
+    PRODUCTION = 4,
+    PRODUCTION3 = 5,
+    COMPOUND = 6,
+    COOPERATION = 7,
+    RAID = 7,
+    ADVENTURE = 8,
+    LANDMARK = 9,
+    UCC_PICTURE = 10,
+    UCC = 10,
+    SCARECROW = 11,
+    MAGIC_BAG = 12,
+    FLOWER_BED = 13,
+    FRUIT = 14,
+    BUSH = 15,
+    RIDING = 16,
+    SCARECROW1 = 17,
+    ADVENTURE_CENTER = 18,
+    PRODUCE_VISITABLEHOME_REAL = 19,
+    AVARTAR_FITTING_ROOM = 20,
+    AVATAR_GACHA = 21,
+    ADVICE_FARM = 22,
+    PRODUCE_AVATAR_SHOP = 23,
+    A_2 = 24,
+    PSEUDO = 25,
+    RESTAURANT = 26,
+    PERSONAL = 27,
+    STOP = 28,
+    BARRICADE = 29,
+}
+
+// Cast from T_WORLD; DataEnum.GetData reads it as one.
+public enum WorldType
+{
+}
+
+public enum currency
+{
+    GOLD = PRICE_TYPE.GAMEMONEY,
+    POP = PRICE_TYPE.CASHMONEY,
 }

@@ -8,6 +8,7 @@ using UnityEngine;
 public class ItemBuySellScript_NGUI : MonoBehaviour {
 
     public enum BUYSELL_STATUS {
+		INIT = -1,
 		NONE,
 		BUY,
 		SELL,
@@ -262,7 +263,7 @@ public class ItemBuySellScript_NGUI : MonoBehaviour {
 			GameObject go = null;
 			// The sell target depends on the item's inventory category. Other categories send
 			// nothing.
-			if(item.InvenCategory == (int)INVENTORY_CATEGORY.ITEM)
+			if(item.InvenCategory == (int)INVENTORY_CATEGORY.INVENTORY)
 				go = GameObject.Find("InventoryPanel_NGUI Controller");
 			else if(item.InvenCategory == (int)INVENTORY_CATEGORY.POCKET)
 				go = GameObject.Find("PocketPanel_NGUI Controller");

@@ -717,6 +717,12 @@ public static class MyPlayerInfo
 	/// <summary>
 	/// Adds the same count to categories 0 and 1 of InvenMax.
 	/// </summary>
+	// Slot categories of AddInventorySlot (INVENTORY_CATEGORY).
+	public enum INVENTYPE
+	{
+		INVEN = INVENTORY_CATEGORY.INVENTORY,
+	}
+
 	public static void AddInventorySlot(int count)
 	{
 		AddInventorySlot(0, count);

@@ -9,6 +9,7 @@ public class PetListScript_NGUI : MonoBehaviour
 
 	public enum PETLIST_STATUS
 	{
+		INIT = -1,
 		NONE = 0,
 		WORK,
 		LEVEL10,

@@ -100,7 +100,7 @@ public class PocketScript_NGUI : MonoBehaviour {
 		itemlist.Clear();
 		
 		// Pre-fill every capacity slot with an empty INVEN_INFO so unused slots still get a row.
-		for (int emptyIndex = 0; emptyIndex < MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM]; emptyIndex++) {
+		for (int emptyIndex = 0; emptyIndex < MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET]; emptyIndex++) {
 			INVEN_INFO data = new INVEN_INFO();
 			itemlist.Add(data);
 		}
@@ -124,7 +124,7 @@ public class PocketScript_NGUI : MonoBehaviour {
 				// allows; the surplus items are not shown.
 				if (itemIndex == itemlist.Count - 1) {
 					if (BuildVersion.ISVERSION(256)) {
-						Debug.Log("Pocket Error!!! PocketMax = " + MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM].ToString()
+						Debug.Log("Pocket Error!!! PocketMax = " + MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET].ToString()
 								+ " curCount = " + itemIndex.ToString());
 					}
 					break;
@@ -136,7 +136,7 @@ public class PocketScript_NGUI : MonoBehaviour {
 			
 		}
 		// Shows filled/capacity, e.g. 7 items in 20 slots gives "7/20".
-		pocketCount.text = itemIndex.ToString() + "/" + MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM].ToString();
+		pocketCount.text = itemIndex.ToString() + "/" + MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET].ToString();
 		UILabel rewardTypeLabel = pocketPanel.transform.FindChild("Panel (UI)").FindChild("Contents").
 										FindChild("RewardType3").FindChild("Label").GetComponent<UILabel>();
 		UILabel itemButtonLabel = pocketPanel.transform.FindChild("Panel (UI)").FindChild("Contents").FindChild("ChkboxGroup").FindChild("Button (Tab 0)").
@@ -291,14 +291,14 @@ public class PocketScript_NGUI : MonoBehaviour {
 					itemBtnDesc.text = DB.instance.GetString("STR023");
 					// Slot price basis: capacity minus 4, e.g. capacity 20 gives 16, priced 1,600
 					// coins below capacity 31.
-					int curSlotCnt = MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM] - 4;
+					int curSlotCnt = MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET] - 4;
 					// Capacity 100 or more shows "Max"; InvenExtend refuses further purchases at
 					// the same limit.
-					if(MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM] >= 100){
+					if(MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET] >= 100){
 						itemPriceType.gameObject.SetActive(false);
 						itemPrice.gameObject.SetActive(true);
 						itemPrice.text = "Max";
-					}else if(MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM] >= 31){
+					}else if(MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET] >= 31){
 						itemPriceType.gameObject.SetActive(true);
 						itemPrice.gameObject.SetActive(true);
 						WorldUIScript.instance.SetIcon_NGUI(itemPriceType, MainUIScript_NGUI.instance.GetPriceTypeIcon(2));
@@ -499,10 +499,10 @@ public class PocketScript_NGUI : MonoBehaviour {
 	
 	void InvenExtend(){
 		// Costs must match the tiers shown on the extension row in UpdateListItem.
-		int curSlotCnt = MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM] - 4;
-		if(MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM] >= 100){
+		int curSlotCnt = MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET] - 4;
+		if(MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET] >= 100){
 			return ;
-		}else if(MyPlayerInfo.playerInfo.InvenMax[(int)INVEN_TYPE.ITEM] >= 31){
+		}else if(MyPlayerInfo.playerInfo.InvenMax[(int)INVENTORY_CATEGORY.POCKET] >= 31){
 			if(MyPlayerInfo.BuyPossible((int)MONEY_TYPE.CASHMONEY, 50)){
 				// The premium purchase adds the slot only in PocketSlotBuyCallBack, once
 				// UpdateMoney reports back; the coin path adds it straight away.
@@ -519,7 +519,7 @@ public class PocketScript_NGUI : MonoBehaviour {
 												, (int)SOCIAL_GAME_DATA.USE_GAMEMONEY_TYPE.MONEY_SLOT_BUY
 				);
 				BtnEffect((int)MONEY_TYPE.GOLD);
-				MyPlayerInfo.AddInventorySlot((int)INVEN_TYPE.ITEM, 1);
+				MyPlayerInfo.AddInventorySlot((int)INVENTORY_CATEGORY.POCKET, 1);
 				// Rebuild so the new empty slot and the new price appear.
 				ShowPocket();
 			}else {
@@ -531,7 +531,7 @@ public class PocketScript_NGUI : MonoBehaviour {
 	void PocketSlotBuyCallBack(int data)
 	{
 		BtnEffect((int)MONEY_TYPE.CASHMONEY);
-		MyPlayerInfo.AddInventorySlot((int)INVEN_TYPE.ITEM, 1);
+		MyPlayerInfo.AddInventorySlot((int)INVENTORY_CATEGORY.POCKET, 1);
 		ShowPocket();
 	}
 	

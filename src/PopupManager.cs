@@ -473,6 +473,22 @@ public class PopupManager : MonoBehaviour
         }
     }
 
+    // Message kinds below 1000 are those of ShowPopup(int); larger values are server result codes.
+    public void ShowPopup( POPUP type )
+    {
+        if( (int)type < 1000 )
+            ShowPopup( (int)type );
+        else
+            ShowErrorPopup( (int)type );
+    }
+
+    public void ShowPopup( POPUP type, string error )
+    {
+        ShowPopup( (int)type, error );
+    }
+
+    public const int POPUP_TYPE7 = MSG_TYPE.DEVICES_NETWORK_DISCONNECT;
+
     public void ShowPopup( int msgType )
     {
         switch( msgType )

@@ -9,6 +9,7 @@ public class ProductListScript_NGUI : MonoBehaviour
 {
 	public enum PRODUCTLIST_STATUS
 	{
+		INIT = -1,
 		NONE,
 		FARM,
 		SCARECROW,

@@ -647,7 +647,7 @@ public static class TUTORIAL_TABLE
 		if( character.characterAI.currentState == AI_STATE.IDLE )
 		{
 			//act 생산 retry를 기다림.
-			MyPlayerInfo.SetTutorialStep( TUTORIAL_STEP.STEP_2_4, false );
+			MyPlayerInfo.SetTutorialStep( (int)TUTORIAL_STEP.STEP_2_4, false );
 		}
 		else
 		{

@@ -178,7 +178,7 @@ public class VillainManager {
                 // 친구농장에서도 레이드 개방 시키기	 
                 if (MyPlayerInfo.playerInfo.lvl >= DataEnum.GetInt(T_GAMEINTDATA.RAID_OPEN_LEVEL))
                 {
-                    MyPlayerInfo.UpdateMoney((int)MyPlayerInfo.MONEY_TYPE.RAID, 1);
+                    MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.RAID, 1);
                     MainUIScript_NGUI.instance.InfoBtnEffect(MainUIScript_NGUI.INFO_BUTTON.RAID);
                 }
 
@@ -226,7 +226,7 @@ public class VillainManager {
 		
 		if (dropCoin > 0) {
 			WorldUIScript.instance.AddDropQueue(WorldUIScript.WORLDUI_TYPE.WT_GAMEMONEY, dropCoin, position);
-			MyPlayerInfo.UpdateMoney((int)MyPlayerInfo.MONEY_TYPE.GAME_MONEY, dropCoin);
+			MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.GAME_MONEY, dropCoin);
 		}
 		
 		if (dropExp > 0) {
@@ -269,7 +269,7 @@ public class VillainManager {
 				}
 				
 				WorldUIScript.instance.AddDropQueue(WorldUIScript.WORLDUI_TYPE.WT_LOVELY, 1, position);
-				MyPlayerInfo.UpdateMoney((int)MyPlayerInfo.MONEY_TYPE.FRIENDLY_POINT, 1);
+				MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.FRIENDLY_POINT, 1);
 			}
 		}
 		

@@ -2,17 +2,6 @@ using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public enum VIRAL_TYPE
-{
-	NONE,			// 바이럴 전체 팝업
-	MY_LEVEL_UP,	// 플레이어 레벨업
-	PET_LEVEL_UP,	// 펫 획득/진화/분양/동면해제(?)
-	VILLAIN_HIT,	// 악당 잡음
-    FRIEND_VIRAL,   // 친구 농장 바이럴
-	
-	MAX
-}
-
 /// <summary>
 /// Posts level-ups and invitations to Facebook and pays the sharing reward on a successful post;
 /// the instance is found in the scene and may be null if none exists.
@@ -138,7 +127,7 @@ public class ViralManager : MonoBehaviour {
             case VIRAL_TYPE.NONE:
                 break;
             case VIRAL_TYPE.MY_LEVEL_UP:
-                MyPlayerInfo.UpdateMoney((int)MyPlayerInfo.MONEY_TYPE.RUBY, 10, 20);
+                MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.RUBY, 10, 20);
                 
                 break;
             case VIRAL_TYPE.PET_LEVEL_UP:

@@ -500,7 +500,7 @@ public class WWWManager : MonoBehaviour {
 			
 			switch (syncdataReq.SYNC_INFO [i].datatype) {
 			case 1:
-				tempData.PlayerID = MyPlayerInfo.playerID;
+				tempData.PlayerID = MyPlayerInfo.playerID.ToString();
 				break;
 			case 2:
 				tempData.CD = syncdataReq.SYNC_INFO [i].INVEN_INFO [0].CD;

@@ -20,7 +20,7 @@ public class WorldCameraScript_NGUI : MonoBehaviour
 		{
 			if (UIManagerScript.instance.DesignRangeObj != null)
 			{
-				if (UIManagerScript.instance.DesignRangeObj.GetComponent<Object_Data>().data)
+				if (true.Equals(UIManagerScript.instance.DesignRangeObj.GetComponent<Object_Data>().data))
 				{
 					if (SceneManager.instance.worldManager.ObjectMovingMode != null)
 					{
@@ -41,7 +41,7 @@ public class WorldCameraScript_NGUI : MonoBehaviour
 		{
 			if (UIManagerScript.instance.DesignRangeObj != null)
 			{
-				if (UIManagerScript.instance.DesignRangeObj.GetComponent<Object_Data>().data)
+				if (true.Equals(UIManagerScript.instance.DesignRangeObj.GetComponent<Object_Data>().data))
 				{
 					SceneManager.instance.worldManager.DragEndMoveObject(new Vector2(UIManagerScript.instance.DesignRangeObj.transform.position.x, UIManagerScript.instance.DesignRangeObj.transform.position.y));
 				}
@@ -110,9 +110,9 @@ public class WorldCameraScript_NGUI : MonoBehaviour
 				}
 			}
 
-			// Only objects in produce status STS0 can be stored. Any other status shows a popup
+			// Only objects in produce status EMPTY can be stored. Any other status shows a popup
 			// and the object stays in the world.
-			if (tile.produceStatus == TileObject.PRODUCE_STATUS.STS0)
+			if (tile.produceStatus == PRODUCE_STATUS.EMPTY)
 			{
 				// The object is removed from the world only when the inventory accepts it. If
 				// AddInventoryItem fails, the world is left unchanged.

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/// <summary>
+/// On a pet's model (Character.AddCharacterCollider): receives the model's button messages. A tap
+/// runs the pet's bubble action, or opens its info panel when it shows none; a long press picks
+/// a free pet of one's own farm up, it follows the pointer, and releasing drops it
+/// (CharacterManager.DragEndCharacter). Villains only take taps.
+/// </summary>
+public class CharacterCollider : MonoBehaviour
+{
+	public Character character;
+
+	private bool isMoving = false;
+	private int releaseFrame = -1;
+
+	void Update()
+	{
+		if( isMoving && UICamera.currentTouch != null && SceneManager.instance.characterManager.characterMovingMode == character )
+		{
+			SceneManager.instance.characterManager.UpdateMovingCharacter( InputManager.instance.GetCurrentMouseWorldPosition() );
+		}
+	}
+
+	void SelectIcon()
+	{
+		// The click that ends a drag is not a tap.
+		if( isMoving || releaseFrame == Time.frameCount )
+			return;
+
+		if( character.CheckTouchEvent() )
+			return;
+
+		if( character is Villain || SceneManager.instance.IsFriendScene() || SceneManager.instance.worldManager.isDesignMode )
+			return;
+
+		WorldUIScript.instance.PickCharacter( character );
+	}
+
+	void PresureCharacter()
+	{
+		if( isMoving || character is Villain || SceneManager.instance.IsFriendScene() || SceneManager.instance.worldManager.isDesignMode )
+			return;
+
+		if( character.characterAI.IsFreeAI() == false )
+			return;
+
+		CharacterManager manager = SceneManager.instance.characterManager;
+		// Where the pet stood is where a drop on a blocked tile sends it back.
+		manager.movingAvailableTileIndex = character.tileIndex;
+		manager.characterMovingMode = character;
+		character.SelectMovingMode( true );
+		isMoving = true;
+	}
+
+	void ReleaseCharacter()
+	{
+		if( isMoving == false )
+			return;
+
+		isMoving = false;
+		releaseFrame = Time.frameCount;
+		if( SceneManager.instance.characterManager.characterMovingMode == character )
+		{
+			SceneManager.instance.characterManager.DragEndCharacter();
+		}
+	}
+}
