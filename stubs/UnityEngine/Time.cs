@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: simulated time, advanced by the frame loop a fixed step per frame.
+// Stand-in for the Unity engine: simulated time, advanced by the frame loop a fixed step per frame; realtimeSinceStartup
+// is the real clock, as in Unity.
 namespace UnityEngine
 {
 	public static class Time
@@ -7,7 +8,8 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
@@ -18,12 +20,12 @@ namespace UnityEngine
 			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += step;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelStart = 0f;
+			time = deltaTime = unscaledDeltaTime = levelStart = 0f;
+			clock.Restart();
 			frameCount = 0;
 			timeScale = 1f;
 		}
