@@ -84,7 +84,11 @@ public class Host
 			new GameObject("WorldPanel").AddComponent<UIPanel>();
 			new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 			new GameObject("LoadingManager").AddComponent<LoadingManager>();
+			ui.AddComponent<UIAnchor>();
+			AndroidManager.Instance.anchor = ui.GetComponent<UIAnchor>();
+			// Built inactive so that, as in a scene, the fields are set before the scripts awake.
 			GameObject manager = new GameObject("Manager");
+			manager.SetActive(false);
 			manager.AddComponent<UIManagerScript>();
 			manager.AddComponent<LocalDB>().dbManager = manager.AddComponent<SimpleSQL.SimpleSQLManager>();
 			manager.AddComponent<NetworkManager>();
@@ -96,6 +100,7 @@ public class Host
 			manager.AddComponent<RaidManager>();
 			manager.AddComponent<ViralManager>();
 			manager.AddComponent<AntiCheatManager>();
+			manager.SetActive(true);
 			break;
 		}
 	}

@@ -58,6 +58,7 @@ namespace GameServer
 		public Server(string documentsFolder)
 		{
 			documents = documentsFolder;
+			LoadPlayers(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Players.json"));
 			routes = new Dictionary<string, Func<Account, JToken, HttpListenerContext, JObject>> {
 				{ "login", Login },
 				{ "getallinfo", GetAllInfo },
@@ -80,6 +81,21 @@ namespace GameServer
 				{ "event/getlist", EventList },
 				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
 			};
+		}
+
+		// The players the server starts with (the intro shows player 18's farm).
+		void LoadPlayers(string file)
+		{
+			foreach (JObject player in JArray.Parse(File.ReadAllText(file)))
+			{
+				Account account = new Account { PlayerID = (int)player["PlayerID"], LoginID = (string)player["LoginID"], Initialized = true,
+					Player = (JObject)player["PLAYER_INFO"] };
+				foreach (KeyValuePair<int, string> array in SyncArrays)
+					foreach (JObject row in player[array.Value] as JArray ?? new JArray())
+						account.Table(array.Key)[RowKey(array.Key, row)] = row;
+				Accounts[account.PlayerID] = account;
+				nextPlayerID = Math.Max(nextPlayerID, account.PlayerID + 1);
+			}
 		}
 
 		public void Start(int port)
@@ -323,12 +339,13 @@ namespace GameServer
 				Account friend;
 				if (!Accounts.TryGetValue(id, out friend))
 					continue;
-				friends.Add(new JObject {
-					["FriendID"] = id, ["PlayerNM"] = friend.Player["PlayerNM"], ["lvl"] = friend.Player["lvl"],
-					["LandmarkLvl"] = friend.Player["LandmarkLvl"], ["PicURL"] = friend.Player["PicURL"], ["snsID"] = friend.SnsID,
-					["visitCount"] = 0, ["VillainStatus"] = 0, ["COOP_CD"] = 0, ["COOP_stat"] = 0, ["raid_stat"] = 0, ["raid_remainSec"] = 0 });
+				JObject info = Pick(friend.Player, "PlayerNM", "lvl", "LandmarkLvl", "PicURL");
+				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = 0,
+					["COOP_CD"] = 0, ["COOP_stat"] = 0, ["raid_stat"] = 0, ["raid_remainSec"] = 0 });
+				friends.Add(info);
 			}
-			JObject me = new JObject { ["snsID"] = account.SnsID, ["lvl"] = account.Player["lvl"], ["PlayerNM"] = account.Player["PlayerNM"], ["LandmarkLvl"] = account.Player["LandmarkLvl"] };
+			JObject me = Pick(account.Player, "lvl", "PlayerNM", "LandmarkLvl");
+			me["snsID"] = account.SnsID;
 			return Ok("FRIEND_INFO", friends, "GIFT_INFO", new JArray(), "INVITE_INFO", new JArray(), "PLAYER_INFO", new JArray(me));
 		}
 
@@ -378,6 +395,16 @@ namespace GameServer
 		static int Now()
 		{
 			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		// The fields of a row that it holds (a player not synced yet holds none).
+		static JObject Pick(JObject row, params string[] names)
+		{
+			JObject picked = new JObject();
+			foreach (string name in names)
+				if (row[name] != null)
+					picked[name] = row[name].DeepClone();
+			return picked;
 		}
 
 		static JObject Ok(params object[] fields)

@@ -283,7 +283,7 @@ namespace UnityEngine
 				if (c.done || !Object.Alive(c.owner)) { c.done = true; continue; }
 				if ((c.wait is WaitForEndOfFrame) != endOfFrame) continue;
 				if (c.wait is Coroutine ? ((Coroutine)c.wait).done
-					: endOfFrame || c.yieldFrame < Time.frameCount && (!(c.wait is WaitForSeconds) || Time.time >= c.until))
+					: endOfFrame || c.yieldFrame < Time.frameCount && (!(c.wait is WaitForSeconds) || Time.time >= c.until) && (!(c.wait is WWW) || ((WWW)c.wait).isDone))
 					Step(c);
 			}
 			routines.RemoveAll(c => c.done);

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: WWW/WWWForm doing real HTTP (and file reads) synchronously, so isDone is true at once.
+// Stand-in for the Unity engine: WWW/WWWForm doing real HTTP (and file reads) synchronously; the answer counts as
+// arrived (isDone) a few frames later, as the network's delay.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,6 +66,9 @@ namespace UnityEngine
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+		internal const int LatencyFrames = 3;
+		internal readonly int sentFrame = Time.frameCount;
+
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			this.url = url;
@@ -78,8 +82,8 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
+		public bool isDone { get { return Time.frameCount >= sentFrame + LatencyFrames; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get; private set; }
 		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return TextAsset.Decode(m_bytes); } }
