@@ -31,16 +31,13 @@ public class PLAYER_INFO
 	public int COOP_Stat;
 	public string snsID;
 
+	// Keeps what login gave (cash; in HONGKONG also coins, exp and friendly points), which the local load doesn't read back.
 	public void Reset()
 	{
 		PlayerNM = "";
 		lvl = 0;
 		LandmarkLvl = 0;
-		Exp = 0;
-		coin = 0;
-		cash_money = 0;
 		energy_DT = 0;
-		frindlyPoint = 0;
 		happyPoint = 0;
 		starPoint = 0;
 		PicURL = "";

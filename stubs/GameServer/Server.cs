@@ -161,6 +161,8 @@ namespace GameServer
 						answer = routes[endpoint](account, request, context);
 				}
 			}
+			if (Environment.GetEnvironmentVariable("GAME_SERVER_LOG") != null)
+				Console.Error.WriteLine("[server] " + path + " " + body + " -> " + (answer == null ? "404" : answer.ToString(Newtonsoft.Json.Formatting.None)));
 			if (answer == null)
 				Reply(context, 404, "text/plain", new byte[0]);
 			else

@@ -6,12 +6,13 @@ using System.Net.Sockets;
 namespace Game.Tests
 {
 	// One run of the game from its start on a fresh device, with the server stand-in on a free loopback port.
+	// The game runs in an application domain of its own, as in a process of its own: its statics start fresh.
 	public sealed class GameRun : IDisposable
 	{
 		public readonly GameServer.Server Server;
-		public readonly Host Host;
-		readonly StringWriter output = new StringWriter();
 		readonly string data;
+		AppDomain domain;
+		Game game;
 
 		public GameRun()
 		{
@@ -35,28 +36,81 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_DATA", data);
 			Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(root, "Resources"));
 			Environment.SetEnvironmentVariable("GAME_SEED", "1");
-			Host = new Host(output);
-			Host.Boot();
+			Start();
+		}
+
+		void Start()
+		{
+			domain = AppDomain.CreateDomain("game", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+			game = (Game)domain.CreateInstanceAndUnwrap(typeof(Game).Assembly.FullName, typeof(Game).FullName);
+			game.Boot();
+		}
+
+		// The player quits and starts the game again on the same device.
+		public void Restart()
+		{
+			game.Do(new[] { "quit" });
+			AppDomain.Unload(domain);
+			Start();
 		}
 
 		// Runs the commands; gives what the screen printed for them.
 		public string Do(params string[] commands)
 		{
-			output.GetStringBuilder().Clear();
-			foreach (string command in commands)
-				Host.Execute(command);
-			return output.ToString();
+			return game.Do(commands);
 		}
 
 		public string Screen()
 		{
-			return string.Join("\n", Host.Screen());
+			return game.Screen();
+		}
+
+		// Reads a value of the game's (a lambda that captures nothing, run in the game's domain).
+		public T Get<T>(Func<T> read)
+		{
+			return game.Get(read);
 		}
 
 		public void Dispose()
 		{
+			AppDomain.Unload(domain);
 			Server.Stop();
 			Directory.Delete(data, true);
+		}
+
+		public class Game : MarshalByRefObject
+		{
+			readonly StringWriter output = new StringWriter();
+			Host host;
+
+			public void Boot()
+			{
+				host = new Host(output);
+				host.Boot();
+			}
+
+			public string Do(string[] commands)
+			{
+				output.GetStringBuilder().Clear();
+				foreach (string command in commands)
+					host.Execute(command);
+				return output.ToString();
+			}
+
+			public string Screen()
+			{
+				return string.Join("\n", host.Screen());
+			}
+
+			public T Get<T>(Func<T> read)
+			{
+				return read();
+			}
+
+			public override object InitializeLifetimeService()
+			{
+				return null;
+			}
 		}
 	}
 }
