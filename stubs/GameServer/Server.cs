@@ -35,7 +35,15 @@ namespace GameServer
 		}
 	}
 
-	public class Server
+	// Marks a handler of an endpoint, in this file or in another part of the class (one file an area).
+	[AttributeUsage(AttributeTargets.Method)]
+	public class RouteAttribute : Attribute
+	{
+		public readonly string Path;
+		public RouteAttribute(string path) { Path = path; }
+	}
+
+	public partial class Server
 	{
 		// Versions this server publishes: the app version it runs, and the data version for it (parts 0,1,3 match).
 		public const string LiveVersion = "1.0.1.18.0", LiveDataVersion = "1.0.1.18.1";
@@ -81,6 +89,9 @@ namespace GameServer
 				{ "event/getlist", EventList },
 				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
 			};
+			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+				foreach (RouteAttribute route in method.GetCustomAttributes(typeof(RouteAttribute), false))
+					routes[route.Path] = (Func<Account, JToken, HttpListenerContext, JObject>)Delegate.CreateDelegate(typeof(Func<Account, JToken, HttpListenerContext, JObject>), this, method);
 		}
 
 		// The players the server starts with (the intro shows player 18's farm).
