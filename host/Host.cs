@@ -17,6 +17,7 @@ public class Host
 	public Host(TextWriter output)
 	{
 		this.output = output;
+		AndroidNative.Output = output;
 	}
 
 	// Starts the game at the patch scene and runs until the title screen waits for the player.

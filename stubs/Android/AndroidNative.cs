@@ -164,8 +164,11 @@ public static class AndroidNative
 			go.SendMessage(method, arg);
 	}
 
+	// Where the device shows its lines: the host's screen.
+	public static System.IO.TextWriter Output = Console.Out;
+
 	internal static void Print(string line)
 	{
-		Console.WriteLine("[device] " + line);
+		Output.WriteLine("[device] " + line);
 	}
 }

@@ -201,7 +201,7 @@ namespace GameServer
 		{
 			string loginID = (string)req["loginID"], pwd = (string)req["pwd"], deviceID = (string)req["deviceID"];
 			if (string.IsNullOrEmpty(loginID))
-				return new JObject { ["result"] = 1001 };
+				return new JObject { ["result"] = 1002 };
 			Account account = Accounts.Values.FirstOrDefault(a => a.LoginID == loginID);
 			int isNewAccount;
 			if (account == null)

@@ -151,6 +151,10 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(target.GetType(), name, value != null);
 			if (m == null) return false;
+			// A value the one-parameter form can't take goes to the form without one, where there is one.
+			if (value != null && m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value)
+				&& FindMethod(target.GetType(), name, false).GetParameters().Length == 0)
+				m = FindMethod(target.GetType(), name, false);
 			try
 			{
 				var ps = m.GetParameters();

@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -11,19 +12,60 @@ namespace Game.Tests
 			return Path.Combine(AssetBundleManager.GetDirectorySystem(), file);
 		}
 
+		// The new player's way in: the patch ends, the guest button, the loading, the login.
+		public static void NewPlayer(GameRun run)
+		{
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+		}
+
 		[Fact]
-		public void NewPlayerReachesTheMainScreenWithTheInitialSave()
+		public void TitleAndDataPatch()
 		{
 			using (GameRun run = new GameRun())
 			{
 				Assert.Contains("Download complete.", run.Screen());
-				Assert.Equal("1.0.1.18.1", File.ReadAllText(Device("currentVersion.txt")).Trim());
-				run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+				Assert.Equal(GameServer.Server.LiveDataVersion, File.ReadAllText(Device("currentVersion.txt")).Trim());
+				string login = run.Do("click Button (OK Btn)");
+				Assert.Contains("Button (Guest)", login);
+				Assert.DoesNotContain("dialog", login);
+			}
+		}
 
-				Assert.True(run.Get(() => MyPlayerInfo.loadComplete));
+		[Fact]
+		public void ADamagedBundleOnTheDeviceIsDownloadedAgain()
+		{
+			using (GameRun run = new GameRun(device => File.WriteAllText(Path.Combine(device, "Documents.unity3d"), "damaged")))
+			{
+				Assert.Contains("Download complete.", run.Screen());
+				Assert.NotEqual("damaged", File.ReadAllText(Device("Documents.unity3d")));
+			}
+		}
+
+		[Fact]
+		public void GuestLoginSavesTheDeviceAsLoginAndLoadsTheTables()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewPlayer(run);
+				string device = run.Get(() => SystemInfo.deviceUniqueIdentifier);
+				Assert.Equal(device, run.Get(() => PlayerPrefs.GetString(SAVEKEY.LOGIN_ID)));
+				Assert.Equal("GameScene", run.Get(() => Application.loadedLevelName));
+				Assert.NotEqual(0, run.Get(() => DB.instance.T_VillainPetDictionary.Count));
+				Assert.Contains("MainUIPanel_NGUI(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void NewPlayerGetsTheInitialSaveAndTheIntro()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewPlayer(run);
+				GameServer.Account account = run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)];
+				Assert.True(account.Initialized);
+				Assert.Equal(500, (int)account.Player["coin"]);
 				Assert.Contains("level 1, coins 500, cash 0", run.Screen());
 				Assert.Contains("IntroPanel_NGUI(Clone)", run.Screen());
-				Assert.True(run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Initialized);
 				Assert.True(File.Exists(Device("Android.local.sys")));
 			}
 		}
@@ -33,7 +75,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+				NewPlayer(run);
 				int player = run.Get(() => MyPlayerInfo.playerID);
 				run.Restart();
 				Assert.DoesNotContain("Download", run.Screen());
@@ -42,6 +84,69 @@ namespace Game.Tests
 				Assert.Equal(player, run.Get(() => MyPlayerInfo.playerID));
 				Assert.Equal(0, run.Get(() => MyPlayerInfo.accountStatus));
 				Assert.Contains("level 1, coins 500, cash 0", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void AnotherDeviceGetsThePlayerFromTheServer()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewPlayer(run);
+				int player = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.Accounts[player].DeviceID = "another device";
+				run.Server.Accounts[player].Player["lvl"] = 3;
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+
+				Assert.Equal(player, run.Get(() => MyPlayerInfo.playerID));
+				Assert.Contains("level 3, coins 500", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void AWrongPasswordShowsTheLoginAlert()
+		{
+			using (GameRun run = new GameRun())
+			{
+				string device = run.Get(() => SystemInfo.deviceUniqueIdentifier);
+				run.Server.Accounts[5000] = new GameServer.Account { PlayerID = 5000, LoginID = device, Pwd = "another", Initialized = true };
+				string screen = run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+
+				Assert.Contains("Wrong ID or password.", screen);
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerID));
+			}
+		}
+
+		[Fact]
+		public void WithTheServerGoneTheReturningPlayerPlaysFromTheLocalSave()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewPlayer(run);
+				run.Restart();
+				run.Server.Stop();
+				string screen = run.Do("click Button (Start)", "wait 20");
+
+				Assert.Contains("PopupPanel(Clone): Error |", screen);
+				Assert.False(run.Get(() => MyPlayerInfo.login));
+				Assert.Contains("Build_Landmark_Prefab_(Clone)", run.Screen());
+				Assert.Matches("player .*: level 1,", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void ThePlayerWhoSawTheIntroStartsOnTheMainScreen()
+		{
+			using (GameRun run = new GameRun())
+			{
+				NewPlayer(run);
+				run.Get(() => { PlayerPrefs.SetInt("intro", 1); return 0; });
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+
+				Assert.DoesNotContain("IntroPanel_NGUI(Clone)", run.Screen());
+				Assert.Contains("MainUIPanel_NGUI(Clone)", run.Screen());
 			}
 		}
 	}

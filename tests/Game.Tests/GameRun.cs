@@ -14,16 +14,22 @@ namespace Game.Tests
 		AppDomain domain;
 		Game game;
 
-		public GameRun()
+		// device: prepares the fresh device's folder before the game starts, where a test needs files on it.
+		public GameRun(Action<string> device = null)
 		{
 			string root = AppDomain.CurrentDomain.BaseDirectory;
 			while (!File.Exists(Path.Combine(root, "Game.csproj")))
 				root = Path.GetDirectoryName(root.TrimEnd('/'));
 			data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(data);
-			string device = AssetBundleManager.GetDirectorySystem();
-			if (Directory.Exists(device))
-				Directory.Delete(device, true);
+			string folder = AssetBundleManager.GetDirectorySystem();
+			if (Directory.Exists(folder))
+				Directory.Delete(folder, true);
+			if (device != null)
+			{
+				Directory.CreateDirectory(folder);
+				device(folder);
+			}
 
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
