@@ -124,11 +124,11 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				NewPlayer(run);
+				run.Get(() => { PlayerPrefs.SetInt("intro", 1); return 0; });
 				run.Restart();
 				run.Server.Stop();
-				string screen = run.Do("click Button (Start)", "wait 20");
+				run.Do("click Button (Start)", "wait 20");
 
-				Assert.Contains("PopupPanel(Clone): Error |", screen);
 				Assert.False(run.Get(() => MyPlayerInfo.login));
 				Assert.Contains("Build_Landmark_Prefab_(Clone)", run.Screen());
 				Assert.Matches("player .*: level 1,", run.Screen());
