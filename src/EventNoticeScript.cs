@@ -101,7 +101,7 @@ public class EventNoticeScript: MonoBehaviour
 
 	void SelectClose()
 	{
-		UIManagerScript.instance.HidePanel(UI_PANEL.NOTICE_PANEL);
+		UIManagerScript.instance.HidePanel(eEventType == EVENTTYPE.ET_NOTICE_UPDATE ? UI_PANEL.UPDATE_NOTICE_PANEL : UI_PANEL.NOTICE_PANEL);
 		// State changes after hiding so the event loop moves on to the next event.
 		EventManager.Instance.eEventState = EVENTSTATE.NEXT_STATE;
 	}

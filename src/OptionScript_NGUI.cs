@@ -75,7 +75,7 @@ public class OptionScript_NGUI : MonoBehaviour
 
         version.text = "Ver." + AssetBundleManager.GetShowVersion() + AssetBundleManager.GetCountryName(PatchVersion.countryType) + "   PID : " + MyPlayerInfo.playerID;
 
-        SetLanguage((LANGUAGE)PlayerPrefs.GetInt(SAVEKEY.LANGUAGE_TYPE));
+        SetLanguage((LANGUAGE)PlayerPrefs.GetInt(SAVEKEY.LANGUAGE_TYPE, (int)GameManager.tempLanguage));
 
         if (PlayerPrefs.GetInt(SAVEKEY.SOUND) == 0)
             optionToggleBtn[0].GetComponent<UIToggle>().value = false;

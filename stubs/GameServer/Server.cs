@@ -25,6 +25,9 @@ namespace GameServer
 		public int[] CoolTime = new int[2];
 		public JArray AbuseInfo = new JArray();
 		public HashSet<string> PaidTids = new HashSet<string>();
+		public int AttendDays, LastAttendDay;
+		public Dictionary<int, int> EventDates = new Dictionary<int, int>();
+		public List<JObject> Gifts = new List<JObject>();
 
 		public Dictionary<string, JObject> Table(int datatype)
 		{
@@ -86,7 +89,6 @@ namespace GameServer
 				{ "game/updatecooltime", UpdateCoolTime },
 				{ "game/abusingtime", (a, b, c) => { a.AbuseInfo.Add(b["ABUSE_INFO"]); return Ok(); } },
 				{ "friend/getlist", FriendList },
-				{ "event/getlist", EventList },
 				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
 			};
 			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
@@ -218,11 +220,12 @@ namespace GameServer
 				isNewAccount = account.DeviceID == deviceID ? 0 : 3;
 			account.DeviceID = deviceID;
 
+			int loginday = Attend(account);
 			string session = "SID=" + Guid.NewGuid().ToString("N");
 			sessions[session] = account.PlayerID;
 			context.Response.AddHeader("Set-Cookie", session + "; path=/");
 			return Ok("playerID", account.PlayerID, "isNewAccount", isNewAccount, "cash", account.Cash, "extra", 0,
-				"loginday", 1, "loginreward", new JArray(),
+				"loginday", loginday, "loginreward", AttendanceReward(loginday),
 				"coin", (int?)account.Player["coin"] ?? 0, "Exp", (int?)account.Player["Exp"] ?? 0, "frindPoint", (int?)account.Player["frindlyPoint"] ?? 0);
 		}
 
@@ -360,12 +363,6 @@ namespace GameServer
 			JObject me = Pick(account.Player, "lvl", "PlayerNM", "LandmarkLvl");
 			me["snsID"] = account.SnsID;
 			return Ok("FRIEND_INFO", friends, "GIFT_INFO", new JArray(), "INVITE_INFO", new JArray(), "PLAYER_INFO", new JArray(me));
-		}
-
-		JObject EventList(Account account, JToken req, HttpListenerContext context)
-		{
-			return Ok("serverTime", Now(), "postBoxCnt", 0, "COOP_CD", 0, "COOP_stat", 0, "COOP_start_DT", 0, "COOP_end_DT", 0,
-				"COOP_now_DT", Now(), "raid_CD", 0, "raid_stat", 0, "EVENT_BASE_INFO", new JArray(), "EVENT_INFO", new JArray());
 		}
 
 		// Patch host: the version file, the patch list, and the Documents bundle (a zip of the tables) with its MD5.
