@@ -196,7 +196,10 @@ public class AndroidManager : MonoBehaviour {
 	
 	public void quit() {
 		if(LocalDB.instance != null)
+		{
 			LocalDB.instance.SyncMissingData();
+			WWWManager.instance.ImmediateSync();
+		}
 		StartCoroutine( "quitCor" );
 	}
 	IEnumerator quitCor() {
