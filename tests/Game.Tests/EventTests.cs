@@ -141,6 +141,24 @@ namespace Game.Tests
 			}
 		}
 
+		// The server no longer knows the session (result 1): the event list ends in the session message.
+		[Fact]
+		public void AnEndedSessionStopsTheEventsWithTheMessage()
+		{
+			using (GameRun run = new GameRun())
+			{
+				AddEvent(run, 1, 4, "Welcome", Wheat);
+				run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+				run.Server.Accounts.Remove(run.Get(() => MyPlayerInfo.playerID));
+				CaptureDevice(run);
+				run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
+
+				Assert.Contains("Your session has ended.", Device(run));
+				Assert.DoesNotContain("EventNoticePanel", run.Screen());
+				Assert.Equal(EVENTSTATE.NONE, run.Get(() => EventManager.Instance.eEventState));
+			}
+		}
+
 		[Fact]
 		public void OptionsKeepSoundMusicNotificationsTooltipsAndLanguage()
 		{
