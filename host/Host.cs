@@ -17,7 +17,8 @@ public class Host
 	public Host(TextWriter output)
 	{
 		this.output = output;
-		AndroidNative.Output = output;
+		// What the game, the device and the SDKs print goes to the same screen.
+		Console.SetOut(output);
 	}
 
 	// Starts the game at the patch scene and runs until the title screen waits for the player.

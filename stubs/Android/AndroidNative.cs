@@ -164,11 +164,8 @@ public static class AndroidNative
 			go.SendMessage(method, arg);
 	}
 
-	// Where the device shows its lines: the host's screen.
-	public static System.IO.TextWriter Output = Console.Out;
-
 	internal static void Print(string line)
 	{
-		Output.WriteLine("[device] " + line);
+		Console.WriteLine("[device] " + line);
 	}
 }

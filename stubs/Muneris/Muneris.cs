@@ -53,7 +53,7 @@ namespace Muneris
 
 		internal static void Log(string line)
 		{
-			AndroidNative.Output.WriteLine("[Muneris] " + line);
+			Console.WriteLine("[Muneris] " + line);
 		}
 	}
 }

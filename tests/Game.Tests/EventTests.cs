@@ -28,17 +28,6 @@ namespace Game.Tests
 				: run.Get(() => MyPlayerInfo.GetInventoryItem(2, 80002) == null ? 0 : MyPlayerInfo.GetInventoryItem(2, 80002).cnt);
 		}
 
-		// What the device and the SDKs print (to standard output) from now on.
-		static void CaptureDevice(GameRun run)
-		{
-			run.Get(() => { StringWriter output = new StringWriter(); Console.SetOut(output); AppDomain.CurrentDomain.SetData("device", output); return 0; });
-		}
-
-		static string Device(GameRun run)
-		{
-			return run.Get(() => AppDomain.CurrentDomain.GetData("device").ToString());
-		}
-
 		static void OpenOptions(GameRun run)
 		{
 			Start(run);
@@ -150,10 +139,9 @@ namespace Game.Tests
 				AddEvent(run, 1, 4, "Welcome", Wheat);
 				run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
 				run.Server.Accounts.Remove(run.Get(() => MyPlayerInfo.playerID));
-				CaptureDevice(run);
-				run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
+				string device = run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
 
-				Assert.Contains("Your session has ended.", Device(run));
+				Assert.Contains("Your session has ended.", device);
 				Assert.DoesNotContain("EventNoticePanel", run.Screen());
 				Assert.Equal(EVENTSTATE.NONE, run.Get(() => EventManager.Instance.eEventState));
 			}
@@ -189,14 +177,12 @@ namespace Game.Tests
 			using (GameRun run = new GameRun())
 			{
 				OpenOptions(run);
-				CaptureDevice(run);
 				run.Do("click Button (Help)");
 				Assert.Contains("Coming soon", run.Screen());
 				run.Do("click PopupPanel(Clone)/Type0/Button (OK)", "click OptionContents/Button (OK)");
 				Assert.Contains("Game info | FAQ | Contact us | Delete account", run.Screen());
-				run.Do("click Button (FAQ)", "click GameInfoForMuneris/Button (Coupon)", "click Button (Support)", "click Button (More Games)");
+				string device = run.Do("click Button (FAQ)", "click GameInfoForMuneris/Button (Coupon)", "click Button (Support)", "click Button (More Games)");
 
-				string device = Device(run);
 				Assert.Contains("OpenURL: ", device);
 				Assert.Contains("type=faq", device);
 				Assert.Contains("[device] mail composer: " + run.Get(() => MyPlayerInfo.playerID) + ",", device);
