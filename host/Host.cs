@@ -219,9 +219,11 @@ public class Host
 		UICamera.currentTouch = new UICamera.MouseOrTouch { pos = point };
 		GameObject hit = Hit(point);
 		Input.SetMouseButton(0, true);
+		Input.SetTouches(new Touch(0, point, Vector2.zero, TouchPhase.Began));
 		UICamera.Notify(hit, "OnPress", true);
 		Engine.RunFrames(1);
 		Input.SetMouseButton(0, false);
+		Input.SetTouches(new Touch(0, point, Vector2.zero, TouchPhase.Ended));
 		UICamera.Notify(hit, "OnPress", false);
 		UICamera.Notify(hit, "OnClick", null);
 		UICamera.currentTouch = null;
@@ -235,6 +237,7 @@ public class Host
 		UICamera.currentTouch = new UICamera.MouseOrTouch { pos = from };
 		GameObject hit = Hit(from);
 		Input.SetMouseButton(0, true);
+		Input.SetTouches(new Touch(0, from, Vector2.zero, TouchPhase.Began));
 		UICamera.Notify(hit, "OnPress", true);
 		Engine.RunFrames(1);
 		for (int i = 1; i <= steps; i++)
@@ -243,10 +246,12 @@ public class Host
 			UICamera.currentTouch.delta = point - UICamera.currentTouch.pos;
 			UICamera.currentTouch.pos = point;
 			Input.mousePosition = point;
+			Input.SetTouches(new Touch(0, point, UICamera.currentTouch.delta, TouchPhase.Moved));
 			UICamera.Notify(hit, "OnDrag", UICamera.currentTouch.delta);
 			Engine.RunFrames(1);
 		}
 		Input.SetMouseButton(0, false);
+		Input.SetTouches(new Touch(0, to, Vector2.zero, TouchPhase.Ended));
 		UICamera.Notify(hit, "OnPress", false);
 		UICamera.currentTouch = null;
 		Run(FramesPerCommand);

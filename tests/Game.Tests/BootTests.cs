@@ -13,7 +13,7 @@ namespace Game.Tests
 		}
 
 		// The new player's way in: the patch ends, the guest button, the loading, the login.
-		public static void NewPlayer(GameRun run)
+		internal static void NewPlayer(GameRun run)
 		{
 			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
 		}
