@@ -1609,7 +1609,7 @@ public class Character
 			QUEST_INFO curQuest 						= MyPlayerInfo.GetQuest(this.questList[0]);
 			T_Quest curQuestData						= DB.instance.GetT_Quest(curQuest.questCD.ToString());
 			
-			curQuest.questStatus						= 2;
+			curQuest.questStatus						= (int)QUEST_STATUS.PROGRESS_READY;
 			
 			if (curQuestData.Type == 3)
 			{

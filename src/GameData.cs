@@ -1125,7 +1125,7 @@ public struct QUEST_STATUS
     public const int END = 7;
     // added with chosen values: START a new quest a pet holds, READY the intro quest before it starts,
     // SAVE the first accepted status, PROGRESS_IP an item goal lost again, COMPLETE goals met
-    public const int READY = INTRO_READY;
+    public const int READY = PROGRESS_READY;
     public const int START = PET;
     public const int SAVE = PROGRESS;
     public const int PROGRESS_IP = PROGRESS_IDENTIFIED;

@@ -1,0 +1,130 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Q1-Q5: quests, the tutorial, the intro story, level-up, the story book.
+	public class QuestTests
+	{
+		// A new player skips the intro story; the first (tutorial) quest's dialogue opens.
+		static GameRun NewPlayerPastIntro()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 10");
+			return run;
+		}
+
+		// Accepts the first quest, plants (the farm's production event), and takes the rewards.
+		static void FinishFirstQuest(GameRun run)
+		{
+			run.Do("click Dialogue", "click Quest Main Accept");
+			run.Get(() => { MainUIScript_NGUI.instance.CheckQuestProgress(QUEST_COMPLETE_TYPE.PRODUCTION, 99001); return 0; });
+			run.Do("wait 1", "click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept");
+		}
+
+		[Fact]
+		public void IntroStoryPlaysOverPlayer18sFarmAndEndsOnTheOwnFarm()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+				Assert.Contains("IntroPanel_NGUI(Clone): A witch found an empty farm.", run.Screen());
+				Assert.Equal(18, run.Get(() => FriendPlayerInfo.playerID));
+				Assert.Equal(SCENE_STATUS.INTRO_SCENE, run.Get(() => SceneManager.instance.sceneStatus));
+
+				Assert.Contains("Skip the story?", run.Do("click Button (Skip)"));
+				run.Do("click Button (Cancel)", "wait 45");
+
+				Assert.Equal(1, run.Get(() => PlayerPrefs.GetInt("intro")));
+				Assert.Equal(SCENE_STATUS.MY_SCENE, run.Get(() => SceneManager.instance.sceneStatus));
+				Assert.DoesNotContain("IntroPanel_NGUI", run.Screen());
+				Assert.Contains("Hello PET_", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void FirstQuestIsAcceptedCompletedAndRewarded()
+		{
+			using (GameRun run = NewPlayerPastIntro())
+			{
+				Assert.Contains("Plant wheat on a field. | 0/1 | Accept", run.Do("click Dialogue"));
+				run.Do("click Quest Main Accept");
+				Assert.Equal(QUEST_STATUS.PROGRESS, run.Get(() => MyPlayerInfo.GetQuest(20001).questStatus));
+				Assert.Contains("In progress", run.Screen());
+
+				run.Get(() => { MainUIScript_NGUI.instance.CheckQuestProgress(QUEST_COMPLETE_TYPE.PRODUCTION, 99001); return 0; });
+				Assert.Contains("1/1 | Done | Complete", run.Do("wait 1"));
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept");
+
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20001).questStatus));
+				Assert.Equal(550, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(5, run.Get(() => MyPlayerInfo.playerInfo.Exp));
+				Assert.Equal(5, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
+				// the next quest waits in a HUD slot
+				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(20002).questStatus));
+				Assert.Contains("New quest", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void SecondQuestLevelsThePlayerUpWithTheLevelRewards()
+		{
+			using (GameRun run = NewPlayerPastIntro())
+			{
+				FinishFirstQuest(run);
+				// the player holds the 2 items the quest asks for: its goal is met on reading it
+				Assert.Contains("Bring 2 wheat. | 2/2 | Done", run.Do("click 20002", "click Dialogue"));
+				run.Do("click Quest Main Accept", "click 20002", "click Quest Sub Accept", "wait 1");
+
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20002).questStatus));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.lvl));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.Exp));
+				Assert.Equal(700, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "85000")));
+				Assert.Contains("LevelupPanel_NGUI(Clone): Level 2!", run.Screen());
+				Assert.Contains("You reached level 2!", run.Screen());
+
+				run.Do("click PopupPanel(Clone)/Event/Button (OK)", "click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)");
+				Assert.DoesNotContain("LevelupPanel_NGUI", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void TutorialStartsWithTheFirstQuestAndResumesAfterARestart()
+		{
+			using (GameRun run = NewPlayerPastIntro())
+			{
+				run.Do("click Dialogue", "click Quest Main Accept");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.tutorial));
+				Assert.Equal((int)TUTORIAL_STEP.STEP_0_0, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Contains("TutorialPanel_NGUI(Clone): Puppy | Let me show you around.", run.Screen());
+
+				run.Do("click Dialogue", "click Dialogue", "wait 3");
+				Assert.Equal((int)TUTORIAL_STEP.STEP_0_2, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.True(run.Get(() => SceneManager.instance.villainManager.GetVillain(1) != null));
+				run.Do("click Dialogue", "click Dialogue");
+				Assert.Equal((int)TUTORIAL_STEP.STEP_0_3, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Contains("Tap the field.", run.Screen());
+
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Equal((int)TUTORIAL_STEP.STEP_0_0, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Contains("TutorialPanel_NGUI(Clone): Puppy | Let me show you around.", run.Screen());
+			}
+		}
+
+		// StoryBookScript is empty: the panel opens (full screen, so taps on the farm no longer reach it).
+		[Fact]
+		public void StoryBookOpens()
+		{
+			using (GameRun run = NewPlayerPastIntro())
+			{
+				run.Do("click Dialogue", "click Quest Main Accept", "click Button (Story Book)");
+				Assert.True(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
+				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") != null));
+				Assert.True(run.Get(() => UIManagerScript.instance.HaveFullScreenPanel()));
+			}
+		}
+	}
+}
