@@ -1,3 +1,5 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -124,6 +126,90 @@ namespace Game.Tests
 				Assert.True(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
 				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") != null));
 				Assert.True(run.Get(() => UIManagerScript.instance.HaveFullScreenPanel()));
+			}
+		}
+
+		// A returning player (on the server) past the tutorial quests, with 3 wheat, an extra quest waiting for a pet
+		// (30001: give 3 wheat for 30 coins, 5 exp and a balloon) and the pocket items given; the device showed the intro.
+		static GameRun PlayerPastTheTutorialQuests(int pocketSlots, params int[] pocketItems)
+		{
+			GameRun run = new GameRun();
+			string device = run.Get(() => SystemInfo.deviceUniqueIdentifier);
+			GameServer.Account farm = run.Server.Accounts[18];
+			GameServer.Account me = new GameServer.Account { PlayerID = 5000, LoginID = device, Pwd = device, DeviceID = device, Initialized = true,
+				Player = (JObject)farm.Player.DeepClone() };
+			me.Player["invenMax"] = "[8," + pocketSlots + ",5,0,0,0]";
+			foreach (int datatype in new[] { 3, 4, 5 })
+				foreach (var row in farm.Table(datatype))
+					me.Table(datatype)[row.Key] = (JObject)row.Value.DeepClone();
+			foreach (int quest in new[] { 20001, 20002, 20009, 20010, 20018 })
+				me.Table(7)[quest.ToString()] = new JObject { ["questCD"] = quest, ["questStatus"] = QUEST_STATUS.END };
+			me.Table(7)["30001"] = new JObject { ["questCD"] = 30001, ["questStatus"] = QUEST_STATUS.START };
+			foreach (int item in new[] { 80001 }.Concat(pocketItems))
+				me.Table(2)[item + "/2"] = new JObject { ["PlayerID"] = me.PlayerID, ["CD"] = item, ["CD_type"] = 2, ["cnt"] = item == 80001 ? 3 : 1 };
+			run.Server.Accounts[me.PlayerID] = me;
+			run.Get(() => { PlayerPrefs.SetInt("intro", 1); return 0; });
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+			return run;
+		}
+
+		// A pet of the farm holds the extra quest; a tap on the pet hands it out.
+		static string TakeQuestFromPet(GameRun run)
+		{
+			return run.Do("click Pet_Puppy_Prefab(Clone)", "click Dialogue");
+		}
+
+		[Fact]
+		public void QuestPetHandsOutADeliveryQuestThatThePlayerGivesUp()
+		{
+			using (GameRun run = PlayerPastTheTutorialQuests(5))
+			{
+				Assert.Equal(1, run.Get(() => SceneManager.instance.characterManager.GetExtraQuestTotalCount()));
+				Assert.Contains("Witch! Could you spare 3 wheat?", run.Do("click Pet_Puppy_Prefab(Clone)"));
+				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(30001).questStatus));
+
+				Assert.Contains("Give 3 wheat. | 3/3 | Done", run.Do("click Dialogue"));
+				Assert.Contains("Give up", run.Do("click Quest Sub Cancel"));
+				run.Do("click PopupPanel(Clone)/Type1/Button (OK)");
+
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(30001).questStatus));
+				Assert.Equal(3, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
+				Assert.Equal(1000, run.Get(() => MyPlayerInfo.playerInfo.coin));
+			}
+		}
+
+		[Fact]
+		public void DeliveryQuestTakesTheItemsItAsksFor()
+		{
+			using (GameRun run = PlayerPastTheTutorialQuests(5))
+			{
+				TakeQuestFromPet(run);
+				run.Do("click Quest Sub Accept");
+				Assert.Equal(QUEST_STATUS.COMPLETE, run.Get(() => MyPlayerInfo.GetQuest(30001).questStatus));
+				Assert.Contains("Complete!", run.Screen());
+
+				run.Do("click 30001", "click Quest Sub Accept");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(30001).questStatus));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "88101")));
+				Assert.Equal(1030, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(5, run.Get(() => MyPlayerInfo.playerInfo.Exp));
+			}
+		}
+
+		[Fact]
+		public void FullPocketKeepsTheQuestOpenWithoutRewards()
+		{
+			using (GameRun run = PlayerPastTheTutorialQuests(4, 85000, 88004, 88102, 88205))
+			{
+				TakeQuestFromPet(run);
+				run.Do("click Quest Sub Accept", "click 30001");
+				Assert.Contains("Your pocket is full.", run.Do("click Quest Sub Accept"));
+
+				Assert.Equal(QUEST_STATUS.COMPLETE, run.Get(() => MyPlayerInfo.GetQuest(30001).questStatus));
+				Assert.Equal(3, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
+				Assert.Equal(1000, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.Exp));
 			}
 		}
 	}
