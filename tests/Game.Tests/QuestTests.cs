@@ -107,7 +107,7 @@ namespace Game.Tests
 				Assert.True(run.Get(() => SceneManager.instance.villainManager.GetVillain(1) != null));
 				run.Do("click Dialogue", "click Dialogue");
 				Assert.Equal((int)TUTORIAL_STEP.STEP_0_3, run.Get(() => TUTORIAL_TABLE.step));
-				Assert.Contains("Tap the field.", run.Screen());
+				Assert.Contains("Tap the villain.", run.Screen());
 
 				run.Restart();
 				run.Do("click Button (Start)", "wait 10");
