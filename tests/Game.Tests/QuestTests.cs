@@ -111,6 +111,7 @@ namespace Game.Tests
 
 				run.Restart();
 				run.Do("click Button (Start)", "wait 10");
+				Assert.Equal(QUEST_STATUS.PROGRESS, run.Get(() => MyPlayerInfo.GetQuest(20001).questStatus));
 				Assert.Equal((int)TUTORIAL_STEP.STEP_0_0, run.Get(() => TUTORIAL_TABLE.step));
 				Assert.Contains("TutorialPanel_NGUI(Clone): Puppy | Let me show you around.", run.Screen());
 			}
