@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// P1-P8: the pet book, care, info, upgrade, sale, collection rewards, promotion and the working board.
+	public class PetTests
+	{
+		const string Row = "PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/0";
+
+		// A new player on the farm's main screen with the pet book open to them (quest 20010 done).
+		static GameRun MainScreen()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 3");
+			run.Get(() => { MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20010, questStatus = (int)QUEST_STATUS.END }); return 0; });
+			return run;
+		}
+
+		static int FirstPet(GameRun run, string field)
+		{
+			return run.Get(() => MyPlayerInfo.pet.Values.OrderBy(p => p.seqno).Select(p => new Dictionary<string, int> {
+				{ "status", p.petstatus }, { "hp", p.pethp }, { "cd", int.Parse(p.petCD) }, { "seq", p.seqno } }).First())[field];
+		}
+
+		// A second pet, a kitten in the book (as a hatched egg gives one), synced to the server.
+		static int AddKitten(GameRun run)
+		{
+			int seq = run.Get(() => { PET_INFO kitten = new PET_INFO(DB.instance.GetT_Pet("30002")); MyPlayerInfo.AddPet(kitten); return kitten.seqno; });
+			run.Do("wait 21");
+			return seq;
+		}
+
+		[Fact]
+		public void PetBookPutsThePetAwayAndCallsItOut()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Pet Book");
+				Assert.Contains("Puppy | Outside | (Love 10/17) | Lv.1", run.Screen());
+
+				run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)");
+				Assert.Equal(PET_STATUS.BOOK, FirstPet(run, "status"));
+				Assert.Contains("Puppy | In the book", run.Screen());
+				Assert.Equal(0, run.Get(() => SceneManager.instance.characterManager.characterDictionary.Count));
+
+				run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)");
+				Assert.Equal(PET_STATUS.RIDING, FirstPet(run, "status"));
+				Assert.DoesNotContain("PetBookPanel_NGUI", run.Screen());
+				Assert.Contains("Pet_Puppy_Prefab(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void CallingOutNeedsRoomForTheHappyPoints()
+		{
+			using (GameRun run = MainScreen())
+			{
+				AddKitten(run);
+				run.Do("click Pet Book", "click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1", "click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1/Btn Transform/Button (OK)");
+				Assert.Contains("Not enough happy points.", run.Screen());
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.pet.Values.Count(p => p.petstatus == PET_STATUS.RIDING)));
+			}
+		}
+
+		[Fact]
+		public void CareHealsThePetForFriendlyPoints()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Pet Book", "click Tab (Love)", "click " + Row, "click " + Row + "/Btn Transform/Button (OK)");
+				Assert.Equal(11, FirstPet(run, "hp"));
+				Assert.Equal(99, run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint));
+				Assert.Contains("(Love 11/17)", run.Screen());
+
+				run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint = 0);
+				string shown = run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)");
+				Assert.Equal(11, FirstPet(run, "hp"));
+				Assert.Contains("PopupPanel", shown);
+			}
+		}
+
+		[Fact]
+		public void UpgradeEvolvesAFullLevelPetForCoins()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Get(() => { PET_INFO pet = MyPlayerInfo.pet.Values.First(); pet.petlvl = 10; MyPlayerInfo.AddPet(pet); return 0; });
+				run.Do("click Pet Book", "click Tab (Upgrade)", "click " + Row, "click " + Row + "/Btn Transform/Button (OK)", "click Button (OK)", "wait 4");
+
+				Assert.Equal(30003, FirstPet(run, "cd"));
+				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Contains("EffectPanel_NGUI(Clone)", run.Screen());
+				run.Do("click EffectPanel_NGUI(Clone)/Result/Button (OK)");
+				Assert.DoesNotContain("EffectPanel_NGUI", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void SellingAPetPaysItsPrice()
+		{
+			using (GameRun run = MainScreen())
+			{
+				string shown = run.Do("click Pet Book", "click Tab (Sell)", "click " + Row, "click " + Row + "/Btn Transform/Button (OK)", "click Button (OK)");
+				Assert.Contains("You must keep at least one pet.", shown);
+
+				run.Do("click Button (OK)");
+				AddKitten(run);
+				run.Do("click Tab (All)", "click Tab (Sell)", "click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1",
+					"click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1/Btn Transform/Button (OK)", "click Button (OK)");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.pet.Count));
+				Assert.Equal(30001, FirstPet(run, "cd"));
+				Assert.Equal(600, run.Get(() => MyPlayerInfo.playerInfo.coin));
+			}
+		}
+
+		[Fact]
+		public void APetWorkingForAFriendIsNotSold()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int kitten = AddKitten(run);
+				int player = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.WorkingPets[player] = new List<JObject> { new JObject { ["petseq"] = kitten, ["WORK_type"] = 5 } };
+				run.Do("click Pet Book", "click Tab (Sell)", "click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1",
+					"click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1/Btn Transform/Button (OK)", "click Button (OK)");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Count));
+				Assert.Equal(500, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Contains("PopupPanel", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void ACompleteCollectionPaysItsRewardOnce()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int player = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.PetsCollected[player] = new HashSet<int> { 30000, 30002, 30003 };
+				run.Do("click Pet Book", "click Tab (Collection)");
+				Assert.Contains("Golden Puppy | Puppy | Kitten | Unicorn", run.Screen());
+
+				run.Do("click PetBookPanel_NGUI(Clone)/Panel (UI)/Collection List/UIGrid/0");
+				Assert.Equal(600, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Contains(30001, run.Server.CollectionsRewarded[player]);
+				run.Do("click PetBookPanel_NGUI(Clone)/Panel (UI)/Collection List/UIGrid/0");
+				Assert.Equal(600, run.Get(() => MyPlayerInfo.playerInfo.coin));
+			}
+		}
+	}
+}
