@@ -83,6 +83,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PetInfoRenamesThePetAndSendsItToTheBook()
+		{
+			using (GameRun run = MainScreen())
+			{
+				// the first tap takes the pet's gift, the second opens its info
+				run.Do("click Pet_Puppy_Prefab(Clone)", "click Pet_Puppy_Prefab(Clone)");
+				Assert.Contains("PetInfoPanel_NGUI(Clone): 0% | Lv.1 | 0% | HP 10/17 | Happy points | 5", run.Screen());
+
+				run.Do("type PetNameInput Rex");
+				Assert.Equal("Rex", run.Get(() => MyPlayerInfo.pet.Values.First().petName));
+				run.Do("type PetNameInput \u2600");
+				Assert.Equal("Rex", run.Get(() => MyPlayerInfo.pet.Values.First().petName));
+
+				run.Do("click Button (Star)");
+				Assert.Equal(PET_STATUS.BOOK, FirstPet(run, "status"));
+				Assert.DoesNotContain("PetInfoPanel_NGUI", run.Screen());
+				Assert.DoesNotContain("Pet_Puppy_Prefab", run.Screen());
+			}
+		}
+
+		[Fact]
 		public void UpgradeEvolvesAFullLevelPetForCoins()
 		{
 			using (GameRun run = MainScreen())
