@@ -70,8 +70,10 @@ namespace GameServer
 		[Route("game/getworkboard")]
 		JObject WorkBoard(Account account, JToken req, HttpListenerContext context)
 		{
+			// The player's own raid and co-op as none open (the raid and co-op areas keep those).
 			return Ok("workingpetlist", new JArray(Working(account.PlayerID).Select(w => w.DeepClone())),
-				"mycoopinfo", JValue.CreateNull(), "myraidinfo", JValue.CreateNull());
+				"mycoopinfo", new JObject { ["COOP_CD"] = 0, ["stat"] = 0, ["joinlist"] = new JArray() },
+				"myraidinfo", new JObject { ["raid_CD"] = 0, ["stat"] = 0, ["playerID"] = account.PlayerID, ["joinlist"] = new JArray() });
 		}
 	}
 }

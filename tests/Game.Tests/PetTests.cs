@@ -170,5 +170,27 @@ namespace Game.Tests
 				Assert.Equal(600, run.Get(() => MyPlayerInfo.playerInfo.coin));
 			}
 		}
+
+		[Fact]
+		public void WorkingBoardShowsThePetInAFriendsRaidAndVisitsThem()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int player = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.WorkingPets[player] = new List<JObject> { new JObject { ["WORK_CD"] = 10001, ["WORK_type"] = 3, ["WORK_stat"] = 3,
+					["ownerID"] = 18, ["ownerNM"] = "Anna", ["ownerlvl"] = 12, ["petseq"] = FirstPet(run, "seq"), ["petCD"] = 30001 } };
+				run.Do("click Button (Work Board)");
+				Assert.Contains("Big Crow | Lv.12 Anna", run.Screen());
+				Assert.Contains("Lv.1 Puppy", run.Screen());
+
+				// the friend's row is the second of two rows of one name, which the host's click can't tell apart
+				run.Get(() => { UICamera.Notify(UnityEngine.GameObject.Find("WorkingBoardPanel_NGUI(Clone)/List/UIGrid").transform.GetChild(1).gameObject, "OnClick", null); return 0; });
+				run.Do("wait 1");
+				Assert.Contains("Visit Lv.12 Anna?", run.Screen());
+				run.Do("click Button (OK)", "wait 5");
+				Assert.Equal(18, run.Get(() => FriendPlayerInfo.playerID));
+				Assert.DoesNotContain("WorkingBoardPanel_NGUI", run.Screen());
+			}
+		}
 	}
 }
