@@ -192,5 +192,30 @@ namespace Game.Tests
 				Assert.DoesNotContain("WorkingBoardPanel_NGUI", run.Screen());
 			}
 		}
+
+		[Fact]
+		public void PromotionFeedsItemsToAPetForCoins()
+		{
+			using (GameRun run = MainScreen())
+			{
+				// the magic bag's PROMOTE row (W12) opens the panel
+				run.Get(() => { UIManagerScript.instance.ShowPanel(UI_PANEL.MAGICBAG_PROMOTE_PANEL); return 0; });
+				string shown = run.Do("wait 1", "click Button (Compose)");
+				Assert.Contains("PopupPanel(Clone): Warning", shown);
+
+				run.Do("click Button (OK)", "click Button (Pet)", "click PetListPanel_NGUI(Clone)/List/UIGrid/0", "click PetListPanel_NGUI(Clone)/List/UIGrid/0/Btn Transform/Button (OK)");
+				Assert.Contains("Lv.1 | Puppy | EXP needed | 10 | EXP gained | 0 | Price | 100", run.Screen());
+				// the item picker (I5) hands the chosen material to the panel
+				run.Get(() => { UnityEngine.GameObject.Find("MagicBagPromote Controller").SendMessage("SetSlotInfo", new ITEM_BUY_INFO { item = DB.instance.GetT_Item("88102"), count = 1 }); return 0; });
+				Assert.Contains("EXP gained | 20", run.Screen());
+
+				run.Do("click Button (Compose)", "wait 10");
+				Assert.Contains("Promotion done! | EXP gained : 20Exp | Level 2Lv", run.Screen());
+				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "88102")));
+				run.Do("click Button (Confirm)");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Values.First().petlvl));
+			}
+		}
 	}
 }
