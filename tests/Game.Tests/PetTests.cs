@@ -76,9 +76,9 @@ namespace Game.Tests
 				Assert.Contains("(Love 11/17)", run.Screen());
 
 				run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint = 0);
-				string shown = run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)");
+				run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)");
 				Assert.Equal(11, FirstPet(run, "hp"));
-				Assert.Contains("PopupPanel", shown);
+				Assert.Contains("You do not have enough hearts.", run.Screen());
 			}
 		}
 
@@ -120,6 +120,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void UpgradeWithoutTheCoinsKeepsThePet()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Get(() => { PET_INFO pet = MyPlayerInfo.pet.Values.First(); pet.petlvl = 10; MyPlayerInfo.AddPet(pet); MyPlayerInfo.playerInfo.coin = 50; return 0; });
+				run.Do("click Pet Book", "click Tab (Upgrade)", "click " + Row, "click " + Row + "/Btn Transform/Button (OK)", "click Button (OK)", "wait 4");
+
+				Assert.Equal(30001, FirstPet(run, "cd"));
+				Assert.Contains("You do not have enough coins.", run.Screen());
+			}
+		}
+
+		[Fact]
 		public void SellingAPetPaysItsPrice()
 		{
 			using (GameRun run = MainScreen())
@@ -149,7 +162,7 @@ namespace Game.Tests
 					"click PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/1/Btn Transform/Button (OK)", "click Button (OK)");
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Count));
 				Assert.Equal(500, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Contains("PopupPanel", run.Screen());
+				Assert.Contains("This pet is busy and cannot be sold.", run.Screen());
 			}
 		}
 
@@ -200,8 +213,8 @@ namespace Game.Tests
 			{
 				// the magic bag's PROMOTE row (W12) opens the panel
 				run.Get(() => { UIManagerScript.instance.ShowPanel(UI_PANEL.MAGICBAG_PROMOTE_PANEL); return 0; });
-				string shown = run.Do("wait 1", "click Button (Compose)");
-				Assert.Contains("PopupPanel(Clone): Warning", shown);
+				run.Do("wait 1", "click Button (Compose)");
+				Assert.Contains("Choose a pet first.", run.Screen());
 
 				run.Do("click Button (OK)", "click Button (Pet)", "click PetListPanel_NGUI(Clone)/List/UIGrid/0", "click PetListPanel_NGUI(Clone)/List/UIGrid/0/Btn Transform/Button (OK)");
 				Assert.Contains("Lv.1 | Puppy | EXP needed | 10 | EXP gained | 0 | Price | 100", run.Screen());
