@@ -1,0 +1,99 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	// I1-I6: inventory, pocket, market.
+	public class InventoryTests
+	{
+		// A new player on the farm's main screen: 500 coins, 3 wheat and a flower pot in an inventory of 8.
+		static GameRun MainScreen()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+			return run;
+		}
+
+		[Fact]
+		public void InventorySellsWheatForCoins()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Inventory", "click Button (Tab 1)", "click Grid (Inventory)/1", "click Grid (Inventory)/1/Button (Item Btn)");
+				Assert.Contains("Sell Wheat? | 1/3", run.Screen());
+				run.Do("press Button (Plus)", "release Button (Plus)", "click Button (OK)");
+
+				Assert.Equal(504, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "80001")));
+				Assert.Contains("InventoryPanel_NGUI(Clone): 100 | 504", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void InventoryExtendsBySlotForCoinsUntilTheCoinsRunOut()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Inventory", "click Grid (Inventory)/8", "click Grid (Inventory)/8/Button (Item Btn)");
+				Assert.Equal(9, run.Get(() => MyPlayerInfo.playerInfo.InvenMax[0]));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.coin));
+
+				run.Do("click Grid (Inventory)/9", "click Grid (Inventory)/9/Button (Item Btn)");
+				Assert.Equal(9, run.Get(() => MyPlayerInfo.playerInfo.InvenMax[0]));
+				Assert.Contains("Not enough coins", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void MarketBuysItemsWithCoins()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Market");
+				Assert.Contains("MarketPanel_NGUI(Clone): 500 | 0 | Bakery", run.Screen());
+				run.Do("click Grid (Market)/2", "press Button (Plus)", "release Button (Plus)", "click Button (OK)");
+
+				Assert.Equal(340, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "82001")));
+				Assert.Contains("MarketPanel_NGUI(Clone): 340", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void MarketCashItemIsPaidOnTheServer()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Market", "click SPECIAL", "click Grid (Market)/2");
+				Assert.Contains("Not enough gems", run.Screen());
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88103")));
+
+				// The player holds 1000 gems on both sides: the server takes 999 and the seed arrives.
+				int player = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.Accounts[player].Cash = 1000;
+				run.Get(() => MyPlayerInfo.playerInfo.cash_money = 1000);
+				run.Do("click Button (OK)", "click SPECIAL", "click Grid (Market)/2", "click Button (OK)", "wait 2");
+				Assert.Equal(1, run.Server.Accounts[player].Cash);
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88103")));
+
+				// The game thinks it still has 1000 but the server refuses: no seed.
+				run.Get(() => MyPlayerInfo.playerInfo.cash_money = 1000);
+				run.Do("click SPECIAL", "click Grid (Market)/2", "click Button (OK)", "wait 2");
+				Assert.Equal(1, run.Server.Accounts[player].Cash);
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88103")));
+			}
+		}
+
+		[Fact]
+		public void MarketCashPackIsNotPaidByTheStore()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Market", "click SPECIAL", "click Grid (Market)/0", "wait 2");
+
+				Assert.Contains("The purchase failed.", run.Screen());
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+				Assert.Equal(0, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+			}
+		}
+	}
+}
