@@ -44,6 +44,74 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GiftBoxGivesItsItemGroup()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Inventory", "click Grid (Inventory)/4", "click Grid (Inventory)/4/Button (Item Btn)", "wait 2");
+
+				// The seeded roll of item group 1 gives its 100 coins.
+				Assert.Contains("Coins  + 100", run.Screen());
+				Assert.Equal(600, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88205")));
+			}
+		}
+
+		[Fact]
+		public void EggPiecesMixIntoAnEggOnlyWhenThereAreEnough()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Inventory", "click Grid (Inventory)/3", "click Grid (Inventory)/3/Button (Item Btn)");
+				Assert.Contains("2/3", run.Screen());
+				run.Do("click Egg Piece/Button (OK)", "wait 2");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88004")));
+
+				run.Get(() => { MyPlayerInfo.UpdateInventoryItemCnt(OBJECT_KIND.ITEM, DB.instance.GetT_Item("88004"), 1); return 0; });
+				run.Do("click Egg Piece/Button (Cancel)", "click Grid (Inventory)/3", "click Grid (Inventory)/3/Button (Item Btn)", "click Egg Piece/Button (OK)", "wait 2");
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88004")));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "85000")));
+			}
+		}
+
+		[Fact]
+		public void EggHatchesForFriendlyPoints()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Inventory", "click Grid (Inventory)/2", "click Grid (Inventory)/2/Button (Item Btn)", "click Button (OK)", "wait 5");
+
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Count));
+				Assert.Equal(90, run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "85000")));
+				Assert.Contains("EffectPanel_NGUI(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void EggHatchesForCashWhenFriendlyPointsRunShort()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint = 5);
+				run.Do("click Inventory", "click Grid (Inventory)/2", "click Grid (Inventory)/2/Button (Item Btn)", "click Button (OK)");
+				Assert.Contains("Not enough hearts. Hatch with gems?", run.Screen());
+				run.Do("click Button (OK)", "click Button (OK)");
+				Assert.Contains("Not enough gems", run.Screen());
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.pet.Count));
+
+				int player = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.Accounts[player].Cash = 100;
+				run.Get(() => MyPlayerInfo.playerInfo.cash_money = 100);
+				run.Do("click Button (OK)", "key back", "click Inventory", "click Grid (Inventory)/2", "click Grid (Inventory)/2/Button (Item Btn)",
+					"click Button (OK)", "click Button (OK)", "click Button (OK)", "wait 5");
+				Assert.Equal(95, run.Server.Accounts[player].Cash);
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Count));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "85000")));
+			}
+		}
+
+		[Fact]
 		public void MarketBuysItemsWithCoins()
 		{
 			using (GameRun run = MainScreen())
