@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Shows how the selected item is made. It uses the product panel for PRODUCT entries and the
-/// ingredient panel for MIXER entries. mixInfoList is a back-stack of production keys viewed.
+/// ingredient panel for MIX entries. mixInfoList is a back-stack of production keys viewed.
 /// </summary>
 public class ItemInfoScript_NGUI : MonoBehaviour {
 	public GameObject itemInfoPanel;
@@ -52,13 +52,13 @@ public class ItemInfoScript_NGUI : MonoBehaviour {
 			
 			T_Production production = enu.Current.Value;
 			
-			if(production != null && production.Type == (int)ITEM_TYPE.PRODUCT && production.ProItem.key == curItem)
+			if(production != null && production.Type == PRODUCTION_TYPE.PRODUCT && production.ProItem.key == curItem)
 			{
 				mixInfoList.Add(production.KeyIndex);
 				ShowProductInfo(production.KeyIndex);
 				return;
 			}
-			else if(production != null && production.Type == (int)ITEM_TYPE.MIXER && production.ProItem.key == curItem)
+			else if(production != null && production.Type == PRODUCTION_TYPE.MIX && production.ProItem.key == curItem)
 			{
 				mixInfoList.Add(production.KeyIndex);
 				ShowMixInfo(production.KeyIndex);
@@ -86,13 +86,13 @@ public class ItemInfoScript_NGUI : MonoBehaviour {
 			
 			T_Production production = enu.Current.Value;
 			
-			if(production != null && production.Type == (int)ITEM_TYPE.PRODUCT && production.ProItem.key == curItem)
+			if(production != null && production.Type == PRODUCTION_TYPE.PRODUCT && production.ProItem.key == curItem)
 			{
 				mixInfoList.Add(production.KeyIndex);
 				ShowProductInfo(production.KeyIndex);
 				return;
 			}
-			else if(production != null && production.Type == (int)ITEM_TYPE.MIXER && production.ProItem.key == curItem)
+			else if(production != null && production.Type == PRODUCTION_TYPE.MIX && production.ProItem.key == curItem)
 			{
 				mixInfoList.Add(production.KeyIndex);
 				ShowMixInfo(production.KeyIndex);
@@ -226,9 +226,9 @@ public class ItemInfoScript_NGUI : MonoBehaviour {
 			
 			T_Production production = DB.instance.GetT_Production(key);
 			
-			if(production != null && production.Type == (int)ITEM_TYPE.PRODUCT)
+			if(production != null && production.Type == PRODUCTION_TYPE.PRODUCT)
 				ShowProductInfo(key);
-			if(production != null && production.Type == (int)ITEM_TYPE.MIXER)
+			if(production != null && production.Type == PRODUCTION_TYPE.MIX)
 				ShowMixInfo(key);
 		}
 	}
