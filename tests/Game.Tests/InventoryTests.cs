@@ -112,6 +112,63 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PocketSellsSnacksForCoins()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Pocket", "click Button (Tab 1)", "click Grid (Pocket)/0", "click Grid (Pocket)/0/Button (Item Btn)", "click Button (OK)");
+
+				Assert.Equal(510, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88102")));
+				Assert.Contains("PocketPanel_NGUI(Clone): 100 | 510", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void ItemInfoShowsTheRecipeAndItsMaterialsRecipe()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Market", "click Grid (Market)/2", "click Button (OK)", "click Button (Close)",
+					"click Pocket", "click Grid (Pocket)/0", "click Grid (Pocket)/0/Button (Item Btn)");
+				Assert.Contains("ItemInfoPanel_NGUI(Clone): Magic potion | Magic workshop | 0/1 | Bread", run.Screen());
+
+				run.Do("click Info Icon1");
+				Assert.Contains("ItemInfoPanel_NGUI(Clone): Bread | Bakery", run.Screen());
+				run.Do("click Button (Back)");
+				Assert.Contains("ItemInfoPanel_NGUI(Clone): Magic potion", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void ItemListPicksAPocketItemAndItsAmount()
+		{
+			using (GameRun run = MainScreen())
+			{
+				// As the pet promote panel's material button opens it.
+				run.Get(() => { UIManagerScript.instance.ShowPanel(UI_PANEL.ITEMLIST_PANEL, false); return 0; });
+				run.Do("wait 1", "click Grid (Item List)/0", "click Grid (Item List)/0/Button (Item Btn)", "press Button (Plus)", "release Button (Plus)");
+
+				Assert.Contains("Use Pet snack? | 2/2 | EXP gained", run.Screen());
+				Assert.Equal("88102", run.Get(() => MainUIScript_NGUI.instance.SelectItem));
+			}
+		}
+
+		[Fact]
+		public void MarketRefusesAnItemThePocketHasNoRoomFor()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Get(() => MyPlayerInfo.playerInfo.InvenMax[1] = 1);
+				run.Do("click Market", "click Grid (Market)/2", "click Button (OK)");
+
+				Assert.Equal(500, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "82001")));
+				Assert.Contains("PopupPanel(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
 		public void MarketBuysItemsWithCoins()
 		{
 			using (GameRun run = MainScreen())
