@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -180,6 +181,23 @@ namespace Game.Tests
 				Assert.Equal(340, run.Get(() => MyPlayerInfo.playerInfo.coin));
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "82001")));
 				Assert.Contains("MarketPanel_NGUI(Clone): 340", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void MarketObjectIsPaidWhenPlaced()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Market", "click Grid (Market)/0");
+				Assert.Equal(OBJECT_INSTALL_TYPE.BUY, run.Get(() => MainUIScript_NGUI.instance.objectInstallType));
+
+				// The player drags the bakery onto free open ground (tile 10,42).
+				run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
+				run.Do("wait 1", "click Button (OK)", "wait 1");
+
+				Assert.Equal(200, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetSameKindDeployCount("12000")));
 			}
 		}
 
