@@ -186,7 +186,6 @@ public class MarketScript_NGUI : MonoBehaviour
 
 	void BuyItemCallBack(int data) {
 		MyPlayerInfo.UpdateInventoryItemCnt((int)OBJECT_KIND.ITEM, buyInfo.item, data);
-		GameManager.instance.PlayEffectSound("SE_UI_Buy");
 		UpdateMoney();
 		UpdateMarketPanel();
 	}
