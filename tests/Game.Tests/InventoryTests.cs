@@ -45,6 +45,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PocketExtendsBySlotForCoins()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Do("click Pocket", "click Grid (Pocket)/5", "click Grid (Pocket)/5/Button (Item Btn)");
+
+				Assert.Equal(6, run.Get(() => MyPlayerInfo.playerInfo.InvenMax[1]));
+				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Contains("Pocket | 1/6", run.Screen());
+			}
+		}
+
+		[Fact]
 		public void GiftBoxGivesItsItemGroup()
 		{
 			using (GameRun run = MainScreen())
