@@ -1,0 +1,105 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// M1-M11: the managers with no screen of their own (sync, clocks, guards, network, popups, strings, cheat box).
+	public class ManagerTests
+	{
+		static void Start(GameRun run)
+		{
+			BootTests.NewPlayer(run);
+			run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
+		}
+
+		static GameServer.Account Account(GameRun run)
+		{
+			return run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)];
+		}
+
+		[Fact]
+		public void ChangesReachTheServerWithinTwentySeconds()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				run.Get(() => { MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.MT_GAMEMONEY, 50); MyPlayerInfo.LevelUp(2); return 0; });
+				run.Do("wait 21");
+
+				Assert.Equal(run.Get(() => MyPlayerInfo.playerInfo.coin), (int)Account(run).Player["coin"]);
+				Assert.True((int)Account(run).Player["coin"] >= 550);
+				Assert.Equal(2, (int)Account(run).Player["lvl"]);
+			}
+		}
+
+		[Fact]
+		public void FriendlyPointsComeBackOneEveryFiveMinutes()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				run.Get(() => { MyPlayerInfo.playerInfo.frindlyPoint = 0; MyPlayerInfo.playerInfo.energy_DT = TSUtil.NowUnixTime() - 750; return 0; });
+				run.Do("wait 2");
+
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint));
+			}
+		}
+
+		[Fact]
+		public void AClockMovedBackIsWarnedAndReported()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				run.Get(() => { PlayerPrefs.SetInt(SAVEKEY.TIME_HACK_CURRENT, TSUtil.NowUnixTime() + 3600); SceneManager.instance.timerManager.CheckTimeHackWarning(); return 0; });
+				run.Do("wait 2");
+
+				Assert.Contains("Error | The device clock was changed.", run.Screen());
+				Assert.Single(Account(run).AbuseInfo);
+				Assert.False(run.Get(() => PlayerPrefs.HasKey(SAVEKEY.TIME_HACK_INFO)));
+
+				// A clock going forward is no warning.
+				run.Do("click Button (OK)");
+				run.Get(() => { SceneManager.instance.timerManager.CheckTimeHackWarning(); return 0; });
+				run.Do("wait 2");
+				Assert.DoesNotContain("The device clock was changed.", run.Screen());
+				Assert.Single(Account(run).AbuseInfo);
+			}
+		}
+
+		[Fact]
+		public void WithoutTheServerTheGameGoesOfflineAndComesBack()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				int port = new System.Uri(run.Server.BaseUrl).Port;
+				run.Server.Stop();
+				// A change to send: its request fails.
+				run.Get(() => { MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.MT_GAMEMONEY, 50); return 0; });
+				run.Do("wait 21");
+				Assert.False(run.Get(() => NetworkManager.instance.bOnline));
+				Assert.True(run.Get(() => MainUIScript_NGUI.instance.offlineBtn.activeSelf));
+
+				Account(run).Cash = 9;
+				run.Server.Start(port);
+				// The game probes the network again after 10.5 s of the device's clock.
+				System.Threading.Thread.Sleep(11000);
+				run.Do("wait 2");
+				Assert.True(run.Get(() => NetworkManager.instance.bOnline));
+				Assert.False(run.Get(() => MainUIScript_NGUI.instance.offlineBtn.activeSelf));
+				Assert.Equal(9, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+			}
+		}
+
+		[Fact]
+		public void TheCheatBoxIsGoneInAPlayerBuild()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				Assert.True(run.Get(() => MainUIScript_NGUI.instance.cheatTextField == null));
+			}
+		}
+	}
+}
