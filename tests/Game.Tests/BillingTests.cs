@@ -58,6 +58,13 @@ namespace Game.Tests
 				run.Get(() => { NetworkManager.instance.setOnline(false); MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.MT_CASHMONEY, -1, 0); return 0; });
 				Assert.Contains("You are offline. Connect to use gems.", run.Screen());
 				Assert.Equal(2, ServerCash(run));
+
+				// The server no longer knows the session: the device's alert.
+				run.Get(() => { NetworkManager.instance.setOnline(true); return 0; });
+				run.Do("wait 2");
+				run.Server.Accounts.Remove(run.Get(() => MyPlayerInfo.playerID));
+				run.Get(() => { MyPlayerInfo.UpdateMoney((int)MONEY_TYPE.MT_CASHMONEY, -1, 0); return 0; });
+				Assert.Contains("Your session has ended.\nThe game will restart.", run.Do("wait 2"));
 			}
 		}
 
@@ -93,6 +100,27 @@ namespace Game.Tests
 				Assert.Contains("banner ad 'banner' hidden", game);
 				Assert.Contains("banner ad 'banner' removed", game);
 				Assert.Contains("[Muneris] event featured", run.Do("click Button (Skip)", "click Button (OK)", "wait 2"));
+			}
+		}
+
+		// The offer wall's reward arrives as the SDK's product message (sent here by the test, standing for the SDK).
+		[Fact]
+		public void AnOfferWallRewardAddsCashWithItsMessage()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				run.Get(() =>
+				{
+					new AlraroCallbackProductMessage().OnProductMessageReceive(new Muneris.VirtualStore.ProductMessage { Source = "tapjoy",
+						ProductPackageBundles = new[] { new Muneris.VirtualStore.ProductPackageBundle { Product = new Muneris.VirtualStore.Product { Name = "gems" }, Quantity = 5 } } });
+					return 0;
+				});
+				run.Do("wait 2");
+
+				Assert.Equal(5, ServerCash(run));
+				Assert.Equal(5, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+				Assert.Contains("Free gems | You got 5 gems.", run.Screen());
 			}
 		}
 
