@@ -32,16 +32,22 @@ namespace Game.Tests
 			}
 		}
 
+		// M3: friendly points regenerate with the clock; with tooltips on, past the first quests, a tip shows every 10 s.
 		[Fact]
-		public void FriendlyPointsComeBackOneEveryFiveMinutes()
+		public void FriendlyPointsComeBackAndTipsShowWithTime()
 		{
 			using (GameRun run = new GameRun())
 			{
 				Start(run);
 				run.Get(() => { MyPlayerInfo.playerInfo.frindlyPoint = 0; MyPlayerInfo.playerInfo.energy_DT = TSUtil.NowUnixTime() - 750; return 0; });
 				run.Do("wait 2");
-
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint));
+
+				run.Do("click Option", "click ToolTip", "click Button (Close)");
+				run.Get(() => { MyPlayerInfo.quest[20010] = new QUEST_INFO { questCD = 20010, questStatus = (int)QUEST_STATUS.END }; return 0; });
+				System.Threading.Thread.Sleep(10500);
+				run.Do("wait 1");
+				Assert.Matches("MainUIPanel_NGUI\\(Clone\\):.*\\| (Tap a field to plant crops\\.|Pets help your buildings work faster\\.|Visit friends to catch villains\\.)", run.Screen());
 			}
 		}
 
