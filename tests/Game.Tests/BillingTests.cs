@@ -99,6 +99,7 @@ namespace Game.Tests
 				string game = run.Do("click Button (Guest)", "wait 10");
 				Assert.Contains("banner ad 'banner' hidden", game);
 				Assert.Contains("banner ad 'banner' removed", game);
+				Assert.Contains("[Muneris] event BUTTON_GUEST_LOGIN", game);
 				Assert.Contains("[Muneris] event featured", run.Do("click Button (Skip)", "click Button (OK)", "wait 2"));
 			}
 		}
@@ -131,7 +132,7 @@ namespace Game.Tests
 			{
 				Start(run);
 				run.Get(() => { MyPlayerInfo.LevelUp(10); return 0; });
-				run.Do("wait 1", "click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)");
+				Assert.Contains("[Muneris] event PLAYER", run.Do("wait 1", "click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)"));
 				Assert.Contains("Enjoying the game?", run.Screen());
 				Assert.Contains("[Muneris] event rateapp", run.Do("click Button (Yes)"));
 				Assert.Equal(1, run.Get(() => PlayerPrefs.GetInt(SAVEKEY.NOTHANKS)));
