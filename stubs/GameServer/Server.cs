@@ -321,16 +321,16 @@ namespace GameServer
 			return Ok("cash", account.Cash, "checkNum", req["checkNum"] ?? 0);
 		}
 
-		// Cash for a purchase only with the store's receipt for that transaction, once per transaction.
+		// Cash for a purchase only with the store's receipt of a paid order for that product, once per order.
 		JObject BillingValidation(Account account, JToken req, HttpListenerContext context)
 		{
-			string tid = (string)req["tid"];
 			JObject receipt = null;
 			try { receipt = JObject.Parse((string)req["billReceipt"] ?? ""); } catch (Exception) { }
+			string order = receipt == null ? null : (string)receipt["orderId"];
 			int cash = receipt == null ? 0 : (int?)receipt["cash"] ?? 0;
-			if (receipt == null || (string)receipt["orderId"] != tid || (int?)receipt["purchaseState"] != 0 || cash <= 0 || account.PaidTids.Contains(tid))
+			if (order == null || (string)receipt["productId"] != (string)req["pid"] || (int?)receipt["purchaseState"] != 0 || cash <= 0 || account.PaidTids.Contains(order))
 				return new JObject { ["result"] = 1510, ["cash"] = account.Cash };
-			account.PaidTids.Add(tid);
+			account.PaidTids.Add(order);
 			Account to;
 			if (!Accounts.TryGetValue((int?)req["toPlayerID"] ?? account.PlayerID, out to))
 				to = account;

@@ -251,5 +251,23 @@ namespace Game.Tests
 				Assert.Equal(0, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
 			}
 		}
+
+		// $2: only a test's own call makes the store pay; the server grants the cash for its receipt, once.
+		[Fact]
+		public void MarketCashPackPaidByTheStoreIsGrantedOncePerReceipt()
+		{
+			using (GameRun run = MainScreen())
+			{
+				const string receipt = "{\"orderId\":\"order-1\",\"productId\":\"package1\",\"purchaseState\":0,\"cash\":10}";
+				run.Get(() => { AndroidNative.PayOnce(receipt); return 0; });
+				run.Do("click Market", "click SPECIAL", "click Grid (Market)/0", "wait 2");
+				Assert.Equal(10, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+				Assert.Equal(10, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+
+				run.Get(() => { AndroidNative.PayOnce(receipt); return 0; });
+				run.Do("click Grid (Market)/0", "wait 2");
+				Assert.Equal(10, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+			}
+		}
 	}
 }
