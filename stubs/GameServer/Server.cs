@@ -353,7 +353,7 @@ namespace GameServer
 				if (!Accounts.TryGetValue(id, out friend))
 					continue;
 				JObject info = Pick(friend.Player, "PlayerNM", "lvl", "LandmarkLvl", "PicURL");
-				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = 0,
+				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = VillainStatus(account, id),
 					["COOP_CD"] = 0, ["COOP_stat"] = 0, ["raid_stat"] = 0, ["raid_remainSec"] = 0 });
 				friends.Add(info);
 			}

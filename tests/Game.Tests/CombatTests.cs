@@ -1,0 +1,108 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// C1-C5: villains, hunting on a friend's farm, adventure, co-op, raid.
+	public class CombatTests
+	{
+		const string VillainModel = "Villain_Crow_Prefab(Clone)";
+
+		static GameRun MainScreen()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 3");
+			return run;
+		}
+
+		static int Villains(GameRun run)
+		{
+			return run.Get(() => SceneManager.instance.villainManager.villainDictionary.Count);
+		}
+
+		[Fact]
+		public void VillainOnTheOwnFarmIsHitForRewardsAndItsGhostCleared()
+		{
+			using (GameRun run = MainScreen())
+			{
+				// The card quest 20018 done, then harvests until one spawns a villain (VILLAIN_CREATE_RATIO).
+				run.Get(() =>
+				{
+					MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = (int)QUEST_STATUS.END });
+					while (MyPlayerInfo.villain.Count == 0)
+						VillainManager.instance.CreateVillainPet(SCENE_STATUS.MY_SCENE);
+					return 0;
+				});
+				Assert.Equal(1, Villains(run));
+				int coins = run.Get(() => MyPlayerInfo.playerInfo.coin), exp = run.Get(() => MyPlayerInfo.playerInfo.Exp);
+
+				// T_VillainPet 10034: 3 HP, 10 coins and 1 exp a hit, 30 coins and 2 exp for the last.
+				run.Do("click " + VillainModel, "click " + VillainModel);
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.villain.Values.First().VillainHP));
+				run.Do("click " + VillainModel);
+				Assert.Equal(coins + 50, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(exp + 4, run.Get(() => MyPlayerInfo.playerInfo.Exp));
+				Assert.Empty(run.Get(() => MyPlayerInfo.villain.Keys.ToArray()));
+				Assert.Equal(CharacterIconStatus.VILLAIN_GHOST, run.Get(() => SceneManager.instance.villainManager.villainDictionary.Values.First().iconStatus));
+
+				run.Do("click " + VillainModel);
+				Assert.Equal(0, Villains(run));
+				Assert.Equal(coins + 50, run.Get(() => MyPlayerInfo.playerInfo.coin));
+			}
+		}
+
+		[Fact]
+		public void VillainKeepsItsHitsOverARestart()
+		{
+			using (GameRun run = MainScreen())
+			{
+				run.Get(() =>
+				{
+					MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = (int)QUEST_STATUS.END });
+					while (MyPlayerInfo.villain.Count == 0)
+						VillainManager.instance.CreateVillainPet(SCENE_STATUS.MY_SCENE);
+					return 0;
+				});
+				run.Do("click " + VillainModel, "wait 3");
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+
+				Assert.Equal(1, Villains(run));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.villain.Values.First().VillainHP));
+			}
+		}
+
+		[Fact]
+		public void VillainsRaisedOnAFriendsFarmAreHuntedThere()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.Accounts[me].Friends.Add(18);
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+
+				// The friend list's visit (S2) of the friend's farm: the first visit raises the villains.
+				run.Get(() => { MainUIScript_NGUI.instance.VisitFriend(18); return 0; });
+				run.Do("wait 10");
+				GameServer.Hunt hunt = run.Server.Hunts[me + "/18"];
+				int raised = hunt.Villains.Count;
+				Assert.InRange(raised, 1, 3);
+				Assert.Equal(raised, Villains(run));
+				int coins = run.Get(() => MyPlayerInfo.playerInfo.coin);
+
+				// 10034 on a friend's farm: 10 coins a hit, 30 for the last; the hunt is reported.
+				run.Do("click " + VillainModel, "click " + VillainModel, "click " + VillainModel, "wait 2");
+				Assert.Equal(coins + 50, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(raised - 1, hunt.Villains.Count);
+				Assert.Equal(raised == 1 ? 2 : 1, run.Get(() => FriendListScript_NGUI.GetMyFriendInfo(18).VillainStatus));
+
+				// Back home and on the farm again: the villains still standing are fetched, none raised anew.
+				run.Get(() => { MainUIScript_NGUI.instance.VisitFriend(18); return 0; });
+				run.Do("wait 10");
+				Assert.Equal(raised - 1, run.Get(() => MyPlayerInfo.villain.Count));
+				Assert.Equal(raised - 1, hunt.Villains.Count);
+			}
+		}
+	}
+}
