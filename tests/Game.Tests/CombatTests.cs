@@ -91,17 +91,23 @@ namespace Game.Tests
 				Assert.Equal(raised, Villains(run));
 				int coins = run.Get(() => MyPlayerInfo.playerInfo.coin);
 
-				// 10034 on a friend's farm: 10 coins a hit, 30 for the last; the hunt is reported.
-				run.Do("click " + VillainModel, "click " + VillainModel, "click " + VillainModel, "wait 2");
-				Assert.Equal(coins + 50, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Equal(raised - 1, hunt.Villains.Count);
-				Assert.Equal(raised == 1 ? 2 : 1, run.Get(() => FriendListScript_NGUI.GetMyFriendInfo(18).VillainStatus));
+				// Hit twice and go home: the friend's villain is not kept at home.
+				run.Do("click " + VillainModel, "click " + VillainModel, "click Home", "wait 10");
+				Assert.Equal(coins + 20, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(0, Villains(run));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.villain.Count));
 
-				// Back home and on the farm again: the villains still standing are fetched, none raised anew.
+				// Another day on the farm (the friend list now says raised): the villains are fetched, none raised anew.
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
 				run.Get(() => { MainUIScript_NGUI.instance.VisitFriend(18); return 0; });
 				run.Do("wait 10");
-				Assert.Equal(raised - 1, run.Get(() => MyPlayerInfo.villain.Count));
+				Assert.Equal(raised, Villains(run));
+				Assert.Same(hunt, run.Server.Hunts[me + "/18"]);
+				run.Do("click " + VillainModel, "click " + VillainModel, "click " + VillainModel, "wait 2");
+				Assert.Equal(coins + 70, run.Get(() => MyPlayerInfo.playerInfo.coin));
 				Assert.Equal(raised - 1, hunt.Villains.Count);
+				Assert.Equal(raised == 1 ? 2 : 1, run.Get(() => FriendListScript_NGUI.GetMyFriendInfo(18).VillainStatus));
 			}
 		}
 	}
