@@ -180,6 +180,8 @@ namespace GameServer
 		JObject CoopManage(Account account, JToken req, HttpListenerContext context)
 		{
 			string action = (string)req["action"];
+			if (action == "workingpetlistnew")
+				return Ok("workingpetlist", WorkingPets(account));
 			int ownerID = (int?)req["coopOwnerID"] ?? 0;
 			if (ownerID == 0)
 				ownerID = account.PlayerID;
@@ -257,6 +259,18 @@ namespace GameServer
 				return new JObject { ["result"] = 2 };
 			}
 			return Ok("data", CoopInfo(coop));
+		}
+
+		// The caller's pets at work in a running co-op or raid, with whose it is.
+		JArray WorkingPets(Account account)
+		{
+			JArray pets = new JArray();
+			IEnumerable<KeyValuePair<int, JObject>> joins = Coops.Where(c => c.Value.Stat == 2).SelectMany(c => c.Value.Joins.Values.Select(j => new KeyValuePair<int, JObject>(c.Key, j)))
+				.Concat(Raids.Where(r => r.Value.Stat == 2).SelectMany(r => r.Value.Joins.Values.Select(j => new KeyValuePair<int, JObject>(r.Key, j))));
+			foreach (KeyValuePair<int, JObject> join in joins.Where(j => (int)j.Value["friendID"] == account.PlayerID))
+				pets.Add(new JObject { ["petseq"] = join.Value["petseq"], ["ownerID"] = join.Key,
+					["ownerNM"] = Accounts.ContainsKey(join.Key) ? (string)Accounts[join.Key].Player["PlayerNM"] : "" });
+			return pets;
 		}
 
 		static JObject CoopInfo(Coop coop)

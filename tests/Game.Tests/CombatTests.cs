@@ -110,5 +110,41 @@ namespace Game.Tests
 				Assert.Equal(raised == 1 ? 2 : 1, run.Get(() => FriendListScript_NGUI.GetMyFriendInfo(18).VillainStatus));
 			}
 		}
+
+		[Fact]
+		public void RaidIsOpenedFromTheListFoughtAndWon()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				run.Get(() => MyPlayerInfo.playerInfo.lvl = 10);
+				string screen = run.Do("click Button (Raid)", "wait 2");
+				Assert.Contains("RaidListPanel_NGUI(Clone)", screen);
+				screen = run.Do("click 10001", "wait 3");
+				Assert.Equal(2, run.Server.Raids[me].Stat);
+				Assert.Equal(100, run.Server.Raids[me].TargetScore);
+				Assert.Contains("RaidPanel_NGUI(Clone): 100/100", screen);
+
+				// Join with a pet (the pet list's pick, PetListScript_NGUI.SelectRaidOK), then the mini-game.
+				run.Do("click Join Btn");
+				run.Get(() =>
+				{
+					PET_INFO pet = MyPlayerInfo.pet.Values.First();
+					RaidManager.instance.RaidJoinReq(new RAID_MANAGE_REQ { action = "join", ownerID = MyPlayerInfo.raidManageRes.data.playerID,
+						ownerNM = MyPlayerInfo.playerInfo.PlayerNM, petseq = pet.seqno, petlvl = pet.petlvl, petCD = int.Parse(pet.petCD), petNM = pet.petName,
+						playerNM = MyPlayerInfo.playerInfo.PlayerNM, playerlvl = MyPlayerInfo.playerInfo.lvl, energy = CharacterManager.GetPetMaxHp(pet) });
+					return 0;
+				});
+				for (int i = 0; i < 40 && run.Server.Raids[me].Stat == 2; i++)
+					run.Do("click Target Button", "wait 0.5");
+
+				// 17 taps of the puppy beat the boss's 100 points: the raid is won, and the owner takes the reward.
+				Assert.Equal(3, run.Server.Raids[me].Stat);
+				Assert.True(run.Server.Raids[me].CurrentScore >= 100);
+				screen = run.Do("wait 5", "click No Btn", "click Status Btn", "wait 2");
+				Assert.Contains("Raid success | The boss was beaten!", screen);
+				Assert.False(run.Server.Raids.ContainsKey(me));
+			}
+		}
 	}
 }
