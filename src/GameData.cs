@@ -76,11 +76,11 @@ public enum COMMON_RESULT
 // PLAYER_INFO.COOP_Stat (TileObject shows the working model for 2).
 public enum COOP_STATUS
 {
-    COOP_AVAILABLE = 0,
-    COOP_STANBY = 1,
+    COOP_FINISH = 0,
+    COOP_AVAILABLE = 1,
     COOP_ING = 2,
     COOP_COMPLETE = 3,
-    COOP_FINISH = 4,
+    COOP_STANBY = 4,
 }
 
 public struct CURRENCY_TYPE

@@ -21,7 +21,7 @@ namespace GameServer
 		public Dictionary<int, JObject> Joins = new Dictionary<int, JObject>();
 	}
 
-	// A player's co-operative production (COOP_INFO): stat 2 running, 3 done, 4 failed; the joins by player and pet.
+	// A player's co-operative production (COOP_INFO): stat 2 running, 3 done, 4 failed, 0 closed until its end; the joins by player and pet.
 	public class Coop
 	{
 		public int CD, Stat, StartDT, EndDT, TargetScore, CurrentScore;
@@ -198,7 +198,7 @@ namespace GameServer
 			case "list":
 				break;
 			case "open":
-				if (coop != null)
+				if (coop != null && (coop.Stat != 0 || Now() < coop.EndDT))
 					return new JObject { ["result"] = 1101 };
 				row = TableRow("T_Cooperation", (int?)req["COOP_CD"] ?? 0);
 				if (row == null)
@@ -237,11 +237,10 @@ namespace GameServer
 					return new JObject { ["result"] = 1104 };
 				if ((int?)req["addgift"] == 1 && !PayCash(account, int.Parse(row[16]), int.Parse(row[17])))
 					return new JObject { ["result"] = 1500 };
-				Coops.Remove(ownerID);
-				coop = null;
+				coop.Stat = 0;
 				break;
 			case "fail":
-				if (coop == null || coop.Stat == 3)
+				if (coop == null || coop.Stat == 3 || coop.Stat == 0)
 					return new JObject { ["result"] = 1104 };
 				if ((int?)req["method"] == 1)
 				{
@@ -250,10 +249,7 @@ namespace GameServer
 					coop.Stat = 3;
 				}
 				else
-				{
-					Coops.Remove(ownerID);
-					coop = null;
-				}
+					coop.Stat = 0;
 				break;
 			default:
 				return new JObject { ["result"] = 2 };

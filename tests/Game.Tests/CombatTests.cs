@@ -146,5 +146,44 @@ namespace Game.Tests
 				Assert.False(run.Server.Raids.ContainsKey(me));
 			}
 		}
+
+		[Fact]
+		public void CooperationIsOpenedJoinedAndDone()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				// The co-op building (bought in the market, W-jobs) on the farm.
+				run.Get(() =>
+				{
+					DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "16001" };
+					MyPlayerInfo.AddDeploy(deploy);
+					SceneManager.instance.worldManager.CreateObject(deploy);
+					return 0;
+				});
+				string screen = run.Do("wait 2", "click Button (Cooperation)", "wait 2");
+				Assert.Contains("CooperationPanel_NGUI(Clone): Co-op | Bread | x5 | 1h | 100CP", screen);
+
+				// Open the bread co-op for 100 coins (T_Cooperation 1).
+				screen = run.Do("click 0", "click Button (OK)", "wait 2");
+				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(2, run.Server.Coops[me].Stat);
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.COOP_Stat));
+
+				// A friend's pets bring the 100 points (on the friend's device), then the owner takes the result.
+				GameServer.Coop coop = run.Server.Coops[me];
+				coop.Joins["18/1"] = new Newtonsoft.Json.Linq.JObject { ["friendID"] = 18, ["playerNM"] = "Witch", ["petseq"] = 1, ["petCD"] = 30001, ["score"] = 100 };
+				coop.CurrentScore = 100;
+				coop.Stat = 3;
+				screen = run.Do("click Button (Cooperation)", "wait 2");
+				Assert.Contains("Rank.1 | Witch", screen);
+				screen = run.Do("click Button (Main)", "click Button (OK)", "wait 2");
+				Assert.Contains("The co-op succeeded!", screen);
+				// Closed until the hour is over.
+				Assert.Equal(0, run.Server.Coops[me].Stat);
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.COOP_Stat));
+				Assert.Contains("Co-op | Closes in", run.Do("click Button (OK)", "click Button (Cooperation)"));
+			}
+		}
 	}
 }
