@@ -7,6 +7,7 @@ namespace Game.Tests
 	public class CombatTests
 	{
 		const string VillainModel = "Villain_Crow_Prefab(Clone)";
+		const string PetListOK = "PetListPanel_NGUI(Clone)/List/Grid/0/Btn Transform/Button (OK)";
 
 		static GameRun MainScreen()
 		{
@@ -125,16 +126,9 @@ namespace Game.Tests
 				Assert.Equal(100, run.Server.Raids[me].TargetScore);
 				Assert.Contains("RaidPanel_NGUI(Clone): 100/100", screen);
 
-				// Join with a pet (the pet list's pick, PetListScript_NGUI.SelectRaidOK), then the mini-game.
-				run.Do("click Join Btn");
-				run.Get(() =>
-				{
-					PET_INFO pet = MyPlayerInfo.pet.Values.First();
-					RaidManager.instance.RaidJoinReq(new RAID_MANAGE_REQ { action = "join", ownerID = MyPlayerInfo.raidManageRes.data.playerID,
-						ownerNM = MyPlayerInfo.playerInfo.PlayerNM, petseq = pet.seqno, petlvl = pet.petlvl, petCD = int.Parse(pet.petCD), petNM = pet.petName,
-						playerNM = MyPlayerInfo.playerInfo.PlayerNM, playerlvl = MyPlayerInfo.playerInfo.lvl, energy = CharacterManager.GetPetMaxHp(pet) });
-					return 0;
-				});
+				// Join with the puppy from the pet list, then the mini-game.
+				run.Do("click Join Btn", "click 0", "click " + PetListOK, "click Button (OK)", "wait 2");
+				Assert.Equal("Puppy", (string)run.Server.Raids[me].Joins[me]["petNM"]);
 				for (int i = 0; i < 40 && run.Server.Raids[me].Stat == 2; i++)
 					run.Do("click Target Button", "wait 0.5");
 
