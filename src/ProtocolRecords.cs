@@ -545,6 +545,7 @@ public class CASH_UPDATE_REQ
 	public int objectKind;
 	public int checkNum;
 	public int data;
+	[Newtonsoft.Json.JsonIgnore]
 	public Delegate.CashUpdateDelegate callBack;
 }
 

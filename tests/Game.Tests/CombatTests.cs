@@ -179,5 +179,45 @@ namespace Game.Tests
 				Assert.Contains("Co-op | Closes in", run.Do("click Button (OK)", "click Button (Cooperation)"));
 			}
 		}
+
+		[Fact]
+		public void PetsSentOnAnAdventureAreSpedUpAndBringTheRewards()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				// The adventure building (bought in the market, W-jobs) on the farm.
+				run.Get(() =>
+				{
+					DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "15000" };
+					MyPlayerInfo.AddDeploy(deploy);
+					SceneManager.instance.worldManager.CreateObject(deploy);
+					return 0;
+				});
+				string screen = run.Do("wait 2", "click Build_Adventure_Prefab0_(Clone)", "wait 1");
+				Assert.Contains("AdventurePanel_NGUI(Clone): Adventure |", screen);
+				run.Do("click Add 0", "click 0", "click " + PetListOK, "wait 2");
+				Assert.Equal((int)PET_STATUS.ADVENTURE, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
+
+				// No gems to speed it up.
+				screen = run.Do("click Button (SpeedUp Btn)");
+				Assert.Contains("Not enough gems", screen);
+
+				// With 10 gems bought (server balance; seen at the next start), the speed-up ends it.
+				run.Server.Accounts[me].Cash = 10;
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10", "click Build_Adventure_Prefab1_(Clone)", "click Button (SpeedUp Btn)");
+				run.Do("click Button (OK)", "wait 3");
+				Assert.Equal(7, run.Server.Accounts[me].Cash);
+				Assert.Equal(7, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+
+				// The end bubble: T_Adventure 50001 gives 2 of item 80001, 50 coins and 10 exp (level 2 and its 100 coins) for the one pet.
+				int wheat = run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001"));
+				screen = run.Do("click Build_Adventure_Prefab0_(Clone)", "wait 5");
+				Assert.Contains("level 2, coins 650", screen);
+				Assert.Equal(wheat + 2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
+			}
+		}
 	}
 }
