@@ -1,9 +1,11 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// The raid list (RAIDLIST_PANEL, on the object "RaidList_NGUI Controller"), shown while the player's
 /// raid is closed or open: one row per T_Raid; a row opens that raid (RaidManager.RaidOpenReq). A solo
-/// raid (type 3) first asks for its pet (PETLIST RAID_SOLO), which comes back in ShowSoloRaidOpenPanel.
+/// raid (type 3) first asks for its pet (PETLIST RAID_SOLO), which comes back in ShowSoloRaidOpenPanel
+/// and is handed to the raid panel once the open has shown it (RaidScript_NGUI.SetMySoloJoinInfo).
 /// </summary>
 public class RaidListScript_NGUI : MonoBehaviour
 {
@@ -39,6 +41,16 @@ public class RaidListScript_NGUI : MonoBehaviour
 	void ShowSoloRaidOpenPanel(PET_INFO pet)
 	{
 		RaidManager.instance.RaidOpenReq(soloRaidCD);
+		// This panel closes when the open succeeds; the raid manager waits for the raid panel.
+		RaidManager.instance.StartCoroutine(SendSoloPet(pet.seqno));
+	}
+
+	static IEnumerator SendSoloPet(int petSeq)
+	{
+		GameObject raidPanel;
+		while ((raidPanel = GameObject.Find("RaidPanel_NGUI Controller")) == null)
+			yield return null;
+		raidPanel.SendMessage("SetMySoloJoinInfo", petSeq);
 	}
 
 	void SelectClose()

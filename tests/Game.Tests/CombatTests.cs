@@ -219,5 +219,26 @@ namespace Game.Tests
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
 			}
 		}
+
+		[Fact]
+		public void SoloRaidIsFoughtWithThePetChosenInTheList()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				// Player and puppy at level 10 (levelling: other jobs).
+				run.Get(() => MyPlayerInfo.playerInfo.lvl = MyPlayerInfo.pet.Values.First().petlvl = 10);
+				string screen = run.Do("click Button (Raid)", "wait 2", "click 10002", "wait 1", "click 0", "click " + PetListOK, "wait 3");
+				Assert.Equal(10002, run.Server.Raids[me].CD);
+				Assert.Contains("35/35 | Lv.10 Puppy", screen);
+
+				// Battle: the puppy's 35 taps, then the result's reward (T_SoloRaid 10002).
+				run.Do("click Status Btn", "wait 3");
+				for (int i = 0; i < 40 && !run.Screen().Contains("Solo Reward Btn"); i++)
+					run.Do("click Target Button", "wait 0.5");
+				run.Do("click Solo Reward Btn", "wait 2");
+				Assert.False(run.Server.Raids.ContainsKey(me));
+			}
+		}
 	}
 }
