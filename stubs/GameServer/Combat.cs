@@ -21,7 +21,7 @@ namespace GameServer
 		public Dictionary<int, JObject> Joins = new Dictionary<int, JObject>();
 	}
 
-	// A player's co-operative production (COOP_INFO): stat 2 running, 3 done, 4 failed, 0 closed until its end; the joins by player and pet.
+	// A player's co-operative production (COOP_INFO): stat 2 running, 3 done, 4 failed, 0 done and closed until its end (given up: gone); the joins by player and pet.
 	public class Coop
 	{
 		public int CD, Stat, StartDT, EndDT, TargetScore, CurrentScore;
@@ -249,7 +249,10 @@ namespace GameServer
 					coop.Stat = 3;
 				}
 				else
-					coop.Stat = 0;
+				{
+					Coops.Remove(ownerID);
+					coop = null;
+				}
 				break;
 			default:
 				return new JObject { ["result"] = 2 };

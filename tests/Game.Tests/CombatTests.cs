@@ -240,5 +240,56 @@ namespace Game.Tests
 				Assert.False(run.Server.Raids.ContainsKey(me));
 			}
 		}
+
+		[Fact]
+		public void CooperationNeedsItsCoinsAndCanBeGivenUp()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				run.Get(() =>
+				{
+					DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "16001" };
+					MyPlayerInfo.AddDeploy(deploy);
+					SceneManager.instance.worldManager.CreateObject(deploy);
+					return 0;
+				});
+				// The magic potion co-op costs 999 gems: refused.
+				string screen = run.Do("wait 2", "click Button (Cooperation)", "wait 2", "click 1", "click Button (OK)", "wait 2");
+				Assert.Contains("Not enough gems", screen);
+				Assert.False(run.Server.Coops.ContainsKey(me));
+
+				// The bread co-op opened and given up: gone from the server and open to start again, 100 coins spent.
+				run.Do("click Button (OK)", "click Button (Cooperation)", "wait 2", "click 0", "click Button (OK)", "wait 2");
+				Assert.Equal(2, run.Server.Coops[me].Stat);
+				run.Do("click Button (Cooperation)", "wait 2", "click Button (Give Up)", "click Button (OK)", "wait 2");
+				Assert.False(run.Server.Coops.ContainsKey(me));
+				Assert.Equal((int)COOP_STATUS.COOP_AVAILABLE, run.Get(() => MyPlayerInfo.playerInfo.COOP_Stat));
+				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
+			}
+		}
+
+		[Fact]
+		public void RaidWaitsForLevelTenAndItsContinueNeedsGems()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Assert.DoesNotContain("RaidListPanel_NGUI", run.Do("click Button (Raid)", "wait 2"));
+
+				// At level 10: the raid opened and joined, every target missed, so the boss stands.
+				run.Get(() => MyPlayerInfo.playerInfo.lvl = 10);
+				run.Do("click Button (Raid)", "wait 2", "click 10001", "wait 3", "click Join Btn", "click 0", "click " + PetListOK, "click Button (OK)", "wait 3");
+				for (int i = 0; i < 30 && !run.Screen().Contains("Continue Btn"); i++)
+					run.Do("wait 2");
+				Assert.Equal(0, run.Server.Raids[me].CurrentScore);
+				Assert.Equal(2, run.Server.Raids[me].Stat);
+
+				// Another go costs 20 gems, and the player has none.
+				string screen = run.Do("click Continue Btn", "click Continue/Contents/OK Btn");
+				Assert.Contains("Not enough gems", screen);
+				Assert.Equal(0, run.Server.Accounts[me].Cash);
+			}
+		}
 	}
 }
