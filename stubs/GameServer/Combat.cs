@@ -19,6 +19,7 @@ namespace GameServer
 	{
 		public int CD, Stat, StartDT, EndDT, TargetScore, CurrentScore;
 		public Dictionary<int, JObject> Joins = new Dictionary<int, JObject>();
+		public HashSet<int> Invited = new HashSet<int>();
 	}
 
 	// A player's co-operative production (COOP_INFO): stat 2 running, 3 done, 4 failed, 0 done and closed until its end (given up: gone); the joins by player and pet.
@@ -27,6 +28,7 @@ namespace GameServer
 		public int CD, Stat, StartDT, EndDT, TargetScore, CurrentScore;
 		public string Title = "";
 		public Dictionary<string, JObject> Joins = new Dictionary<string, JObject>();
+		public HashSet<int> Invited = new HashSet<int>();
 	}
 
 	public partial class Server
@@ -148,6 +150,7 @@ namespace GameServer
 			case "invite":
 				if (raid == null || raid.Stat != 2)
 					return new JObject { ["result"] = 1301 };
+				raid.Invited.UnionWith((req["playerIDs"] as JArray ?? new JArray()).Select(id => (int)id));
 				break;
 			default:
 				return new JObject { ["result"] = 2 };
@@ -219,6 +222,8 @@ namespace GameServer
 				else if (action == "cment")
 					foreach (JObject mine in coop.Joins.Values.Where(j => (int)j["friendID"] == account.PlayerID))
 						mine["cment"] = req["cment"];
+				else if (action == "invite")
+					coop.Invited.UnionWith((req["playerIDs"] as JArray ?? new JArray()).Select(id => (int)id));
 				else if (action == "join")
 				{
 					string key = account.PlayerID + "/" + req["petseq"];

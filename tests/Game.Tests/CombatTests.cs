@@ -126,6 +126,11 @@ namespace Game.Tests
 				Assert.Equal(100, run.Server.Raids[me].TargetScore);
 				Assert.Contains("RaidPanel_NGUI(Clone): 100/100", screen);
 
+				// The witch (a friend) invited.
+				run.Server.Accounts[me].Friends.Add(18);
+				run.Do("click Invite Btn", "wait 2", "click Slot 0", "click Button (Help)", "wait 2", "click FriendListPanel_Common_NGUI(Clone)/Button (Close)");
+				Assert.Contains(18, run.Server.Raids[me].Invited);
+
 				// Join with the puppy from the pet list, then the mini-game.
 				run.Do("click Join Btn", "click 0", "click " + PetListOK, "click Button (OK)", "wait 2");
 				Assert.Equal("Puppy", (string)run.Server.Raids[me].Joins[me]["petNM"]);
@@ -163,6 +168,11 @@ namespace Game.Tests
 				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
 				Assert.Equal(2, run.Server.Coops[me].Stat);
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.COOP_Stat));
+
+				// The witch (a friend) asked for help.
+				run.Server.Accounts[me].Friends.Add(18);
+				run.Do("click Button (Cooperation)", "wait 2", "click Button (Main)", "wait 2", "click Slot 0", "click Button (Help)", "wait 2", "click FriendListPanel_Common_NGUI(Clone)/Button (Close)");
+				Assert.Contains(18, run.Server.Coops[me].Invited);
 
 				// A friend's pets bring the 100 points (on the friend's device), then the owner takes the result.
 				GameServer.Coop coop = run.Server.Coops[me];
