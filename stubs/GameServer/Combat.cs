@@ -285,5 +285,19 @@ namespace GameServer
 				["current_DT"] = Now(), ["current_score"] = coop.CurrentScore, ["target_score"] = coop.TargetScore, ["title"] = coop.Title,
 				["joinlist"] = new JArray(coop.Joins.Values.Select(j => j.DeepClone())) };
 		}
+
+		// A player's co-op and raid as the farm's data and the event list carry them.
+		public JObject CombatState(int playerID)
+		{
+			Coop coop;
+			Raid raid;
+			Coops.TryGetValue(playerID, out coop);
+			Raids.TryGetValue(playerID, out raid);
+			if (coop != null && coop.Stat == 2 && Now() >= coop.EndDT)
+				coop.Stat = 4;
+			return new JObject { ["COOP_CD"] = coop == null ? 0 : coop.CD, ["COOP_stat"] = coop == null ? 0 : coop.Stat,
+				["COOP_start_DT"] = coop == null ? 0 : coop.StartDT, ["COOP_end_DT"] = coop == null ? 0 : coop.EndDT, ["COOP_now_DT"] = Now(),
+				["raid_CD"] = raid == null ? 0 : raid.CD, ["raid_stat"] = raid == null ? 0 : raid.Stat };
+		}
 	}
 }

@@ -232,9 +232,10 @@ namespace GameServer
 			if (!Accounts.TryGetValue((int?)req["playerID"] ?? me.PlayerID, out account))
 				return new JObject { ["result"] = 2 };
 			int lastseq = account.Table(3).Values.Concat(account.Table(4).Values).Select(r => (int?)r["seqno"] ?? 0).DefaultIfEmpty(0).Max();
-			return Ok("lastseq", lastseq, "PLAYER_INFO", new JArray(PlayerRow(account)),
-				"WORLD_INFO", Array(account, 5), "DEPLOY_INFO", Array(account, 3), "PET_INFO", Array(account, 4), "UCC_INFO", new JArray(),
-				"COOP_CD", 0, "COOP_stat", 0, "raid_stat", 0);
+			JObject answer = Ok("lastseq", lastseq, "PLAYER_INFO", new JArray(PlayerRow(account)),
+				"WORLD_INFO", Array(account, 5), "DEPLOY_INFO", Array(account, 3), "PET_INFO", Array(account, 4), "UCC_INFO", new JArray());
+			answer.Merge(CombatState(account.PlayerID));
+			return answer;
 		}
 
 		JObject PlayerRow(Account account)
@@ -364,8 +365,9 @@ namespace GameServer
 
 		JObject EventList(Account account, JToken req, HttpListenerContext context)
 		{
-			return Ok("serverTime", Now(), "postBoxCnt", 0, "COOP_CD", 0, "COOP_stat", 0, "COOP_start_DT", 0, "COOP_end_DT", 0,
-				"COOP_now_DT", Now(), "raid_CD", 0, "raid_stat", 0, "EVENT_BASE_INFO", new JArray(), "EVENT_INFO", new JArray());
+			JObject answer = Ok("serverTime", Now(), "postBoxCnt", 0, "EVENT_BASE_INFO", new JArray(), "EVENT_INFO", new JArray());
+			answer.Merge(CombatState(account.PlayerID));
+			return answer;
 		}
 
 		// Patch host: the version file, the patch list, and the Documents bundle (a zip of the tables) with its MD5.
