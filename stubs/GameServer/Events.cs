@@ -58,8 +58,10 @@ namespace GameServer
 		{
 			JArray taken = new JArray(Events.Where(e => account.EventDates.ContainsKey((int)e["eventID"]))
 				.Select(e => EventInfo((int)e["eventID"], account.EventDates[(int)e["eventID"]])));
-			return Ok("serverTime", Now(), "postBoxCnt", account.Gifts.Count, "COOP_CD", 0, "COOP_stat", 0, "COOP_start_DT", 0, "COOP_end_DT", 0,
-				"COOP_now_DT", Now(), "raid_CD", 0, "raid_stat", 0, "EVENT_BASE_INFO", new JArray(Events.Select(e => e.DeepClone())), "EVENT_INFO", taken);
+			JObject answer = Ok("serverTime", Now(), "postBoxCnt", account.Gifts.Count,
+				"EVENT_BASE_INFO", new JArray(Events.Select(e => e.DeepClone())), "EVENT_INFO", taken);
+			answer.Merge(CombatState(account.PlayerID));
+			return answer;
 		}
 
 		// The player takes part in an event now. The cash the client counts (addCash) is not taken on its word.

@@ -235,9 +235,10 @@ namespace GameServer
 			if (!Accounts.TryGetValue((int?)req["playerID"] ?? me.PlayerID, out account))
 				return new JObject { ["result"] = 2 };
 			int lastseq = account.Table(3).Values.Concat(account.Table(4).Values).Select(r => (int?)r["seqno"] ?? 0).DefaultIfEmpty(0).Max();
-			return Ok("lastseq", lastseq, "PLAYER_INFO", new JArray(PlayerRow(account)),
-				"WORLD_INFO", Array(account, 5), "DEPLOY_INFO", Array(account, 3), "PET_INFO", Array(account, 4), "UCC_INFO", new JArray(),
-				"COOP_CD", 0, "COOP_stat", 0, "raid_stat", 0);
+			JObject answer = Ok("lastseq", lastseq, "PLAYER_INFO", new JArray(PlayerRow(account)),
+				"WORLD_INFO", Array(account, 5), "DEPLOY_INFO", Array(account, 3), "PET_INFO", Array(account, 4), "UCC_INFO", new JArray());
+			answer.Merge(CombatState(account.PlayerID));
+			return answer;
 		}
 
 		JObject PlayerRow(Account account)
@@ -356,7 +357,7 @@ namespace GameServer
 				if (!Accounts.TryGetValue(id, out friend))
 					continue;
 				JObject info = Pick(friend.Player, "PlayerNM", "lvl", "LandmarkLvl", "PicURL");
-				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = 0,
+				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = VillainStatus(account, id),
 					["COOP_CD"] = 0, ["COOP_stat"] = 0, ["raid_stat"] = 0, ["raid_remainSec"] = 0 });
 				friends.Add(info);
 			}

@@ -216,7 +216,7 @@ namespace Game.Tests
 				run.Do("wait 1", "click Button (Compose)");
 				Assert.Contains("Choose a pet first.", run.Screen());
 
-				run.Do("click Button (OK)", "click Button (Pet)", "click PetListPanel_NGUI(Clone)/List/UIGrid/0", "click PetListPanel_NGUI(Clone)/List/UIGrid/0/Btn Transform/Button (OK)");
+				run.Do("click Button (OK)", "click Button (Pet)", "click PetListPanel_NGUI(Clone)/List/Grid/0", "click PetListPanel_NGUI(Clone)/List/Grid/0/Btn Transform/Button (OK)");
 				Assert.Contains("Lv.1 | Puppy | EXP needed | 10 | EXP gained | 0 | Price | 100", run.Screen());
 				// the item picker (I5) hands the chosen material to the panel
 				run.Get(() => { UnityEngine.GameObject.Find("MagicBagPromote Controller").SendMessage("SetSlotInfo", new ITEM_BUY_INFO { item = DB.instance.GetT_Item("88102"), count = 1 }); return 0; });
