@@ -184,7 +184,7 @@ namespace GameServer
 		{
 			string action = (string)req["action"];
 			if (action == "workingpetlistnew")
-				return Ok("workingpetlist", WorkingPets(account));
+				return Ok("workingpetlist", PetsAtWork(account));
 			int ownerID = (int?)req["coopOwnerID"] ?? 0;
 			if (ownerID == 0)
 				ownerID = account.PlayerID;
@@ -266,7 +266,7 @@ namespace GameServer
 		}
 
 		// The caller's pets at work in a running co-op or raid, with whose it is.
-		JArray WorkingPets(Account account)
+		JArray PetsAtWork(Account account)
 		{
 			JArray pets = new JArray();
 			IEnumerable<KeyValuePair<int, JObject>> joins = Coops.Where(c => c.Value.Stat == 2).SelectMany(c => c.Value.Joins.Values.Select(j => new KeyValuePair<int, JObject>(c.Key, j)))
