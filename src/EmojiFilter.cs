@@ -11,14 +11,15 @@ public class EmojiFilter
 		return char.IsSurrogate(c) || (c >= '\u2600' && c <= '\u27BF') || c == '\u200D' || c == '\uFE0F';
 	}
 
+	// As every caller reads it (after filterEmoji): true when the text holds no emoji and may be used.
 	public static bool containsEmoji(string text)
 	{
 		foreach(char c in text)
 		{
 			if(IsEmoji(c))
-				return true;
+				return false;
 		}
-		return false;
+		return true;
 	}
 
 	public static string filterEmoji(string text)

@@ -85,7 +85,6 @@ namespace GameServer
 				{ "game/getallcooltime", (a, b, c) => Ok("cooltime", new JArray(a.CoolTime)) },
 				{ "game/updatecooltime", UpdateCoolTime },
 				{ "game/abusingtime", (a, b, c) => { a.AbuseInfo.Add(b["ABUSE_INFO"]); return Ok(); } },
-				{ "friend/getlist", FriendList },
 				{ "event/getlist", EventList },
 				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
 			};
@@ -342,24 +341,6 @@ namespace GameServer
 				if (type == 0 || type == i + 1)
 					account.CoolTime[i] = Now();
 			return Ok("serverTime", Now());
-		}
-
-		JObject FriendList(Account account, JToken req, HttpListenerContext context)
-		{
-			JArray friends = new JArray();
-			foreach (int id in account.Friends)
-			{
-				Account friend;
-				if (!Accounts.TryGetValue(id, out friend))
-					continue;
-				JObject info = Pick(friend.Player, "PlayerNM", "lvl", "LandmarkLvl", "PicURL");
-				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = 0,
-					["COOP_CD"] = 0, ["COOP_stat"] = 0, ["raid_stat"] = 0, ["raid_remainSec"] = 0 });
-				friends.Add(info);
-			}
-			JObject me = Pick(account.Player, "lvl", "PlayerNM", "LandmarkLvl");
-			me["snsID"] = account.SnsID;
-			return Ok("FRIEND_INFO", friends, "GIFT_INFO", new JArray(), "INVITE_INFO", new JArray(), "PLAYER_INFO", new JArray(me));
 		}
 
 		JObject EventList(Account account, JToken req, HttpListenerContext context)

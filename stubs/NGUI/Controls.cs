@@ -77,11 +77,13 @@ public class UIInput : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName;
 
-	// The player typed text and pressed enter: the value becomes the text (cut to characterLimit), the
-	// receiver (eventReceiver, else this object) gets OnInputChanged(this), then functionName(value).
+	// The player typed text and pressed enter: the value becomes the text (cut to characterLimit) and shows
+	// in the child label, the receiver (eventReceiver, else this object) gets OnInputChanged(this), then functionName(value).
 	public void Submit(string text)
 	{
 		value = characterLimit > 0 && text.Length > characterLimit ? text.Substring(0, characterLimit) : text;
+		UILabel label = GetComponentInChildren<UILabel>();
+		if (label != null) label.text = value;
 		GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
 		receiver.SendMessage("OnInputChanged", this, SendMessageOptions.DontRequireReceiver);
 		if (!string.IsNullOrEmpty(functionName))

@@ -1,0 +1,94 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	// S1-S10: friends, visits, mail, guest book, coupons, profile and account.
+	public class SocialTests
+	{
+		// A new player on the main screen.
+		static GameRun Start()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
+			return run;
+		}
+
+		// Another player on the server, with a name and a level.
+		static GameServer.Account Player(GameRun run, int id, string name, int lvl)
+		{
+			GameServer.Account account = new GameServer.Account { PlayerID = id, LoginID = "login" + id, Initialized = true };
+			account.Player["PlayerNM"] = name;
+			account.Player["lvl"] = lvl;
+			account.Player["LandmarkLvl"] = 1;
+			run.Server.Accounts[id] = account;
+			return account;
+		}
+
+		static void Befriend(GameRun run, int a, int b)
+		{
+			run.Server.Accounts[a].Friends.Add(b);
+			run.Server.Accounts[b].Friends.Add(a);
+		}
+
+		[Fact]
+		public void FriendListShowsSortsAndDeletesFriends()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Player(run, 2001, "Zed", 7);
+				Befriend(run, me, 18);
+				Befriend(run, me, 2001);
+				string screen = run.Do("click Button (Friends)");
+				Assert.Contains("(2/100)", screen);
+				Assert.Matches("LV.7 Zed .*LV.5 Witch", screen);
+				run.Do("click Button (Sort)", "click Button (Sort)", "click Button (Sort)");
+				Assert.Matches("Name.*LV.5 Witch .*LV.7 Zed", run.Screen());
+
+				run.Do("click Button (Friend Delete)", "click 2/Button");
+				Assert.Contains("Remove Lv 7 Zed from your friends?", run.Screen());
+				Assert.Contains("(1/100)", run.Do("click Type1/Button (OK)"));
+				Assert.DoesNotContain(2001, run.Server.Accounts[me].Friends);
+				Assert.DoesNotContain(me, run.Server.Accounts[2001].Friends);
+			}
+		}
+
+		[Fact]
+		public void FindFriendByNicknameSendsARequest()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Player(run, 2001, "Anna", 7);
+				run.Do("click Button (Friends)", "click Button (Friend Invite)", "click Button0", "type Nickname/Contents/Input Ann");
+				Assert.Contains("1 / 1 | Anna | Invite", run.Do("click Nickname/Contents/Button (OK)"));
+				Assert.Contains("Anna was sent a friend request.", run.Do("click 0_Friend", "click Nickname List/Contents/Button (OK)"));
+				Assert.Equal(new[] { me }, run.Server.Invites[2001]);
+			}
+		}
+
+		[Fact]
+		public void MailboxAcceptsAFriendRequestAndAGift()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Player(run, 2001, "Anna", 7);
+				run.Server.SendMail(me, 2001, 2, 2, 80001, 3);
+				run.Server.Invites[me] = new System.Collections.Generic.List<int> { 2001 };
+				string screen = run.Do("click Button (Friends)", "click Button (Mail Box)");
+				Assert.Contains("Anna wants to be your friend.", screen);
+				Assert.Contains("x3 | Friend gift | Anna sent you a gift.", screen);
+
+				Assert.Contains("(1)", run.Do("click 0/Invite/Visit"));
+				Assert.Contains(2001, run.Server.Accounts[me].Friends);
+				Assert.Contains(me, run.Server.Accounts[2001].Friends);
+				Assert.Contains("No messages.", run.Do("click 0/Gift/Recive"));
+				Assert.Equal(6, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
+				Assert.Empty(run.Server.Mail[me]);
+				Assert.Contains("(1/100)", run.Do("click Button (Close)"));
+			}
+		}
+	}
+}
