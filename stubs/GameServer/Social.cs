@@ -20,7 +20,7 @@ namespace GameServer
 	{
 		// Mail kind (MailBoxScript_NGUI.GIFT_TYPE) of a coupon's reward.
 		public const int CouponMail = 4;
-		const int GuestBookPage = 10, GuestBookMax = 100;
+		const int GuestBookRows = 10, GuestBookMax = 100;
 
 		// Per player: friend requests waiting (the senders), mail waiting (GIFT_INFO rows), guest book and notice, e-mail.
 		public readonly Dictionary<int, List<int>> Invites = new Dictionary<int, List<int>>();
@@ -203,19 +203,22 @@ namespace GameServer
 			return Ok();
 		}
 
-		// A page of a player's guest book, newest first; the notice comes with every page.
+		// A page of a player's guest book, newest first; the notice comes with every page (a write answers page 1).
 		[Route("guestbook/getlist")]
 		JObject GuestBookList(Account account, JToken req, HttpListenerContext context)
 		{
-			int owner = (int?)req["playerID"] ?? account.PlayerID, page = Math.Max(1, (int?)req["pageno"] ?? 1);
-			if (!Accounts.ContainsKey(owner))
-				return new JObject { ["result"] = 1302 };
+			int owner = (int?)req["playerID"] ?? account.PlayerID;
+			return Accounts.ContainsKey(owner) ? GuestBookPage(owner, Math.Max(1, (int?)req["pageno"] ?? 1)) : new JObject { ["result"] = 1302 };
+		}
+
+		JObject GuestBookPage(int owner, int page)
+		{
 			List<JObject> book = Of(GuestBooks, owner);
-			page = Math.Min(page, Math.Max(1, (book.Count + GuestBookPage - 1) / GuestBookPage));
+			page = Math.Min(page, Math.Max(1, (book.Count + GuestBookRows - 1) / GuestBookRows));
 			string notice;
 			Notices.TryGetValue(owner, out notice);
 			return Ok("pageno", page, "notice", notice ?? "",
-				"GUESTBOOK_INFO", new JArray(book.AsEnumerable().Reverse().Skip((page - 1) * GuestBookPage).Take(GuestBookPage)));
+				"GUESTBOOK_INFO", new JArray(book.AsEnumerable().Reverse().Skip((page - 1) * GuestBookRows).Take(GuestBookRows)));
 		}
 
 		[Route("guestbook/write")]
@@ -230,7 +233,7 @@ namespace GameServer
 			book.Add(new JObject { ["seqno"] = nextSeq++, ["WriterID"] = account.PlayerID, ["PlayerNM"] = (string)account.Player["PlayerNM"] ?? "",
 				["PicURL"] = (string)account.Player["PicURL"] ?? "", ["lvl"] = (int?)account.Player["lvl"] ?? 1,
 				["content"] = (string)req["content"] ?? "", ["issue_DT"] = Now() });
-			return Ok();
+			return GuestBookPage(owner, 1);
 		}
 
 		[Route("guestbook/writenotice")]

@@ -90,5 +90,62 @@ namespace Game.Tests
 				Assert.Contains("(1/100)", run.Do("click Button (Close)"));
 			}
 		}
+
+		[Fact]
+		public void GuestBookWritesNoticeAndEntriesAndRemovesThem()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				run.Do("click Button (Friends)", "click Button (Guest Book)", "type 0/NoticeBook/Input Welcome all", "click 0/NoticeBook/Button (OK)");
+				Assert.Equal("Welcome all", run.Server.Notices[me]);
+				run.Do("type 1/GuestBook/Input Hello there", "click 1/GuestBook/Button01", "type 1/GuestBook/Input Second", "click 1/GuestBook/Button01");
+				Assert.Matches("Second \\| Delete .*Hello there \\| Delete", run.Screen());
+				Assert.Equal(2, run.Server.GuestBooks[me].Count);
+
+				run.Do("click 2/GuestBook/Button01");
+				Assert.Equal("Hello there", (string)run.Server.GuestBooks[me].Single()["content"]);
+				Assert.DoesNotContain("Second", run.Screen());
+				Assert.Contains("All messages were deleted.", run.Do("click Button (Remove All)", "click Type1/Button (OK)"));
+				Assert.Empty(run.Server.GuestBooks[me]);
+				Assert.DoesNotContain("Hello there", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void ProfileChangesTheNickname()
+		{
+			using (GameRun run = Start())
+			{
+				run.Do("click Profile", "type Nickname Mina");
+				Assert.Equal("Mina", run.Get(() => MyPlayerInfo.playerInfo.PlayerNM));
+				Assert.Contains("MainUIPanel_NGUI(Clone): Mina |", run.Screen());
+				run.Do("type Nickname \u2764\u2764");
+				Assert.Equal("Mina", run.Get(() => MyPlayerInfo.playerInfo.PlayerNM));
+			}
+		}
+
+		[Fact]
+		public void VisitAFriendsFarmAndGoHome()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Befriend(run, me, 18);
+				run.Do("click Button (Friends)", "click 1/Button", "wait 10");
+				Assert.Equal(SCENE_STATUS.FRIEND_SCENE, run.Get(() => SceneManager.instance.sceneStatus));
+				Assert.Equal("Witch", run.Get(() => FriendPlayerInfo.playerInfo.PlayerNM));
+				Assert.Contains("MainUIPanel_NGUI(Clone): Witch | 5 |", run.Screen());
+				Assert.Contains("Pet_Puppy_Prefab(Clone)", run.Screen());
+				run.Do("click GuestBook", "type 1/GuestBook/Input Nice farm", "click 1/GuestBook/Button01");
+				Assert.Equal(me, (int)run.Server.GuestBooks[18].Single()["WriterID"]);
+				Assert.Contains("Nice farm | Delete", run.Screen());
+
+				run.Do("click Main/Title/Button", "click Home", "wait 10");
+				Assert.Equal(SCENE_STATUS.MY_SCENE, run.Get(() => SceneManager.instance.sceneStatus));
+				Assert.Contains("MainUIPanel_NGUI(Clone): PET_", run.Screen());
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.lvl));
+			}
+		}
 	}
 }
