@@ -147,5 +147,32 @@ namespace Game.Tests
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.lvl));
 			}
 		}
+
+		// The Options panel opens the coupon panel (OptionScript_NGUI.SelectCouponUse).
+		static void OpenCoupons(GameRun run)
+		{
+			run.Get(() => { UIManagerScript.instance.ShowPanel(UI_PANEL.COUPON_PANEL, false); return 0; });
+			run.Do("wait 1");
+		}
+
+		[Fact]
+		public void CouponRewardArrivesAsMail()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				OpenCoupons(run);
+				Assert.Contains("The coupon was used. Check your mailbox.", run.Do("type Code WELC-OME1", "click Button (Coupon Use)"));
+				Assert.Equal(80001, (int)run.Server.Mail[me].Single()["CD"]);
+				Assert.Contains(me, run.Server.Coupons["WELCOME1"].UsedBy);
+
+				OpenCoupons(run);
+				Assert.Contains("Code: 1601", run.Do("type Code WELCOME1", "click Button (Coupon Use)"));
+				run.Server.Coupons["FIRSTONE"].UsedBy.Add(18);
+				Assert.Contains("Code: 1602", run.Do("click Type0/Button (OK)", "type Code FIRSTONE", "click Button (Coupon Use)"));
+				Assert.Contains("Code: 1301", run.Do("click Type0/Button (OK)", "type Code ABC", "click Button (Coupon Use)"));
+				Assert.Single(run.Server.Mail[me]);
+			}
+		}
 	}
 }
