@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -172,6 +173,26 @@ namespace Game.Tests
 				Assert.Contains("Code: 1602", run.Do("click Type0/Button (OK)", "type Code FIRSTONE", "click Button (Coupon Use)"));
 				Assert.Contains("Code: 1301", run.Do("click Type0/Button (OK)", "type Code ABC", "click Button (Coupon Use)"));
 				Assert.Single(run.Server.Mail[me]);
+			}
+		}
+
+		[Fact]
+		public void PaidGiftEndsUnpaidAtTheStore()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Befriend(run, me, 18);
+				run.Do("click Button (Friends)", "click Button (Friend Gift)", "click 1/Button");
+				Assert.Contains("Gem pack | 5 | A gift for a friend.", run.Screen());
+				run.Do("click GiftPanel_NGUI(Clone)/Drag Panel/Grid/1", "click Button (Item Buy Btn)");
+				Assert.Contains("Send Gem pack to Lv 5 Witch?", run.Screen());
+
+				// The Hong Kong build sets up no Google Play store (AndroidManager.InAppInit runs for USA only): nothing is bought.
+				run.Do("click Type1/Button (OK)", "wait 2");
+				Assert.False(run.Get(() => PlayerPrefs.HasKey(SAVEKEY.IAP_TID)));
+				Assert.Equal(0, run.Server.Accounts[18].Cash);
+				Assert.Empty(run.Server.Accounts[me].PaidTids);
 			}
 		}
 	}
