@@ -195,5 +195,28 @@ namespace Game.Tests
 				Assert.Empty(run.Server.Accounts[me].PaidTids);
 			}
 		}
+
+		[Fact]
+		public void RegisterAnAccountID()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Player(run, 2001, "Anna", 7).LoginID = "anna@farm.net";
+				run.Do("click Button (Friends)", "click Button (Friend Invite)", "click Button (My Info)");
+				Assert.Contains("Please enter an ID.", run.Do("type LoginID mina", "click Button (Check ID)"));
+				Assert.Contains("Could not change your info.", run.Do("click Type0/Button (OK)", "type LoginID anna@farm.net", "click Button (Check ID)"));
+				Assert.Contains("This ID can be used.", run.Do("click Type0/Button (OK)", "type LoginID mina@farm.net", "click Button (Check ID)"));
+				Assert.Contains("Passwords do not match.", run.Do("click Type0/Button (OK)", "type Password secret", "type Password2 secreT", "click Button (Change)"));
+
+				run.Do("click Type0/Button (OK)", "type Password2 secret", "type Recommender anna@farm.net", "click Button (Change)");
+				Assert.Contains("Your info was saved.", run.Screen());
+				Assert.Equal("anna@farm.net", run.Get(() => PlayerPrefs.GetString(SAVEKEY.FRIEND_ID)));
+				Assert.Equal("mina@farm.net", run.Server.Accounts[me].LoginID);
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Equal(me, run.Get(() => MyPlayerInfo.playerID));
+			}
+		}
 	}
 }
