@@ -218,5 +218,23 @@ namespace Game.Tests
 				Assert.Equal(me, run.Get(() => MyPlayerInfo.playerID));
 			}
 		}
+
+		[Fact]
+		public void InviteThroughFacebookPostsTheFeed()
+		{
+			using (GameRun run = Start())
+			{
+				run.Get(() => { System.IO.StringWriter w = new System.IO.StringWriter(); System.AppDomain.CurrentDomain.SetData("device", w); System.Console.SetOut(w); return 0; });
+				Assert.Contains("Invite friends from your contacts.", run.Do("click Button (Friends)", "click Button (Viral)"));
+				run.Do("click Type0/Button (OK)");
+				Assert.Contains("[Muneris] Facebook sign-out", run.Get(() => System.AppDomain.CurrentDomain.GetData("device").ToString()));
+
+				run.Get(() => { AndroidNative.SignIn(); return 0; });
+				run.Do("click Button (Viral)", "click Type0/Button (OK)");
+				string device = run.Get(() => System.AppDomain.CurrentDomain.GetData("device").ToString());
+				Assert.Contains("Facebook feed dialog: name=Cinderella Farm: Fairy Tale Story description=We invite you to a storybook land.("
+					+ run.Get(() => PlayerPrefs.GetString(SAVEKEY.LOGIN_ID)) + ")", device);
+			}
+		}
 	}
 }
