@@ -142,13 +142,15 @@ namespace GameServer
 		void Handle(HttpListenerContext context)
 		{
 			string path = context.Request.Url.AbsolutePath;
-			if (path.StartsWith("/patch/"))
+			if (path.StartsWith("/patch/") || path.StartsWith("/ucc/"))
 			{
-				byte[] file = PatchFile(path.Substring("/patch/".Length));
+				byte[] file = path.StartsWith("/ucc/") ? UploadedFile(path) : PatchFile(path.Substring("/patch/".Length));
 				Reply(context, file == null ? 404 : 200, "application/octet-stream", file ?? new byte[0]);
 				return;
 			}
-			string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+			MemoryStream raw = new MemoryStream();
+			context.Request.InputStream.CopyTo(raw);
+			string body = Encoding.UTF8.GetString(raw.ToArray());
 			string endpoint = Endpoint(path);
 			JObject answer;
 			lock (gate)
@@ -163,9 +165,10 @@ namespace GameServer
 					answer = null;
 				else
 				{
-					JToken request = body.Trim().Length == 0 ? new JObject() : JToken.Parse(body);
+					JToken request = (context.Request.ContentType ?? "").StartsWith("multipart/form-data") ? Form(context.Request.ContentType, raw.ToArray())
+						: body.Trim().Length == 0 ? new JObject() : JToken.Parse(body);
 					Account account = null;
-					if (endpoint != "login" && !SessionAccount(context.Request, out account))
+					if (endpoint != "login" && !SessionAccount(context.Request, (string)(request as JObject)?["Cookie"], out account))
 						answer = new JObject { ["result"] = 1 };
 					else
 						answer = routes[endpoint](account, request, context);
@@ -188,10 +191,11 @@ namespace GameServer
 			return null;
 		}
 
-		bool SessionAccount(HttpListenerRequest request, out Account account)
+		// The session cookie of the request, or (a form upload) of its Cookie field.
+		bool SessionAccount(HttpListenerRequest request, string formCookie, out Account account)
 		{
 			account = null;
-			string cookie = request.Headers["Cookie"];
+			string cookie = request.Headers["Cookie"] ?? formCookie;
 			int playerID;
 			return cookie != null && sessions.TryGetValue(cookie.Trim(), out playerID) && Accounts.TryGetValue(playerID, out account);
 		}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -292,6 +293,48 @@ namespace GameServer
 			if (((string)req["email"] ?? "").Length > 0)
 				Emails[account.PlayerID] = (string)req["email"];
 			return Ok("newID", newID, "newpwd", newpwd, "phoneno", req["phoneno"] ?? "", "recommendID", recommendID);
+		}
+
+		// Uploaded pictures by path (/ucc/<player>/<seqno>.png).
+		public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+
+		// The fields of a multipart form; a file field holds its bytes in base64.
+		static JObject Form(string contentType, byte[] raw)
+		{
+			Encoding bytes = Encoding.GetEncoding(28591);
+			string boundary = "--" + contentType.Substring(contentType.IndexOf("boundary=") + "boundary=".Length).Trim('"');
+			JObject form = new JObject();
+			foreach (string part in bytes.GetString(raw).Split(new[] { boundary }, StringSplitOptions.None))
+			{
+				int end = part.IndexOf("\r\n\r\n"), name = part.IndexOf("name=\"");
+				if (end < 0 || name < 0 || name > end)
+					continue;
+				string field = part.Substring(name + 6, part.IndexOf('"', name + 6) - name - 6);
+				string value = part.Substring(end + 4, Math.Max(0, part.Length - end - 6));
+				form[field] = part.Substring(0, end).Contains("filename=") ? Convert.ToBase64String(bytes.GetBytes(value)) : value;
+			}
+			return form;
+		}
+
+		// A picture the player uploads: the profile picture (UCCType -1) becomes the player's PicURL.
+		[Route("uploaduccfile")]
+		JObject UploadUcc(Account account, JToken req, HttpListenerContext context)
+		{
+			string file = (string)req["uploaduccfile"];
+			if (file == null)
+				return new JObject { ["result"] = 1 };
+			string path = "/ucc/" + account.PlayerID + "/" + (string)req["seqno"] + ".png";
+			Files[path] = Convert.FromBase64String(file);
+			if ((string)req["UCCType"] == "-1")
+				account.Player["PicURL"] = BaseUrl + path.Substring(1);
+			return Ok();
+		}
+
+		byte[] UploadedFile(string path)
+		{
+			byte[] file;
+			lock (gate)
+				return Files.TryGetValue(path, out file) ? file : null;
 		}
 	}
 }

@@ -114,15 +114,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ProfileChangesTheNickname()
+		public void ProfileChangesTheNicknameAndPicture()
 		{
 			using (GameRun run = Start())
 			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
 				run.Do("click Profile", "type Nickname Mina");
 				Assert.Equal("Mina", run.Get(() => MyPlayerInfo.playerInfo.PlayerNM));
 				Assert.Contains("MainUIPanel_NGUI(Clone): Mina |", run.Screen());
 				run.Do("type Nickname \u2764\u2764");
 				Assert.Equal("Mina", run.Get(() => MyPlayerInfo.playerInfo.PlayerNM));
+
+				// The gallery picker leaves the chosen picture, cut to size, at the path the game gave it.
+				run.Do("click Picture", "click Button (SelectGallery)");
+				Assert.True(run.Get(() =>
+				{
+					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(ProfileScript_NGUI.myPictureUrl));
+					System.IO.File.WriteAllBytes(ProfileScript_NGUI.myPictureUrl, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 255 });
+					return AndroidNative.Pick(ProfileScript_NGUI.myPictureUrl);
+				}));
+				run.Do("wait 1", "click Popup/Contents/Button (OK)");
+				Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 255 }, run.Server.Files["/ucc/" + me + "/100000.png"]);
+				Assert.Equal(run.Server.BaseUrl + "ucc/" + me + "/100000.png", (string)run.Server.Accounts[me].Player["PicURL"]);
 			}
 		}
 
