@@ -21,14 +21,15 @@ namespace GameServer
 	{
 		// Mail kind (MailBoxScript_NGUI.GIFT_TYPE) of a coupon's reward.
 		public const int CouponMail = 4;
+		// Result code: no such player (or not a friend).
+		const int NoSuchPlayer = 1200;
 		const int GuestBookRows = 10, GuestBookMax = 100;
 
-		// Per player: friend requests waiting (the senders), mail waiting (GIFT_INFO rows), guest book and notice, e-mail.
+		// Per player: friend requests waiting (the senders), mail waiting (GIFT_INFO rows), guest book and notice.
 		public readonly Dictionary<int, List<int>> Invites = new Dictionary<int, List<int>>();
 		public readonly Dictionary<int, List<JObject>> Mail = new Dictionary<int, List<JObject>>();
 		public readonly Dictionary<int, List<JObject>> GuestBooks = new Dictionary<int, List<JObject>>();
 		public readonly Dictionary<int, string> Notices = new Dictionary<int, string>();
-		public readonly Dictionary<int, string> Emails = new Dictionary<int, string>();
 		public readonly Dictionary<string, Coupon> Coupons = LoadCoupons();
 		int nextSeq = 1;
 
@@ -106,14 +107,14 @@ namespace GameServer
 		{
 			int id = (int?)req["playerID"] ?? 0;
 			if (!account.Friends.Remove(id))
-				return new JObject { ["result"] = 2 };
+				return new JObject { ["result"] = NoSuchPlayer };
 			Account friend;
 			if (Accounts.TryGetValue(id, out friend))
 				friend.Friends.Remove(account.PlayerID);
 			return Ok();
 		}
 
-		// A friend request to the players named (snsType 11: player IDs, 12: e-mail, 101: Facebook IDs).
+		// A friend request to the players named (snsType 11: player IDs, 12: e-mail, the login ID, 101: Facebook IDs).
 		[Route("friend/invite")]
 		JObject FriendInvite(Account account, JToken req, HttpListenerContext context)
 		{
@@ -122,10 +123,10 @@ namespace GameServer
 			foreach (string snsID in (req["snsIDs"] as JArray ?? new JArray()).Select(t => (string)t))
 			{
 				Account to = Accounts.Values.FirstOrDefault(a => snsType == 11 ? a.PlayerID.ToString() == snsID
-					: snsType == 12 ? Emails.ContainsKey(a.PlayerID) && Emails[a.PlayerID] == snsID : a.SnsID == snsID);
+					: snsType == 12 ? a.LoginID == snsID : a.SnsID == snsID);
 				int result;
 				if (to == null)
-					result = 2;
+					result = NoSuchPlayer;
 				else if (to == account)
 					result = 1201;
 				else if (account.Friends.Contains(to.PlayerID) || Of(Invites, to.PlayerID).Contains(account.PlayerID))
@@ -275,7 +276,7 @@ namespace GameServer
 			return Ok("playerID", owner == null ? 0 : owner.PlayerID);
 		}
 
-		// New login ID and password, e-mail, phone, or the recommender's login ID.
+		// New login ID (an e-mail) and password, or the recommender's login ID.
 		[Route("updateprofile")]
 		JObject UpdateProfile(Account account, JToken req, HttpListenerContext context)
 		{
@@ -290,8 +291,6 @@ namespace GameServer
 				account.LoginID = newID;
 				account.Pwd = newpwd;
 			}
-			if (((string)req["email"] ?? "").Length > 0)
-				Emails[account.PlayerID] = (string)req["email"];
 			return Ok("newID", newID, "newpwd", newpwd, "phoneno", req["phoneno"] ?? "", "recommendID", recommendID);
 		}
 

@@ -70,6 +70,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FindFriendsAtRandomAndByEmail()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Player(run, 2001, "Anna", 7).LoginID = "anna@farm.net";
+				Player(run, 2002, "Bert", 3);
+				Assert.Contains("Bert | Anna | Witch | Send", run.Do("click Button (Friends)", "click Button (Friend Invite)", "click Button1"));
+				run.Do("click Random/Contents/0_Friend", "click Random/Contents/1_Friend", "click Random/Contents/Button (OK)");
+				Assert.Contains("Bert and 1 more were sent friend requests.", run.Screen());
+				Assert.Contains(me, run.Server.Invites[2002]);
+				Assert.Contains(me, run.Server.Invites[2001]);
+				Assert.Equal(2, run.Get(() => MainUIScript_NGUI.instance.iRandomFriendRequestLimitCnt));
+
+				run.Do("click Type0/Button (OK)", "click Button3", "type Email/Contents/Input anna@farm.net", "click Email/Contents/Button (OK)");
+				Assert.Contains("Friend request sent.", run.Screen());
+				Assert.Single(run.Server.Invites[2001]);
+				Assert.Contains("Code: 1200", run.Do("click Type0/Button (OK)", "type Email/Contents/Input nobody@farm.net", "click Email/Contents/Button (OK)"));
+				Assert.Contains("Friend request failed.", run.Do("click Type0/Button (OK)", "type Email/Contents/Input " + run.Server.Accounts[me].LoginID, "click Email/Contents/Button (OK)"));
+
+				run.Get(() => MainUIScript_NGUI.instance.iRandomFriendRequestLimitCnt = 5);
+				Assert.Contains("Up to 5 requests a day.", run.Do("click Type0/Button (OK)", "click Email/Button (Close)", "click Button1"));
+			}
+		}
+
+		[Fact]
 		public void MailboxAcceptsAFriendRequestAndAGift()
 		{
 			using (GameRun run = Start())
