@@ -25,6 +25,7 @@ namespace GameServer
 		public int[] CoolTime = new int[2];
 		public JArray AbuseInfo = new JArray();
 		public HashSet<string> PaidTids = new HashSet<string>();
+		public List<JObject> Gifts = new List<JObject>();
 
 		public Dictionary<string, JObject> Table(int datatype)
 		{

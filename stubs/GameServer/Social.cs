@@ -25,9 +25,8 @@ namespace GameServer
 		const int NoSuchPlayer = 1200;
 		const int GuestBookRows = 10, GuestBookMax = 100;
 
-		// Per player: friend requests waiting (the senders), mail waiting (GIFT_INFO rows), guest book and notice.
+		// Per player: friend requests waiting (the senders), guest book and notice. Mail waits in Account.Gifts (GIFT_INFO rows).
 		public readonly Dictionary<int, List<int>> Invites = new Dictionary<int, List<int>>();
-		public readonly Dictionary<int, List<JObject>> Mail = new Dictionary<int, List<JObject>>();
 		public readonly Dictionary<int, List<JObject>> GuestBooks = new Dictionary<int, List<JObject>>();
 		public readonly Dictionary<int, string> Notices = new Dictionary<int, string>();
 		public readonly Dictionary<string, Coupon> Coupons = LoadCoupons();
@@ -52,7 +51,8 @@ namespace GameServer
 		{
 			Account sender;
 			Accounts.TryGetValue(from, out sender);
-			Of(Mail, to).Add(new JObject { ["seq"] = nextSeq++, ["fromID"] = from, ["playerNM"] = sender == null ? "" : (string)sender.Player["PlayerNM"] ?? "",
+			List<JObject> gifts = Accounts[to].Gifts;
+			gifts.Add(new JObject { ["seq"] = gifts.Select(g => (int)g["seq"]).DefaultIfEmpty(0).Max() + 1, ["fromID"] = from, ["playerNM"] = sender == null ? "" : (string)sender.Player["PlayerNM"] ?? "",
 				["picURL"] = sender == null ? "" : (string)sender.Player["PicURL"] ?? "", ["CD"] = cd, ["CD_type"] = cdType, ["Gift_Count"] = count,
 				["gift_type"] = giftType, ["issue_DT"] = Now() });
 		}
@@ -86,13 +86,13 @@ namespace GameServer
 			}
 			JObject me = Pick(account.Player, "lvl", "PlayerNM", "LandmarkLvl");
 			me["snsID"] = account.SnsID;
-			return Ok("FRIEND_INFO", friends, "GIFT_INFO", new JArray(Of(Mail, account.PlayerID)), "INVITE_INFO", InviteRows(account), "PLAYER_INFO", new JArray(me));
+			return Ok("FRIEND_INFO", friends, "GIFT_INFO", new JArray(account.Gifts), "INVITE_INFO", InviteRows(account), "PLAYER_INFO", new JArray(me));
 		}
 
 		[Route("gift/getlist")]
 		JObject GiftList(Account account, JToken req, HttpListenerContext context)
 		{
-			return Ok("GIFT_INFO", new JArray(Of(Mail, account.PlayerID)), "INVITE_INFO", InviteRows(account));
+			return Ok("GIFT_INFO", new JArray(account.Gifts), "INVITE_INFO", InviteRows(account));
 		}
 
 		[Route("friend/getcooplist")]
@@ -182,11 +182,10 @@ namespace GameServer
 		[Route("gift/accept")]
 		JObject GiftAccept(Account account, JToken req, HttpListenerContext context)
 		{
-			List<JObject> mail = Of(Mail, account.PlayerID);
-			JObject gift = mail.FirstOrDefault(g => (int)g["seq"] == ((int?)req["seq"] ?? 0));
+			JObject gift = account.Gifts.FirstOrDefault(g => (int)g["seq"] == ((int?)req["seq"] ?? 0));
 			if (gift == null)
 				return new JObject { ["result"] = 1 };
-			mail.Remove(gift);
+			account.Gifts.Remove(gift);
 			return Ok();
 		}
 

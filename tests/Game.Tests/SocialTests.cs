@@ -102,18 +102,21 @@ namespace Game.Tests
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
 				Player(run, 2001, "Anna", 7);
+				Player(run, 2002, "Bert", 3);
 				run.Server.SendMail(me, 2001, 2, 2, 80001, 3);
-				run.Server.Invites[me] = new System.Collections.Generic.List<int> { 2001 };
+				run.Server.Invites[me] = new System.Collections.Generic.List<int> { 2001, 2002 };
 				string screen = run.Do("click Button (Friends)", "click Button (Mail Box)");
-				Assert.Contains("Anna wants to be your friend.", screen);
-				Assert.Contains("x3 | Friend gift | Anna sent you a gift.", screen);
+				Assert.Matches("Anna wants to be your friend.*Bert wants to be your friend.*x3 \\| Friend gift \\| Anna sent you a gift.", screen);
 
-				Assert.Contains("(1)", run.Do("click 0/Invite/Visit"));
+				Assert.Contains("(2)", run.Do("click 0/Invite/Visit"));
 				Assert.Contains(2001, run.Server.Accounts[me].Friends);
 				Assert.Contains(me, run.Server.Accounts[2001].Friends);
+				Assert.Contains("(1)", run.Do("click 0/Invite/Delete"));
+				Assert.Empty(run.Server.Invites[me]);
+				Assert.DoesNotContain(2002, run.Server.Accounts[me].Friends);
 				Assert.Contains("No messages.", run.Do("click 0/Gift/Recive"));
 				Assert.Equal(6, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
-				Assert.Empty(run.Server.Mail[me]);
+				Assert.Empty(run.Server.Accounts[me].Gifts);
 				Assert.Contains("(1/100)", run.Do("click Button (Close)"));
 			}
 		}
@@ -203,7 +206,7 @@ namespace Game.Tests
 				int me = run.Get(() => MyPlayerInfo.playerID);
 				OpenCoupons(run);
 				Assert.Contains("The coupon was used. Check your mailbox.", run.Do("type Code WELC-OME1", "click Button (Coupon Use)"));
-				Assert.Equal(80001, (int)run.Server.Mail[me].Single()["CD"]);
+				Assert.Equal(80001, (int)run.Server.Accounts[me].Gifts.Single()["CD"]);
 				Assert.Contains(me, run.Server.Coupons["WELCOME1"].UsedBy);
 
 				OpenCoupons(run);
@@ -211,7 +214,7 @@ namespace Game.Tests
 				run.Server.Coupons["FIRSTONE"].UsedBy.Add(18);
 				Assert.Contains("Code: 1602", run.Do("click Type0/Button (OK)", "type Code FIRSTONE", "click Button (Coupon Use)"));
 				Assert.Contains("Code: 1301", run.Do("click Type0/Button (OK)", "type Code ABC", "click Button (Coupon Use)"));
-				Assert.Single(run.Server.Mail[me]);
+				Assert.Single(run.Server.Accounts[me].Gifts);
 			}
 		}
 
