@@ -56,6 +56,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FriendDeleteSparesTheGameMasterAndShowsServerErrors()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				Player(run, 11, "GM", 50);
+				Befriend(run, me, 11);
+				Befriend(run, me, 18);
+				run.Do("click Button (Friends)", "click Button (Friend Delete)");
+				Assert.Contains("LV.50 GM | (Landmark Lv1) | Delete this friend? | LV.5 Witch | (Landmark Lv1) | Delete [", run.Screen());
+				Assert.Contains("no such object: 1/Button", run.Do("click 1/Button"));
+
+				run.Server.Accounts[me].Friends.Remove(18);
+				run.Do("click 2/Button");
+				Assert.Contains("Code: 1200", run.Do("click Type1/Button (OK)"));
+				Assert.Contains("(2/100)", run.Screen());
+			}
+		}
+
+		[Fact]
 		public void FindFriendByNicknameSendsARequest()
 		{
 			using (GameRun run = Start())
