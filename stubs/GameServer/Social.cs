@@ -30,6 +30,8 @@ namespace GameServer
 		public readonly Dictionary<int, List<JObject>> GuestBooks = new Dictionary<int, List<JObject>>();
 		public readonly Dictionary<int, string> Notices = new Dictionary<int, string>();
 		public readonly Dictionary<string, Coupon> Coupons = LoadCoupons();
+		// Uploaded pictures by path (/ucc/<player>/<seqno>.png).
+		public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
 		int nextSeq = 1;
 
 		static Dictionary<string, Coupon> LoadCoupons()
@@ -292,9 +294,6 @@ namespace GameServer
 			}
 			return Ok("newID", newID, "newpwd", newpwd, "phoneno", req["phoneno"] ?? "", "recommendID", recommendID);
 		}
-
-		// Uploaded pictures by path (/ucc/<player>/<seqno>.png).
-		public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
 
 		// The fields of a multipart form; a file field holds its bytes in base64.
 		static JObject Form(string contentType, byte[] raw)
