@@ -159,6 +159,11 @@ namespace Game.Tests
 				Assert.Contains("All messages were deleted.", run.Do("click Button (Remove All)", "click Type1/Button (OK)"));
 				Assert.Empty(run.Server.GuestBooks[me]);
 				Assert.DoesNotContain("Hello there", run.Screen());
+
+				for (int i = 0; i < 100; i++)
+					run.Server.GuestBooks[me].Add(new Newtonsoft.Json.Linq.JObject { ["seqno"] = 1000 + i, ["WriterID"] = 18, ["content"] = "hi" });
+				Assert.Contains("Code: 1301", run.Do("click Type0/Button (OK)", "type 1/GuestBook/Input One more", "click 1/GuestBook/Button01"));
+				Assert.Equal(100, run.Server.GuestBooks[me].Count);
 			}
 		}
 
