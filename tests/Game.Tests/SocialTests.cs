@@ -124,19 +124,23 @@ namespace Game.Tests
 				Player(run, 2001, "Anna", 7);
 				Player(run, 2002, "Bert", 3);
 				run.Server.SendMail(me, 2001, 2, 2, 80001, 3);
+				run.Server.SendMail(me, 2001, 2, 2, 81001, 2);
 				run.Server.Invites[me] = new System.Collections.Generic.List<int> { 2001, 2002 };
 				string screen = run.Do("click Button (Friends)", "click Button (Mail Box)");
-				Assert.Matches("Anna wants to be your friend.*Bert wants to be your friend.*x3 \\| Friend gift \\| Anna sent you a gift.", screen);
+				Assert.Matches("Anna wants to be your friend.*Bert wants to be your friend.*x3 \\| Friend gift \\| Anna sent you a gift.*x2 \\|", screen);
 
-				Assert.Contains("(2)", run.Do("click 0/Invite/Visit"));
+				Assert.Contains("(3)", run.Do("click 0/Invite/Visit"));
 				Assert.Contains(2001, run.Server.Accounts[me].Friends);
 				Assert.Contains(me, run.Server.Accounts[2001].Friends);
-				Assert.Contains("(1)", run.Do("click 0/Invite/Delete"));
+				Assert.Contains("(2)", run.Do("click 0/Invite/Delete"));
 				Assert.Empty(run.Server.Invites[me]);
 				Assert.DoesNotContain(2002, run.Server.Accounts[me].Friends);
-				Assert.Contains("No messages.", run.Do("click 0/Gift/Recive"));
+				run.Get(() => MyPlayerInfo.playerInfo.InvenMax[0] = MyPlayerInfo.GetInventoryItemCount(0));
+				Assert.Contains("Warning | Inventory is full.", run.Do("click 1/Gift/Recive"));
+				Assert.Equal(2, run.Server.Accounts[me].Gifts.Count);
+				Assert.Contains("(1)", run.Do("click Type0/Button (OK)", "click 0/Gift/Recive"));
 				Assert.Equal(6, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
-				Assert.Empty(run.Server.Accounts[me].Gifts);
+				Assert.Equal(81001, (int)run.Server.Accounts[me].Gifts.Single()["CD"]);
 				Assert.Contains("(1/100)", run.Do("click Button (Close)"));
 			}
 		}
