@@ -116,7 +116,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MailboxAcceptsAFriendRequestAndAGift()
+		public void MailboxAnswersFriendRequestsAndTakesMail()
 		{
 			using (GameRun run = Start())
 			{
@@ -217,6 +217,23 @@ namespace Game.Tests
 				Assert.Equal(SCENE_STATUS.MY_SCENE, run.Get(() => SceneManager.instance.sceneStatus));
 				Assert.Contains("MainUIPanel_NGUI(Clone): PET_", run.Screen());
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.lvl));
+			}
+		}
+
+		[Fact]
+		public void VisitAGuestFromTheGuestBookAndAskThemToBeFriends()
+		{
+			using (GameRun run = Start())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				run.Server.GuestBooks[me] = new System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> {
+					new Newtonsoft.Json.Linq.JObject { ["seqno"] = 1, ["WriterID"] = 18, ["PlayerNM"] = "Witch", ["lvl"] = 5, ["content"] = "Come and see my farm" } };
+				Assert.Contains("Witch | (1970.01.01) | Come and see my farm | Delete | Visit", run.Do("click Button (Friends)", "click Button (Guest Book)"));
+				run.Do("click 2/GuestBook/Button02", "wait 10");
+				Assert.Equal(18, run.Get(() => FriendPlayerInfo.playerID));
+				Assert.Contains("Add this player as a friend?", run.Do("click FriendInvite"));
+				Assert.Contains("Friend request sent.", run.Do("click Type1/Button (OK)"));
+				Assert.Contains(me, run.Server.Invites[18]);
 			}
 		}
 
