@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -125,7 +127,7 @@ namespace Game.Tests
 				Player(run, 2002, "Bert", 3);
 				run.Server.SendMail(me, 2001, 2, 2, 80001, 3);
 				run.Server.SendMail(me, 2001, 2, 2, 81001, 2);
-				run.Server.Invites[me] = new System.Collections.Generic.List<int> { 2001, 2002 };
+				run.Server.Invites[me] = new List<int> { 2001, 2002 };
 				string screen = run.Do("click Button (Friends)", "click Button (Mail Box)");
 				Assert.Matches("Anna wants to be your friend.*Bert wants to be your friend.*x3 \\| Friend gift \\| Anna sent you a gift.*x2 \\|", screen);
 
@@ -165,7 +167,7 @@ namespace Game.Tests
 				Assert.DoesNotContain("Hello there", run.Screen());
 
 				for (int i = 0; i < 100; i++)
-					run.Server.GuestBooks[me].Add(new Newtonsoft.Json.Linq.JObject { ["seqno"] = 1000 + i, ["WriterID"] = 18, ["content"] = "hi" });
+					run.Server.GuestBooks[me].Add(new JObject { ["seqno"] = 1000 + i, ["WriterID"] = 18, ["content"] = "hi" });
 				Assert.Contains("Code: 1301", run.Do("click Type0/Button (OK)", "type 1/GuestBook/Input One more", "click 1/GuestBook/Button01"));
 				Assert.Equal(100, run.Server.GuestBooks[me].Count);
 			}
@@ -226,8 +228,8 @@ namespace Game.Tests
 			using (GameRun run = Start())
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
-				run.Server.GuestBooks[me] = new System.Collections.Generic.List<Newtonsoft.Json.Linq.JObject> {
-					new Newtonsoft.Json.Linq.JObject { ["seqno"] = 1, ["WriterID"] = 18, ["PlayerNM"] = "Witch", ["lvl"] = 5, ["content"] = "Come and see my farm" } };
+				run.Server.GuestBooks[me] = new List<JObject> {
+					new JObject { ["seqno"] = 1, ["WriterID"] = 18, ["PlayerNM"] = "Witch", ["lvl"] = 5, ["content"] = "Come and see my farm" } };
 				Assert.Contains("Witch | (1970.01.01) | Come and see my farm | Delete | Visit", run.Do("click Button (Friends)", "click Button (Guest Book)"));
 				run.Do("click 2/GuestBook/Button02", "wait 10");
 				Assert.Equal(18, run.Get(() => FriendPlayerInfo.playerID));
