@@ -15,7 +15,6 @@ namespace GameServer
 		// (kind 1 object, 2 item, 3 pet). No attendance rewards: no attendance runs.
 		public readonly List<JObject> Events = StartWith("events").Cast<JObject>().ToList();
 		public readonly List<int[]> AttendanceRewards = StartWith("attendance").Select(day => day.ToObject<int[]>()).ToList();
-		int nextGiftSeq = 1;
 
 		static JArray StartWith(string name)
 		{
@@ -37,8 +36,7 @@ namespace GameServer
 			account.LastAttendDay = Today();
 			int[] reward = AttendanceReward(account.AttendDays).ToObject<int[]>();
 			for (int i = 0; i + 2 < reward.Length; i += 3)
-				account.Gifts.Add(new JObject { ["seq"] = nextGiftSeq++, ["fromID"] = 0, ["playerNM"] = "", ["picURL"] = "",
-					["CD_type"] = reward[i], ["CD"] = reward[i + 1], ["Gift_Count"] = reward[i + 2], ["gift_type"] = 0, ["issue_DT"] = Now() });
+				SendMail(account.PlayerID, 0, 0, reward[i], reward[i + 1], reward[i + 2]);
 			return account.AttendDays;
 		}
 

@@ -88,7 +88,6 @@ namespace GameServer
 				{ "game/getallcooltime", (a, b, c) => Ok("cooltime", new JArray(a.CoolTime)) },
 				{ "game/updatecooltime", UpdateCoolTime },
 				{ "game/abusingtime", (a, b, c) => { a.AbuseInfo.Add(b["ABUSE_INFO"]); return Ok(); } },
-				{ "friend/getlist", FriendList },
 				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
 			};
 			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
@@ -145,13 +144,15 @@ namespace GameServer
 		void Handle(HttpListenerContext context)
 		{
 			string path = context.Request.Url.AbsolutePath;
-			if (path.StartsWith("/patch/"))
+			if (path.StartsWith("/patch/") || path.StartsWith("/ucc/"))
 			{
-				byte[] file = PatchFile(path.Substring("/patch/".Length));
+				byte[] file = path.StartsWith("/ucc/") ? UploadedFile(path) : PatchFile(path.Substring("/patch/".Length));
 				Reply(context, file == null ? 404 : 200, "application/octet-stream", file ?? new byte[0]);
 				return;
 			}
-			string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+			MemoryStream raw = new MemoryStream();
+			context.Request.InputStream.CopyTo(raw);
+			string body = Encoding.UTF8.GetString(raw.ToArray());
 			string endpoint = Endpoint(path);
 			JObject answer;
 			lock (gate)
@@ -166,9 +167,10 @@ namespace GameServer
 					answer = null;
 				else
 				{
-					JToken request = body.Trim().Length == 0 ? new JObject() : JToken.Parse(body);
+					JToken request = (context.Request.ContentType ?? "").StartsWith("multipart/form-data") ? Form(context.Request.ContentType, raw.ToArray())
+						: body.Trim().Length == 0 ? new JObject() : JToken.Parse(body);
 					Account account = null;
-					if (endpoint != "login" && !SessionAccount(context.Request, out account))
+					if (endpoint != "login" && !SessionAccount(context.Request, (string)(request as JObject)?["Cookie"], out account))
 						answer = new JObject { ["result"] = 1 };
 					else
 						answer = routes[endpoint](account, request, context);
@@ -191,10 +193,11 @@ namespace GameServer
 			return null;
 		}
 
-		bool SessionAccount(HttpListenerRequest request, out Account account)
+		// The session cookie of the request, or (a form upload) of its Cookie field.
+		bool SessionAccount(HttpListenerRequest request, string formCookie, out Account account)
 		{
 			account = null;
-			string cookie = request.Headers["Cookie"];
+			string cookie = request.Headers["Cookie"] ?? formCookie;
 			int playerID;
 			return cookie != null && sessions.TryGetValue(cookie.Trim(), out playerID) && Accounts.TryGetValue(playerID, out account);
 		}
@@ -346,24 +349,6 @@ namespace GameServer
 				if (type == 0 || type == i + 1)
 					account.CoolTime[i] = Now();
 			return Ok("serverTime", Now());
-		}
-
-		JObject FriendList(Account account, JToken req, HttpListenerContext context)
-		{
-			JArray friends = new JArray();
-			foreach (int id in account.Friends)
-			{
-				Account friend;
-				if (!Accounts.TryGetValue(id, out friend))
-					continue;
-				JObject info = Pick(friend.Player, "PlayerNM", "lvl", "LandmarkLvl", "PicURL");
-				info.Merge(new JObject { ["FriendID"] = id, ["snsID"] = friend.SnsID, ["visitCount"] = 0, ["VillainStatus"] = VillainStatus(account, id),
-					["COOP_CD"] = 0, ["COOP_stat"] = 0, ["raid_stat"] = 0, ["raid_remainSec"] = 0 });
-				friends.Add(info);
-			}
-			JObject me = Pick(account.Player, "lvl", "PlayerNM", "LandmarkLvl");
-			me["snsID"] = account.SnsID;
-			return Ok("FRIEND_INFO", friends, "GIFT_INFO", new JArray(), "INVITE_INFO", new JArray(), "PLAYER_INFO", new JArray(me));
 		}
 
 		// Patch host: the version file, the patch list, and the Documents bundle (a zip of the tables) with its MD5.
