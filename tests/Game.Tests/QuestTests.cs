@@ -131,7 +131,7 @@ namespace Game.Tests
 		}
 
 		// A returning player (on the server) past the tutorial quests, with 3 wheat, an extra quest waiting for a pet
-		// (30001: give 3 wheat for 30 coins, 5 exp and a balloon) and the pocket items given; the device showed the intro.
+		// (30001: give 3 wheat for 30 coins, 5 exp and a pet snack) and the pocket items given; the device showed the intro.
 		static GameRun PlayerPastTheTutorialQuests(int pocketSlots, params int[] pocketItems)
 		{
 			GameRun run = new GameRun();
@@ -192,7 +192,7 @@ namespace Game.Tests
 				run.Do("click 30001", "click Quest Sub Accept");
 				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(30001).questStatus));
 				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
-				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "88101")));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "88102")));
 				Assert.Equal(1030, run.Get(() => MyPlayerInfo.playerInfo.coin));
 				Assert.Equal(5, run.Get(() => MyPlayerInfo.playerInfo.Exp));
 			}
@@ -201,7 +201,7 @@ namespace Game.Tests
 		[Fact]
 		public void FullPocketKeepsTheQuestOpenWithoutRewards()
 		{
-			using (GameRun run = PlayerPastTheTutorialQuests(4, 85000, 88004, 88102, 88205))
+			using (GameRun run = PlayerPastTheTutorialQuests(1, 82001))
 			{
 				TakeQuestFromPet(run);
 				run.Do("click Quest Sub Accept", "click 30001");
