@@ -259,6 +259,8 @@ namespace Game.Tests
 			using (GameRun run = MainScreen())
 			{
 				const string receipt = "{\"orderId\":\"order-1\",\"productId\":\"package1\",\"purchaseState\":0,\"cash\":10}";
+				// The store's messages reach the game once the event list after the start has ended.
+				run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
 				run.Get(() => { AndroidNative.PayOnce(receipt); return 0; });
 				run.Do("click Market", "click SPECIAL", "click Grid (Market)/0", "wait 2");
 				Assert.Equal(10, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
