@@ -12,9 +12,15 @@ public class TSUtil
 	// Device clock minus server clock, in seconds, set from the version response.
 	public static int SERVER_TIME_GAP = 0;
 
+	// The device clock: the machine clock, plus the game time that its frames ran ahead of it (a host's wait).
+	static DateTime Now()
+	{
+		return DateTime.UtcNow.AddSeconds(Math.Max(0f, Time.time - Time.realtimeSinceStartup));
+	}
+
 	public static int NowUnixTime()
 	{
-		return (int)(DateTime.UtcNow - epoch).TotalSeconds;
+		return (int)(Now() - epoch).TotalSeconds;
 	}
 
 	public static int NowServerUnixTime()
@@ -24,7 +30,7 @@ public class TSUtil
 
 	public static long NowMillisecondsTime()
 	{
-		return (long)(DateTime.UtcNow - epoch).TotalMilliseconds;
+		return (long)(Now() - epoch).TotalMilliseconds;
 	}
 
 	public static DateTime ConvertFromUnixTimestamp(int timestamp)

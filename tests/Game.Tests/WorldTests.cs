@@ -1,0 +1,98 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	// W1-W14, C6, M10: the farm's world jobs, from the main screen.
+	public class WorldTests
+	{
+		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0";
+
+		// A new player past the intro, on the farm's main screen.
+		static GameRun Farm()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 5");
+			return run;
+		}
+
+		static PRODUCE_STATUS Plot(GameRun run)
+		{
+			return run.Get(() => SceneManager.instance.worldManager.tileObjectDictionary[MainUIScript_NGUI.instance.SelectSeq].produceStatus);
+		}
+
+		static int Wheat(GameRun run)
+		{
+			return run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "80001"));
+		}
+
+		// The player has 5 cash (as after a purchase): the server's balance and the client's copy of it.
+		static void GiveFiveCash(GameRun run)
+		{
+			run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash = 5;
+			run.Get(() => MyPlayerInfo.playerInfo.cash_money = 5);
+		}
+
+		[Fact]
+		public void PlantingWheatSpendsCoinsAndSeedsThePlot()
+		{
+			using (GameRun run = Farm())
+			{
+				Assert.Contains("Choose a product | Wheat", run.Do("click Crop_Farm_Prefab0(Clone)"));
+				run.Do("click " + FirstRow, "wait 5");
+
+				Assert.Contains("coins 490", run.Screen());
+				Assert.Equal("99001", run.Get(() => MyPlayerInfo.GetDeploy(MainUIScript_NGUI.instance.SelectSeq).productKey));
+				Assert.Contains("Crop_Farm_Prefab1(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void HarvestingRipeWheatFillsTheInventory()
+		{
+			using (GameRun run = Farm())
+			{
+				int before = Wheat(run);
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 35");
+				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
+				run.Do("click Crop_Wheat_Prefab4(Clone)", "wait 5");
+
+				Assert.Equal(before + 2, Wheat(run));
+				Assert.Contains("exp 2", run.Screen());
+				Assert.Equal(PRODUCE_STATUS.EMPTY, Plot(run));
+			}
+		}
+
+		[Fact]
+		public void RottenWheatCannotBeRestoredWithoutCashAndCanBeDiscarded()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 100");
+				Assert.Contains("Crop_Farm_Rot_Prefab(Clone)", run.Screen());
+
+				Assert.Contains("Restore", run.Do("click Crop_Farm_Rot_Prefab(Clone)"));
+				Assert.Contains("not have enough gems", run.Do("click Button (OK)"));
+				run.Do("click Button (OK)", "click Crop_Farm_Rot_Prefab(Clone)", "click Button (Cancel)", "wait 5");
+
+				Assert.DoesNotContain("Crop_Farm_Rot_Prefab(Clone)", run.Screen());
+				Assert.Equal(PRODUCE_STATUS.EMPTY, Plot(run));
+			}
+		}
+
+		[Fact]
+		public void SpeedingUpProductionSpendsServerCashAndRipensTheCrop()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 5");
+				GiveFiveCash(run);
+				Assert.Contains("Producing | Wheat", run.Do("click Crop_Farm_Prefab1(Clone)"));
+				run.Do("click Button (Speed Up)", "click Button (OK)", "wait 5");
+
+				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
+				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+				Assert.Equal(4, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+			}
+		}
+	}
+}
