@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -92,6 +93,71 @@ namespace Game.Tests
 				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
 				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
 				Assert.Equal(4, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+			}
+		}
+
+		static int Flowerpots(GameRun run, bool placed)
+		{
+			return placed ? run.Get(() => MyPlayerInfo.GetSameKindDeployCount("13001")) : run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.OBJECT, "13001"));
+		}
+
+		[Fact]
+		public void AStoredObjectIsPlacedOnTheFarm()
+		{
+			using (GameRun run = Farm())
+			{
+				int stored = Flowerpots(run, false), placed = Flowerpots(run, true);
+				// The inventory's "place" on an object (InventoryScript_NGUI.ObjectInstall).
+				run.Get(() =>
+				{
+					SceneManager.instance.worldManager.CreateObject("13001");
+					UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
+					MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
+					return 0;
+				});
+				// Under the camera there is no open ground: OK places nothing.
+				run.Do("click Button (OK)");
+				Assert.Equal(stored, Flowerpots(run, false));
+
+				// The player drags the range onto free open ground (tile 10,42).
+				run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
+				run.Do("click Button (Rotation)", "click Button (OK)", "wait 1");
+
+				Assert.Equal(stored - 1, Flowerpots(run, false));
+				Assert.Equal(placed + 1, Flowerpots(run, true));
+				Assert.DoesNotContain("Object Range(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void DesignModeSellsAndStoresPlacedObjects()
+		{
+			using (GameRun run = Farm())
+			{
+				int stored = Flowerpots(run, false);
+				Assert.Contains("Design mode", run.Do("click Design"));
+				run.Do("click Deco_Flowerpot_Prefab_(Clone)");
+				Assert.Contains("Sell Flower pot? | Sell price | 4", run.Do("click Button (Design Sell)"));
+				run.Do("click Button (OK)", "click Button (Save)", "wait 1");
+
+				Assert.Contains("coins 504", run.Screen());
+				Assert.Equal(0, Flowerpots(run, true));
+				Assert.DoesNotContain("Deco_Flowerpot", run.Screen());
+				Assert.Equal(stored, Flowerpots(run, false));
+			}
+		}
+
+		[Fact]
+		public void DesignModeStoresAPlacedObjectInTheInventory()
+		{
+			using (GameRun run = Farm())
+			{
+				int stored = Flowerpots(run, false);
+				run.Do("click Design", "click Deco_Flowerpot_Prefab_(Clone)", "click Button (Design Inventory)", "click Button (Save)", "wait 1");
+
+				Assert.Equal(stored + 1, Flowerpots(run, false));
+				Assert.Equal(0, Flowerpots(run, true));
+				Assert.Contains("coins 500", run.Screen());
 			}
 		}
 	}
