@@ -160,5 +160,70 @@ namespace Game.Tests
 				Assert.Contains("coins 500", run.Screen());
 			}
 		}
+
+		// The world camera as the game scene sets it up: the 2D camera's height in pixels places the view camera over the farm.
+		static void LookAtTheFarm(GameRun run)
+		{
+			run.Get(() =>
+			{
+				GameObject.Find("2D Camera").camera.orthographicSize = Screen.height / 2f;
+				SceneManager.instance.worldManager.SetViewCameraPosition();
+				SceneManager.instance.worldManager.SetViewCameraPoint();
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void OpeningNewLandSpendsItsCostAndAddsTheSector()
+		{
+			using (GameRun run = Farm())
+			{
+				LookAtTheFarm(run);
+				Assert.Contains("You cannot open this land yet.", run.Do("tap 170 136", "tap 170 136"));
+				run.Do("click Button (OK)");
+
+				run.Do("tap 250 176");
+				Assert.Contains("BaseTile_Bluefog_Prefab(Clone)", run.Screen());
+				Assert.Contains("Open new land. Needs landmark level 1. | Cost | Speed up | 5 | 100 | Coins", run.Do("tap 250 176"));
+				run.Do("click Button (Extend)", "wait 5");
+
+				Assert.Contains("coins 400", run.Screen());
+				Assert.True(run.Get(() => MyPlayerInfo.GetWorld("1005") != null));
+				Assert.True(run.Get(() => SceneManager.instance.worldManager.IsOpenedIndex(4, 44)));
+			}
+		}
+
+		[Fact]
+		public void UpgradingTheLandmarkSpendsCoinsAndWheatAndRaisesItsLevel()
+		{
+			using (GameRun run = Farm())
+			{
+				Assert.Contains("200 | Coins | 3/2 | Wheat", run.Do("click Build_Landmark_Prefab_(Clone)"));
+				run.Do("click Button (Upgrade)", "wait 1");
+				Assert.Contains("coins 300", run.Screen());
+				Assert.Equal(1, Wheat(run));
+				Assert.Contains("Time left", run.Do("click Build_Landmark_Prefab_(Clone)"));
+
+				run.Do("wait 12");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetLandMarkLevel()));
+			}
+		}
+
+		[Fact]
+		public void TheLandmarkUpgradeIsSpedUpWithServerCashOnly()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Build_Landmark_Prefab_(Clone)", "click Button (Upgrade)", "wait 1", "click Build_Landmark_Prefab_(Clone)");
+				Assert.Contains("not have enough gems", run.Do("click Button (Upgrade Btn)"));
+				run.Do("click Button (OK)");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetLandMarkLevel()));
+
+				GiveFiveCash(run);
+				run.Do("click Build_Landmark_Prefab_(Clone)", "click Button (Upgrade Btn)", "click Button (OK)", "wait 2");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetLandMarkLevel()));
+				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+			}
+		}
 	}
 }
