@@ -225,5 +225,33 @@ namespace Game.Tests
 				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
 			}
 		}
+
+		[Fact]
+		public void TheMagicWorkshopMixesWheatIntoAPotion()
+		{
+			using (GameRun run = Farm())
+			{
+				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Wheat | 3/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
+				run.Do("click Sprite_1", "wait 10");
+				Assert.Contains("coins 490", run.Screen());
+				Assert.Equal(2, Wheat(run));
+
+				run.Do("click Build_Workshop_Prefab0_(Clone)", "wait 5");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "82001")));
+				Assert.Contains("exp 5", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void TheMagicWorkshopUpgradeWaitsForLevelTwo()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Build_Workshop_Prefab0_(Clone)");
+				string info = run.Do("click Button (Upgrade)");
+				Assert.Contains("Upgrade needs level 2 | Coin | 1000 | Wheat | 3/5", info);
+				Assert.DoesNotContain("Button (Upgrade)", info);
+			}
+		}
 	}
 }
