@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -251,6 +252,26 @@ namespace Game.Tests
 				string info = run.Do("click Button (Upgrade)");
 				Assert.Contains("Upgrade needs level 2 | Coin | 1000 | Wheat | 3/5", info);
 				Assert.DoesNotContain("Button (Upgrade)", info);
+			}
+		}
+
+		static CharacterIconStatus PetIcon(GameRun run)
+		{
+			return run.Get(() => SceneManager.instance.characterManager.characterDictionary.Values.First().iconStatus);
+		}
+
+		[Fact]
+		public void TappingAPetThatOffersAGiftTakesTheGift()
+		{
+			using (GameRun run = Farm())
+			{
+				int before = Wheat(run);
+				run.Do("wait 300");
+				Assert.Equal(CharacterIconStatus.GIFT, PetIcon(run));
+				run.Do("click Pet_Puppy_Prefab(Clone)", "wait 2");
+
+				Assert.Equal(before + 1, Wheat(run));
+				Assert.Equal(CharacterIconStatus.NONE, PetIcon(run));
 			}
 		}
 	}
