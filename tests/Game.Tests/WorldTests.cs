@@ -303,5 +303,39 @@ namespace Game.Tests
 				Assert.DoesNotContain("ProductListPanel_NGUI(Clone)", run.Screen());
 			}
 		}
+
+		[Fact]
+		public void TheScarecrowHarvestsEveryRipeFieldForCoins()
+		{
+			using (GameRun run = Farm())
+			{
+				// A scarecrow from the inventory, placed on tile 10,42 (as in W9).
+				run.Get(() =>
+				{
+					T_Object scarecrow = DB.instance.GetT_Object("12999");
+					MyPlayerInfo.AddInventoryItem(1, scarecrow, 1);
+					MyPlayerInfo.UpdateInventoryItemCnt(1, scarecrow, 1);
+					SceneManager.instance.worldManager.CreateObject("12999");
+					UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
+					MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
+					return 0;
+				});
+				run.Do("wait 1");
+				run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
+				run.Do("wait 1", "click Button (OK)", "wait 1");
+
+				Assert.Contains("Nothing to do.", run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2", "click Button (Harvest)"));
+				run.Do("click Button (OK)");
+
+				int before = Wheat(run);
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 40");
+				run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2");
+				Assert.Contains("Harvest 1 fields? | Harvest all | 100", run.Do("click Button (Harvest)"));
+				run.Do("click Button (OK)", "wait 10");
+
+				Assert.Contains("coins 390, cash 0, exp 2", run.Screen());
+				Assert.Equal(before + 2, Wheat(run));
+			}
+		}
 	}
 }
