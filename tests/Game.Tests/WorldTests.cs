@@ -304,25 +304,33 @@ namespace Game.Tests
 			}
 		}
 
+		// Runs in the game: the object goes from the inventory to the placing range (as in W9).
+		static int StartPlacing(string key)
+		{
+			T_Object tObject = DB.instance.GetT_Object(key);
+			MyPlayerInfo.AddInventoryItem(1, tObject, 1);
+			MyPlayerInfo.UpdateInventoryItemCnt(1, tObject, 1);
+			SceneManager.instance.worldManager.CreateObject(key);
+			UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
+			MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
+			return 0;
+		}
+
+		// Places an object on tile 10,42: start placing, drag the range there, OK.
+		static void Place(GameRun run, System.Func<int> start)
+		{
+			run.Get(start);
+			run.Do("wait 1");
+			run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
+			run.Do("wait 1", "click Button (OK)", "wait 1");
+		}
+
 		[Fact]
 		public void TheScarecrowHarvestsEveryRipeFieldForCoins()
 		{
 			using (GameRun run = Farm())
 			{
-				// A scarecrow from the inventory, placed on tile 10,42 (as in W9).
-				run.Get(() =>
-				{
-					T_Object scarecrow = DB.instance.GetT_Object("12999");
-					MyPlayerInfo.AddInventoryItem(1, scarecrow, 1);
-					MyPlayerInfo.UpdateInventoryItemCnt(1, scarecrow, 1);
-					SceneManager.instance.worldManager.CreateObject("12999");
-					UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
-					MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
-					return 0;
-				});
-				run.Do("wait 1");
-				run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
-				run.Do("wait 1", "click Button (OK)", "wait 1");
+				Place(run, () => StartPlacing("12999"));
 
 				Assert.Contains("Nothing to do.", run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2", "click Button (Harvest)"));
 				run.Do("click Button (OK)");
@@ -335,6 +343,19 @@ namespace Game.Tests
 
 				Assert.Contains("coins 390, cash 0, exp 2", run.Screen());
 				Assert.Equal(before + 2, Wheat(run));
+			}
+		}
+
+		[Fact]
+		public void TheMagicBagMenuOpensItsMagicItemMixes()
+		{
+			using (GameRun run = Farm())
+			{
+				Place(run, () => StartPlacing("18000"));
+				Assert.Contains("POCKET1", run.Do("click Build_Magicbag_Prefab0(Clone)"));
+				Assert.Contains("Coming soon", run.Do("click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/2"));
+				run.Do("click Button (OK)");
+				Assert.Contains("Magic bag | Lucky box | (1/10) | Coin | 20 | Magic potion | 0/1", run.Do("click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0"));
 			}
 		}
 	}
