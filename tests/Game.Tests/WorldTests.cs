@@ -233,11 +233,11 @@ namespace Game.Tests
 			using (GameRun run = Farm())
 			{
 				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Wheat | 3/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
-				run.Do("click Sprite_1", "wait 10");
+				run.Do("click Sprite_1", "wait 5");
 				Assert.Contains("coins 490", run.Screen());
 				Assert.Equal(2, Wheat(run));
 
-				run.Do("click Build_Workshop_Prefab0_(Clone)", "wait 5");
+				run.Do("wait 35", "click Build_Workshop_Prefab0_(Clone)", "wait 5");
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "82001")));
 				Assert.Contains("exp 5", run.Screen());
 			}
