@@ -250,7 +250,7 @@ public class UCC_INFO
 	public int seqno;
 	public int dataType;
 	public string data;		// MD5 of the picture
-	public string URL;
+	public string URL = "";	// empty until the server gives the uploaded picture's address
 }
 
 public class VILLAIN_INFO

@@ -358,5 +358,33 @@ namespace Game.Tests
 				Assert.Contains("Magic bag | Lucky box | (1/10) | Coin | 20 | Magic potion | 0/1", run.Do("click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0"));
 			}
 		}
+
+		// Runs in the game: the device's picker saves the chosen picture where the frame's picture goes and answers with it.
+		static bool PickPicture()
+		{
+			string file = AssetBundleManager.GetDirectorySystem() + "/cache/" + UccManager.Instance.UccSeq + ".png";
+			System.IO.File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 1, 2 });
+			return AndroidNative.Pick(file);
+		}
+
+		[Fact]
+		public void APictureFrameShowsAPictureFromTheGalleryAndUploadsIt()
+		{
+			using (GameRun run = Farm())
+			{
+				Place(run, () => StartPlacing("10100"));
+				Assert.Contains("Picture frame | Gallery | Delete", run.Do("click Deco_Frame_Prefab(Clone)"));
+				run.Do("click Button (Gallery)");
+				Assert.True(run.Get(() => PickPicture()));
+				run.Do("wait 2");
+				string md5 = run.Get(() => MyPlayerInfo.GetUCC(UccManager.Instance.UccSeq).data);
+				int player = run.Get(() => MyPlayerInfo.playerID), frame = run.Get(() => UccManager.Instance.UccSeq);
+
+				// The upload goes with the next start's sync.
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Equal(md5.ToLowerInvariant(), run.Server.Pictures[player + "/" + frame]);
+			}
+		}
 	}
 }
