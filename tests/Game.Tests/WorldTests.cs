@@ -149,6 +149,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DesignModeTurnsAPlacedObjectOnSaveAndUndoesItOnClose()
+		{
+			using (GameRun run = Farm())
+			{
+				int dir = run.Get(() => MyPlayerInfo.deploy.Values.First(d => d.objCD == "13001").dir);
+				// Closing design mode undoes the turn.
+				run.Do("click Design", "click Deco_Flowerpot_Prefab_(Clone)", "click Button (Design Rotation)", "click DesignPanel_NGUI(Clone)/Panel/Button (Close)", "wait 1");
+				Assert.Contains("Deco_Flowerpot_Prefab_(Clone)", run.Screen());
+				Assert.Equal(dir, run.Get(() => MyPlayerInfo.deploy.Values.First(d => d.objCD == "13001").dir));
+
+				run.Do("click Design", "click Deco_Flowerpot_Prefab_(Clone)", "click Button (Design Rotation)", "click Button (Save)", "wait 1");
+
+				Assert.NotEqual(dir, run.Get(() => MyPlayerInfo.deploy.Values.First(d => d.objCD == "13001").dir));
+				Assert.Contains("Deco_Flowerpot_Prefab(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
 		public void DesignModeStoresAPlacedObjectInTheInventory()
 		{
 			using (GameRun run = Farm())
