@@ -65,7 +65,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RottenWheatCannotBeRestoredWithoutCashAndCanBeDiscarded()
+		public void RottenWheatIsRestoredWithServerCashOrDiscarded()
 		{
 			using (GameRun run = Farm())
 			{
@@ -74,8 +74,14 @@ namespace Game.Tests
 
 				Assert.Contains("Restore", run.Do("click Crop_Farm_Rot_Prefab(Clone)"));
 				Assert.Contains("not have enough gems", run.Do("click Button (OK)"));
-				run.Do("click Button (OK)", "click Crop_Farm_Rot_Prefab(Clone)", "click Button (Cancel)", "wait 5");
+				run.Do("click Button (OK)");
 
+				GiveFiveCash(run);
+				run.Do("click Crop_Farm_Rot_Prefab(Clone)", "click Button (OK)", "wait 5");
+				Assert.Equal(PRODUCE_STATUS.FRUIT, Plot(run));
+				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+
+				run.Do("wait 70", "click Crop_Farm_Rot_Prefab(Clone)", "click Button (Cancel)", "wait 5");
 				Assert.DoesNotContain("Crop_Farm_Rot_Prefab(Clone)", run.Screen());
 				Assert.Equal(PRODUCE_STATUS.EMPTY, Plot(run));
 			}
