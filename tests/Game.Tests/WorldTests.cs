@@ -350,7 +350,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheScarecrowHarvestsEveryRipeFieldForCoins()
+		public void TheScarecrowHarvestsAndPlantsEveryFieldForCoins()
 		{
 			using (GameRun run = Farm())
 			{
@@ -367,6 +367,13 @@ namespace Game.Tests
 
 				Assert.Contains("coins 390, cash 0, exp 2", run.Screen());
 				Assert.Equal(before + 2, Wheat(run));
+
+				// Plant all: the service fee and the seeds of both empty fields.
+				run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2", "click Button (Farm Seed)");
+				Assert.Contains("Plant 2 fields with Wheat? | Plant all | 100", run.Do("click " + FirstRow));
+				run.Do("click Button (OK)", "wait 10");
+				Assert.Contains("coins 270", run.Screen());
+				Assert.Equal(2, run.Get(() => SceneManager.instance.worldManager.tileObjectDictionary.Values.Count(t => t.objectData.KeyIndex == "11000" && t.IsGrowing())));
 			}
 		}
 
