@@ -40,7 +40,9 @@ namespace Game.Tests
 			using (GameRun run = Farm())
 			{
 				Assert.Contains("Choose a product | Wheat", run.Do("click Crop_Farm_Prefab0(Clone)"));
-				run.Do("click " + FirstRow, "wait 5");
+				// The commander flies to the plot and plants it (C6); the cost floats up over it (M10).
+				Assert.Contains("WorldUIPanel(Clone): -10", run.Do("click " + FirstRow, "wait 3"));
+				run.Do("wait 2");
 
 				Assert.Contains("coins 490", run.Screen());
 				Assert.Equal("99001", run.Get(() => MyPlayerInfo.GetDeploy(MainUIScript_NGUI.instance.SelectSeq).productKey));
