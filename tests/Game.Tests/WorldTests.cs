@@ -301,31 +301,16 @@ namespace Game.Tests
 			}
 		}
 
-		// A finger touches the screen at (20, 20) and lifts (the device's touches, as a phone gives them).
-		static void Touch(GameRun run)
-		{
-			run.Get(() =>
-			{
-				Vector2 point = new Vector2(20, 20);
-				UICamera.currentTouch = new UICamera.MouseOrTouch { pos = point };
-				Input.SetTouches(new UnityEngine.Touch(0, point, Vector2.zero, TouchPhase.Began));
-				Engine.RunFrames(1);
-				Input.SetTouches(new UnityEngine.Touch(0, point, Vector2.zero, TouchPhase.Ended));
-				Engine.RunFrames(1);
-				UICamera.currentTouch = null;
-				return 0;
-			});
-		}
-
 		[Fact]
 		public void ATouchOnEmptyGroundClosesTheOpenPanel()
 		{
 			using (GameRun run = Farm())
 			{
-				LookAtTheFarm(run);
+				// The first quest's panel, where the quests' view shows it, waits for its answer before taps reach the farm.
+				run.Do("click Dialogue", "click Quest Main Accept");
 				run.Do("click Crop_Farm_Prefab0(Clone)");
 				Assert.Contains("ProductListPanel_NGUI(Clone)", run.Screen());
-				Touch(run);
+				run.Do("tap 20 20");
 				Assert.DoesNotContain("ProductListPanel_NGUI(Clone)", run.Screen());
 			}
 		}
