@@ -90,6 +90,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APetPutToWorkOnAGrowingFieldWorksThere()
+		{
+			using (GameRun run = Farm())
+			{
+				const string Row = "PetListPanel_NGUI(Clone)/List/Grid/0";
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 5", "click Crop_Farm_Prefab1(Clone)", "click Button (Add Creature)");
+				run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)", "wait 3");
+
+				int pet = run.Get(() => SceneManager.instance.characterManager.characterDictionary.Keys.First());
+				Assert.Equal(pet, run.Get(() => MyPlayerInfo.GetDeploy(MainUIScript_NGUI.instance.SelectSeq).petSeq));
+			}
+		}
+
+		[Fact]
 		public void SpeedingUpProductionSpendsServerCashAndRipensTheCrop()
 		{
 			using (GameRun run = Farm())
