@@ -149,9 +149,7 @@ namespace GameServer
 				Reply(context, file == null ? 404 : 200, "application/octet-stream", file ?? new byte[0]);
 				return;
 			}
-			MemoryStream raw = new MemoryStream();
-			context.Request.InputStream.CopyTo(raw);
-			string body = Encoding.UTF8.GetString(raw.ToArray());
+			string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
 			string endpoint = Endpoint(path);
 			JObject answer;
 			lock (gate)
@@ -166,9 +164,9 @@ namespace GameServer
 					answer = null;
 				else
 				{
-					JToken request = Form(context.Request, raw.ToArray()) ?? (body.Trim().Length == 0 ? new JObject() : JToken.Parse(body));
+					JToken request = body.Trim().Length == 0 ? new JObject() : JToken.Parse(body);
 					Account account = null;
-					if (endpoint != "login" && !SessionAccount((string)(request as JObject)?["Cookie"] ?? context.Request.Headers["Cookie"], out account))
+					if (endpoint != "login" && !SessionAccount(context.Request, out account))
 						answer = new JObject { ["result"] = 1 };
 					else
 						answer = routes[endpoint](account, request, context);
@@ -191,9 +189,10 @@ namespace GameServer
 			return null;
 		}
 
-		bool SessionAccount(string cookie, out Account account)
+		bool SessionAccount(HttpListenerRequest request, out Account account)
 		{
 			account = null;
+			string cookie = request.Headers["Cookie"];
 			int playerID;
 			return cookie != null && sessions.TryGetValue(cookie.Trim(), out playerID) && Accounts.TryGetValue(playerID, out account);
 		}

@@ -412,10 +412,12 @@ namespace Game.Tests
 				string md5 = run.Get(() => MyPlayerInfo.GetUCC(UccManager.Instance.UccSeq).data);
 				int player = run.Get(() => MyPlayerInfo.playerID), frame = run.Get(() => UccManager.Instance.UccSeq);
 
-				// The upload goes with the next start's sync.
+				// The upload goes with the next start's sync; the server keeps the picture as /ucc/<player>/<frame>.png.
 				run.Restart();
 				run.Do("click Button (Start)", "wait 10");
-				Assert.Equal(md5.ToLowerInvariant(), run.Server.Pictures[player + "/" + frame]);
+				var files = (System.Collections.Generic.Dictionary<string, byte[]>)run.Server.GetType().GetField("Files").GetValue(run.Server);
+				byte[] kept = files["/ucc/" + player + "/" + frame + ".png"];
+				Assert.Equal(md5, string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(kept).Select(b => b.ToString("X2"))));
 			}
 		}
 	}
