@@ -12,10 +12,13 @@ public class TSUtil
 	// Device clock minus server clock, in seconds, set from the version response.
 	public static int SERVER_TIME_GAP = 0;
 
-	// The device clock: the machine clock, plus the game time that its frames ran ahead of it (a host's wait).
+	// The device clock: the machine clock, plus the most game time that the frames ran ahead of it (a host's wait).
+	static float ahead = 0f;
+
 	static DateTime Now()
 	{
-		return DateTime.UtcNow.AddSeconds(Math.Max(0f, Time.time - Time.realtimeSinceStartup));
+		ahead = Math.Max(ahead, Time.time - Time.realtimeSinceStartup);
+		return DateTime.UtcNow.AddSeconds(ahead);
 	}
 
 	public static int NowUnixTime()
