@@ -268,14 +268,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheMagicWorkshopMixesWheatIntoAPotion()
+		public void TheMagicWorkshopMixesBreadIntoAPotion()
 		{
 			using (GameRun run = Farm())
 			{
-				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Wheat | 3/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
+				// A loaf of bread from the bakery (not on a new farm).
+				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(2, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(2, bread, 1); return 0; });
+				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Bread | 1/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
 				run.Do("click Sprite_1", "wait 5");
 				Assert.Contains("coins 490", run.Screen());
-				Assert.Equal(2, Wheat(run));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "81001")));
 
 				run.Do("wait 35", "click Build_Workshop_Prefab0_(Clone)", "wait 5");
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "82001")));
