@@ -12,9 +12,18 @@ public class TSUtil
 	// Device clock minus server clock, in seconds, set from the version response.
 	public static int SERVER_TIME_GAP = 0;
 
+	// The device clock: the machine clock, plus the most game time that the frames ran ahead of it (a host's wait).
+	static float ahead = 0f;
+
+	static DateTime Now()
+	{
+		ahead = Math.Max(ahead, Time.time - Time.realtimeSinceStartup);
+		return DateTime.UtcNow.AddSeconds(ahead);
+	}
+
 	public static int NowUnixTime()
 	{
-		return (int)(DateTime.UtcNow - epoch).TotalSeconds;
+		return (int)(Now() - epoch).TotalSeconds;
 	}
 
 	public static int NowServerUnixTime()
@@ -24,7 +33,7 @@ public class TSUtil
 
 	public static long NowMillisecondsTime()
 	{
-		return (long)(DateTime.UtcNow - epoch).TotalMilliseconds;
+		return (long)(Now() - epoch).TotalMilliseconds;
 	}
 
 	public static DateTime ConvertFromUnixTimestamp(int timestamp)

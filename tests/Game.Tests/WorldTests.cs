@@ -1,0 +1,426 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// W1-W14, C6, M10: the farm's world jobs, from the main screen.
+	public class WorldTests
+	{
+		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0";
+
+		// A new player past the intro, on the farm's main screen.
+		static GameRun Farm()
+		{
+			GameRun run = new GameRun();
+			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 5");
+			return run;
+		}
+
+		static PRODUCE_STATUS Plot(GameRun run)
+		{
+			return run.Get(() => SceneManager.instance.worldManager.tileObjectDictionary[MainUIScript_NGUI.instance.SelectSeq].produceStatus);
+		}
+
+		static int Wheat(GameRun run)
+		{
+			return run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "80001"));
+		}
+
+		// The player has 5 cash (as after a purchase): the server's balance and the client's copy of it.
+		static void GiveFiveCash(GameRun run)
+		{
+			run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash = 5;
+			run.Get(() => MyPlayerInfo.playerInfo.cash_money = 5);
+		}
+
+		[Fact]
+		public void PlantingWheatSpendsCoinsAndSeedsThePlot()
+		{
+			using (GameRun run = Farm())
+			{
+				Assert.Contains("Choose a product | Wheat", run.Do("click Crop_Farm_Prefab0(Clone)"));
+				// The commander flies to the plot and plants it (C6); the cost floats up over it (M10).
+				Assert.Contains("WorldUIPanel(Clone): -10", run.Do("click " + FirstRow, "wait 3"));
+				run.Do("wait 2");
+
+				Assert.Contains("coins 490", run.Screen());
+				Assert.Equal("99001", run.Get(() => MyPlayerInfo.GetDeploy(MainUIScript_NGUI.instance.SelectSeq).productKey));
+				Assert.Contains("Crop_Farm_Prefab1(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void HarvestingRipeWheatFillsTheInventory()
+		{
+			using (GameRun run = Farm())
+			{
+				int before = Wheat(run);
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 35");
+				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
+				run.Do("click Crop_Wheat_Prefab4(Clone)", "wait 5");
+
+				Assert.Equal(before + 2, Wheat(run));
+				Assert.Contains("exp 2", run.Screen());
+				Assert.Equal(PRODUCE_STATUS.EMPTY, Plot(run));
+			}
+		}
+
+		[Fact]
+		public void RottenWheatIsRestoredWithServerCashOrDiscarded()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 100");
+				Assert.Contains("Crop_Farm_Rot_Prefab(Clone)", run.Screen());
+
+				Assert.Contains("Restore", run.Do("click Crop_Farm_Rot_Prefab(Clone)"));
+				Assert.Contains("not have enough gems", run.Do("click Button (OK)"));
+				run.Do("click Button (OK)");
+
+				GiveFiveCash(run);
+				run.Do("click Crop_Farm_Rot_Prefab(Clone)", "click Button (OK)", "wait 5");
+				Assert.Equal(PRODUCE_STATUS.FRUIT, Plot(run));
+				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+
+				run.Do("wait 70", "click Crop_Farm_Rot_Prefab(Clone)", "click Button (Cancel)", "wait 5");
+				Assert.DoesNotContain("Crop_Farm_Rot_Prefab(Clone)", run.Screen());
+				Assert.Equal(PRODUCE_STATUS.EMPTY, Plot(run));
+			}
+		}
+
+		[Fact]
+		public void APetPutToWorkOnAGrowingFieldWorksThere()
+		{
+			using (GameRun run = Farm())
+			{
+				const string Row = "PetListPanel_NGUI(Clone)/List/Grid/0";
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 5", "click Crop_Farm_Prefab1(Clone)", "click Button (Add Creature)");
+				run.Do("click " + Row, "click " + Row + "/Btn Transform/Button (OK)", "wait 3");
+
+				int pet = run.Get(() => SceneManager.instance.characterManager.characterDictionary.Keys.First());
+				Assert.Equal(pet, run.Get(() => MyPlayerInfo.GetDeploy(MainUIScript_NGUI.instance.SelectSeq).petSeq));
+			}
+		}
+
+		[Fact]
+		public void SpeedingUpProductionSpendsServerCashAndRipensTheCrop()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 5");
+				GiveFiveCash(run);
+				Assert.Contains("Producing | Wheat", run.Do("click Crop_Farm_Prefab1(Clone)"));
+				run.Do("click Button (Speed Up)", "click Button (OK)", "wait 5");
+
+				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
+				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+				Assert.Equal(4, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+			}
+		}
+
+		static int Flowerpots(GameRun run, bool placed)
+		{
+			return placed ? run.Get(() => MyPlayerInfo.GetSameKindDeployCount("13001")) : run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.OBJECT, "13001"));
+		}
+
+		[Fact]
+		public void AStoredObjectIsPlacedOnTheFarm()
+		{
+			using (GameRun run = Farm())
+			{
+				int stored = Flowerpots(run, false), placed = Flowerpots(run, true);
+				// The inventory's "place" on an object (InventoryScript_NGUI.ObjectInstall).
+				run.Get(() =>
+				{
+					SceneManager.instance.worldManager.CreateObject("13001");
+					UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
+					MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
+					return 0;
+				});
+				// Under the camera there is no open ground: OK places nothing.
+				run.Do("click Button (OK)");
+				Assert.Equal(stored, Flowerpots(run, false));
+
+				// The player drags the range onto free open ground (tile 10,42).
+				run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
+				run.Do("click Button (Rotation)", "click Button (OK)", "wait 1");
+
+				Assert.Equal(stored - 1, Flowerpots(run, false));
+				Assert.Equal(placed + 1, Flowerpots(run, true));
+				Assert.DoesNotContain("Object Range(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void DesignModeSellsAndStoresPlacedObjects()
+		{
+			using (GameRun run = Farm())
+			{
+				int stored = Flowerpots(run, false);
+				Assert.Contains("Design mode", run.Do("click Design"));
+				run.Do("click Deco_Flowerpot_Prefab_(Clone)");
+				Assert.Contains("Sell Flower pot? | Sell price | 4", run.Do("click Button (Design Sell)"));
+				run.Do("click Button (OK)", "click Button (Save)", "wait 1");
+
+				Assert.Contains("coins 504", run.Screen());
+				Assert.Equal(0, Flowerpots(run, true));
+				Assert.DoesNotContain("Deco_Flowerpot", run.Screen());
+				Assert.Equal(stored, Flowerpots(run, false));
+			}
+		}
+
+		[Fact]
+		public void DesignModeTurnsAPlacedObjectOnSaveAndUndoesItOnClose()
+		{
+			using (GameRun run = Farm())
+			{
+				int dir = run.Get(() => MyPlayerInfo.deploy.Values.First(d => d.objCD == "13001").dir);
+				// Closing design mode undoes the turn.
+				run.Do("click Design", "click Deco_Flowerpot_Prefab_(Clone)", "click Button (Design Rotation)", "click DesignPanel_NGUI(Clone)/Panel/Button (Close)", "wait 1");
+				Assert.Contains("Deco_Flowerpot_Prefab_(Clone)", run.Screen());
+				Assert.Equal(dir, run.Get(() => MyPlayerInfo.deploy.Values.First(d => d.objCD == "13001").dir));
+
+				run.Do("click Design", "click Deco_Flowerpot_Prefab_(Clone)", "click Button (Design Rotation)", "click Button (Save)", "wait 1");
+
+				Assert.NotEqual(dir, run.Get(() => MyPlayerInfo.deploy.Values.First(d => d.objCD == "13001").dir));
+				Assert.Contains("Deco_Flowerpot_Prefab(Clone)", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void DesignModeStoresAPlacedObjectInTheInventory()
+		{
+			using (GameRun run = Farm())
+			{
+				int stored = Flowerpots(run, false);
+				run.Do("click Design", "click Deco_Flowerpot_Prefab_(Clone)", "click Button (Design Inventory)", "click Button (Save)", "wait 1");
+
+				Assert.Equal(stored + 1, Flowerpots(run, false));
+				Assert.Equal(0, Flowerpots(run, true));
+				Assert.Contains("coins 500", run.Screen());
+			}
+		}
+
+		// The world camera as the game scene sets it up: the 2D camera's height in pixels places the view camera over the farm.
+		static void LookAtTheFarm(GameRun run)
+		{
+			run.Get(() =>
+			{
+				GameObject.Find("2D Camera").camera.orthographicSize = Screen.height / 2f;
+				SceneManager.instance.worldManager.SetViewCameraPosition();
+				SceneManager.instance.worldManager.SetViewCameraPoint();
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void OpeningNewLandSpendsItsCostAndAddsTheSector()
+		{
+			using (GameRun run = Farm())
+			{
+				LookAtTheFarm(run);
+				Assert.Contains("You cannot open this land yet.", run.Do("tap 170 136", "tap 170 136"));
+				run.Do("click Button (OK)");
+
+				run.Do("tap 250 176");
+				Assert.Contains("BaseTile_Bluefog_Prefab(Clone)", run.Screen());
+				Assert.Contains("Open new land. Needs landmark level 1. | Cost | Speed up | 5 | 100 | Coins", run.Do("tap 250 176"));
+				run.Do("click Button (Extend)", "wait 5");
+
+				Assert.Contains("coins 400", run.Screen());
+				Assert.True(run.Get(() => MyPlayerInfo.GetWorld("1005") != null));
+				Assert.True(run.Get(() => SceneManager.instance.worldManager.IsOpenedIndex(4, 44)));
+			}
+		}
+
+		[Fact]
+		public void UpgradingTheLandmarkSpendsCoinsAndWheatAndRaisesItsLevel()
+		{
+			using (GameRun run = Farm())
+			{
+				Assert.Contains("200 | Coins | 3/2 | Wheat", run.Do("click Build_Landmark_Prefab_(Clone)"));
+				run.Do("click Button (Upgrade)", "wait 1");
+				Assert.Contains("coins 300", run.Screen());
+				Assert.Equal(1, Wheat(run));
+				Assert.Contains("Time left", run.Do("click Build_Landmark_Prefab_(Clone)"));
+
+				run.Do("wait 12");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetLandMarkLevel()));
+			}
+		}
+
+		[Fact]
+		public void TheLandmarkUpgradeIsSpedUpWithServerCashOnly()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Build_Landmark_Prefab_(Clone)", "click Button (Upgrade)", "wait 1", "click Build_Landmark_Prefab_(Clone)");
+				Assert.Contains("not have enough gems", run.Do("click Button (Upgrade Btn)"));
+				run.Do("click Button (OK)");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetLandMarkLevel()));
+
+				GiveFiveCash(run);
+				run.Do("click Build_Landmark_Prefab_(Clone)", "click Button (Upgrade Btn)", "click Button (OK)", "wait 2");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetLandMarkLevel()));
+				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
+			}
+		}
+
+		[Fact]
+		public void TheMagicWorkshopMixesBreadIntoAPotion()
+		{
+			using (GameRun run = Farm())
+			{
+				// A loaf of bread from the bakery (not on a new farm).
+				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(2, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(2, bread, 1); return 0; });
+				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Bread | 1/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
+				run.Do("click Sprite_1", "wait 5");
+				Assert.Contains("coins 490", run.Screen());
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "81001")));
+
+				run.Do("wait 35", "click Build_Workshop_Prefab0_(Clone)", "wait 5");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "82001")));
+				Assert.Contains("exp 5", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void TheMagicWorkshopUpgradeWaitsForLevelTwo()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Do("click Build_Workshop_Prefab0_(Clone)");
+				string info = run.Do("click Button (Upgrade)");
+				Assert.Contains("Upgrade needs level 2 | Coin | 1000 | Wheat | 3/5", info);
+				Assert.DoesNotContain("Button (Upgrade)", info);
+			}
+		}
+
+		static CharacterIconStatus PetIcon(GameRun run)
+		{
+			return run.Get(() => SceneManager.instance.characterManager.characterDictionary.Values.First().iconStatus);
+		}
+
+		[Fact]
+		public void TappingAPetThatOffersAGiftTakesTheGift()
+		{
+			using (GameRun run = Farm())
+			{
+				int before = Wheat(run);
+				run.Do("wait 300");
+				Assert.Equal(CharacterIconStatus.GIFT, PetIcon(run));
+				run.Do("click Pet_Puppy_Prefab(Clone)", "wait 2");
+
+				Assert.Equal(before + 1, Wheat(run));
+				Assert.Equal(CharacterIconStatus.NONE, PetIcon(run));
+			}
+		}
+
+		[Fact]
+		public void ATouchOnEmptyGroundClosesTheOpenPanel()
+		{
+			using (GameRun run = Farm())
+			{
+				// The first quest's panel, where the quests' view shows it, waits for its answer before taps reach the farm.
+				run.Do("click Dialogue", "click Quest Main Accept");
+				run.Do("click Crop_Farm_Prefab0(Clone)");
+				Assert.Contains("ProductListPanel_NGUI(Clone)", run.Screen());
+				run.Do("tap 20 20");
+				Assert.DoesNotContain("ProductListPanel_NGUI(Clone)", run.Screen());
+			}
+		}
+
+		// Runs in the game: the object goes from the inventory to the placing range (as in W9).
+		static int StartPlacing(string key)
+		{
+			T_Object tObject = DB.instance.GetT_Object(key);
+			MyPlayerInfo.AddInventoryItem(1, tObject, 1);
+			MyPlayerInfo.UpdateInventoryItemCnt(1, tObject, 1);
+			SceneManager.instance.worldManager.CreateObject(key);
+			UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
+			MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
+			return 0;
+		}
+
+		// Places an object on tile 10,42: start placing, drag the range there, OK.
+		static void Place(GameRun run, System.Func<int> start)
+		{
+			run.Get(start);
+			run.Do("wait 1");
+			run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
+			run.Do("wait 1", "click Button (OK)", "wait 1");
+		}
+
+		[Fact]
+		public void TheScarecrowHarvestsAndPlantsEveryFieldForCoins()
+		{
+			using (GameRun run = Farm())
+			{
+				Place(run, () => StartPlacing("12999"));
+
+				Assert.Contains("Nothing to do.", run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2", "click Button (Harvest)"));
+				run.Do("click Button (OK)");
+
+				int before = Wheat(run);
+				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 40");
+				run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2");
+				Assert.Contains("Harvest 1 fields? | Harvest all | 100", run.Do("click Button (Harvest)"));
+				run.Do("click Button (OK)", "wait 10");
+
+				Assert.Contains("coins 390, cash 0, exp 2", run.Screen());
+				Assert.Equal(before + 2, Wheat(run));
+
+				// Plant all: the service fee and the seeds of both empty fields.
+				run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2", "click Button (Farm Seed)");
+				Assert.Contains("Plant 2 fields with Wheat? | Plant all | 100", run.Do("click " + FirstRow));
+				run.Do("click Button (OK)", "wait 10");
+				Assert.Contains("coins 270", run.Screen());
+				Assert.Equal(2, run.Get(() => SceneManager.instance.worldManager.tileObjectDictionary.Values.Count(t => t.objectData.KeyIndex == "11000" && t.IsGrowing())));
+			}
+		}
+
+		[Fact]
+		public void TheMagicBagMenuOpensItsMagicItemMixes()
+		{
+			using (GameRun run = Farm())
+			{
+				Place(run, () => StartPlacing("18000"));
+				Assert.Contains("POCKET1", run.Do("click Build_Magicbag_Prefab0(Clone)"));
+				Assert.Contains("Coming soon", run.Do("click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/2"));
+				run.Do("click Button (OK)");
+				Assert.Contains("Magic bag | Lucky box | (1/10) | Coin | 20 | Magic potion | 0/1", run.Do("click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0"));
+			}
+		}
+
+		// Runs in the game: the device's picker saves the chosen picture where the frame's picture goes and answers with it.
+		static bool PickPicture()
+		{
+			string file = AssetBundleManager.GetDirectorySystem() + "/cache/" + UccManager.Instance.UccSeq + ".png";
+			System.IO.File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 1, 2 });
+			return AndroidNative.Pick(file);
+		}
+
+		[Fact]
+		public void APictureFrameShowsAPictureFromTheGalleryAndUploadsIt()
+		{
+			using (GameRun run = Farm())
+			{
+				Place(run, () => StartPlacing("10100"));
+				Assert.Contains("Picture frame | Gallery | Delete", run.Do("click Deco_Frame_Prefab(Clone)"));
+				run.Do("click Button (Gallery)");
+				Assert.True(run.Get(() => PickPicture()));
+				run.Do("wait 2");
+				string md5 = run.Get(() => MyPlayerInfo.GetUCC(UccManager.Instance.UccSeq).data);
+				int player = run.Get(() => MyPlayerInfo.playerID), frame = run.Get(() => UccManager.Instance.UccSeq);
+
+				// The upload goes with the next start's sync; the server keeps the picture as /ucc/<player>/<frame>.png.
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				var files = (System.Collections.Generic.Dictionary<string, byte[]>)run.Server.GetType().GetField("Files").GetValue(run.Server);
+				byte[] kept = files["/ucc/" + player + "/" + frame + ".png"];
+				Assert.Equal(md5, string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(kept).Select(b => b.ToString("X2"))));
+			}
+		}
+	}
+}
