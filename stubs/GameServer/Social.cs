@@ -327,6 +327,18 @@ namespace GameServer
 			return Ok();
 		}
 
+		// The picture leaves the frame: the uploaded file is gone; a removed profile picture leaves no URL.
+		[Route("removeucc")]
+		JObject RemoveUcc(Account account, JToken req, HttpListenerContext context)
+		{
+			string path = "/ucc/" + account.PlayerID + "/" + (string)req["seqno"] + ".png";
+			if (!Files.Remove(path))
+				return new JObject { ["result"] = 2 };
+			if ((string)req["UCCType"] == "-1")
+				account.Player["PicURL"] = "";
+			return Ok();
+		}
+
 		byte[] UploadedFile(string path)
 		{
 			byte[] file;

@@ -402,7 +402,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APictureFrameShowsAPictureFromTheGalleryAndUploadsIt()
+		public void APictureFrameShowsAPictureFromTheGalleryUploadsAndDeletesIt()
 		{
 			using (GameRun run = Farm())
 			{
@@ -420,6 +420,10 @@ namespace Game.Tests
 				var files = (System.Collections.Generic.Dictionary<string, byte[]>)run.Server.GetType().GetField("Files").GetValue(run.Server);
 				byte[] kept = files["/ucc/" + player + "/" + frame + ".png"];
 				Assert.Equal(md5, string.Concat(System.Security.Cryptography.MD5.Create().ComputeHash(kept).Select(b => b.ToString("X2"))));
+
+				// Delete takes the picture off the frame and off the server.
+				run.Do("click Deco_Frame_Prefab(Clone)", "click Button (Delete)", "wait 2");
+				Assert.False(files.ContainsKey("/ucc/" + player + "/" + frame + ".png"));
 			}
 		}
 	}
