@@ -146,20 +146,25 @@ namespace Game.Tests
 			}
 		}
 
+		// The co-op building (bought in the market, W-jobs) on the farm.
+		static void PlaceCoopBuilding(GameRun run)
+		{
+			run.Get(() =>
+			{
+				DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "16001" };
+				MyPlayerInfo.AddDeploy(deploy);
+				SceneManager.instance.worldManager.CreateObject(deploy);
+				return 0;
+			});
+		}
+
 		[Fact]
 		public void CooperationIsOpenedJoinedAndDone()
 		{
 			using (GameRun run = MainScreen())
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
-				// The co-op building (bought in the market, W-jobs) on the farm.
-				run.Get(() =>
-				{
-					DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "16001" };
-					MyPlayerInfo.AddDeploy(deploy);
-					SceneManager.instance.worldManager.CreateObject(deploy);
-					return 0;
-				});
+				PlaceCoopBuilding(run);
 				string screen = run.Do("wait 2", "click Button (Cooperation)", "wait 2");
 				Assert.Contains("CooperationPanel_NGUI(Clone): Co-op | Bread | x5 | 1h | 100CP", screen);
 
@@ -257,13 +262,7 @@ namespace Game.Tests
 			using (GameRun run = MainScreen())
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
-				run.Get(() =>
-				{
-					DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "16001" };
-					MyPlayerInfo.AddDeploy(deploy);
-					SceneManager.instance.worldManager.CreateObject(deploy);
-					return 0;
-				});
+				PlaceCoopBuilding(run);
 				// The magic potion co-op costs 999 gems: refused.
 				string screen = run.Do("wait 2", "click Button (Cooperation)", "wait 2", "click 1", "click Button (OK)", "wait 2");
 				Assert.Contains("Not enough gems", screen);
