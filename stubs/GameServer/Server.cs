@@ -18,6 +18,8 @@ namespace GameServer
 		public int PlayerID;
 		public string LoginID, Pwd, DeviceID, SnsID = "";
 		public int Cash;
+		// What the next login asks of the device, once (the operator sets it): 1 renew its tables, 2 upload its save file.
+		public int Extra;
 		public bool Initialized;
 		public JObject Player = new JObject();
 		public Dictionary<int, Dictionary<string, JObject>> Rows = new Dictionary<int, Dictionary<string, JObject>>();
@@ -227,9 +229,16 @@ namespace GameServer
 			string session = "SID=" + Guid.NewGuid().ToString("N");
 			sessions[session] = account.PlayerID;
 			context.Response.AddHeader("Set-Cookie", session + "; path=/");
-			return Ok("playerID", account.PlayerID, "isNewAccount", isNewAccount, "cash", account.Cash, "extra", 0,
+			return Ok("playerID", account.PlayerID, "isNewAccount", isNewAccount, "cash", account.Cash, "extra", Take(ref account.Extra),
 				"loginday", loginday, "loginreward", AttendanceReward(loginday),
 				"coin", (int?)account.Player["coin"] ?? 0, "Exp", (int?)account.Player["Exp"] ?? 0, "frindPoint", (int?)account.Player["frindlyPoint"] ?? 0);
+		}
+
+		static int Take(ref int value)
+		{
+			int taken = value;
+			value = 0;
+			return taken;
 		}
 
 		JObject GetAllInfo(Account me, JToken req, HttpListenerContext context)

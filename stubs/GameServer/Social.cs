@@ -318,6 +318,12 @@ namespace GameServer
 		JObject UploadUcc(Account account, JToken req, HttpListenerContext context)
 		{
 			string file = (string)req["uploaduccfile"];
+			if (req["dbUpload"] != null)
+			{
+				// The save file the login asked for (extra 2).
+				Files["/db/" + account.PlayerID] = Convert.FromBase64String((string)req["dbUpload"]);
+				return Ok();
+			}
 			if (file == null)
 				return new JObject { ["result"] = 1 };
 			string path = "/ucc/" + account.PlayerID + "/" + (string)req["seqno"] + ".png";

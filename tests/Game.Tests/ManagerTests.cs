@@ -32,6 +32,29 @@ namespace Game.Tests
 			}
 		}
 
+		// M2: at login the server may ask for the device's save file (extra 2), or have the device drop its save of the
+		// player and load the server's (extra 1); otherwise the device plays from its own save.
+		[Fact]
+		public void AtLoginTheServerTakesTheSaveFileOrRenewsIt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				GameServer.Account account = Account(run);
+				account.Player["lvl"] = 3;
+				account.Extra = 2;
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Contains("level 1, coins 500", run.Screen());
+				Assert.NotEmpty(run.Server.Files["/db/" + account.PlayerID]);
+
+				account.Extra = 1;
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Contains("level 3, coins 500", run.Screen());
+			}
+		}
+
 		// M3: friendly points regenerate with the clock; with tooltips on, past the first quests, a tip shows every 10 s.
 		[Fact]
 		public void FriendlyPointsComeBackAndTipsShowWithTime()
