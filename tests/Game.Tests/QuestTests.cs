@@ -117,9 +117,10 @@ namespace Game.Tests
 			}
 		}
 
-		// StoryBookScript is empty: the panel opens (full screen, so taps on the farm no longer reach it).
+		// StoryBookScript is empty: the panel opens (full screen, so taps on the farm no longer reach it) and closes as
+		// another panel opens from the HUD (ShowPanel hides all others first).
 		[Fact]
-		public void StoryBookOpens()
+		public void StoryBookOpensAndCloses()
 		{
 			using (GameRun run = NewPlayerPastIntro())
 			{
@@ -127,6 +128,10 @@ namespace Game.Tests
 				Assert.True(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
 				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") != null));
 				Assert.True(run.Get(() => UIManagerScript.instance.HaveFullScreenPanel()));
+
+				Assert.Contains("OptionPanel_NGUI(Clone)", run.Do("click Option"));
+				Assert.False(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
+				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") == null));
 			}
 		}
 
