@@ -1,4 +1,4 @@
-// Stand-in for the game's native Android plug-in (AndroidNative.CallNativeFunc): the device's dialogs, toasts, progress, pickers, mail, notifications and quit, printed to standard output; plus the host's and tests' device controls.
+// Stand-in for the game's native Android plug-in (AndroidNative.CallNativeFunc): the device's dialogs, toasts, progress, pickers, mail, notifications, the push registration id and quit, printed to standard output; plus the host's and tests' device controls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -76,10 +76,10 @@ public static class AndroidNative
 		}
 	}
 
-	// getGCMID: this device has no push registration; nothing in the game reads the other answers.
+	// getGCMID: this device's push registration id (from the device id); nothing in the game reads the other answers.
 	public static string CallNativeFuncStr(string name)
 	{
-		return string.Empty;
+		return name == "getGCMID" ? "gcm-" + SystemInfo.deviceUniqueIdentifier : string.Empty;
 	}
 
 	internal static void OpenDialog(string title, string text, string[] buttons, string okMethod, string cancelMethod)

@@ -16,7 +16,7 @@ namespace GameServer
 	public class Account
 	{
 		public int PlayerID;
-		public string LoginID, Pwd, DeviceID, SnsID = "";
+		public string LoginID, Pwd, DeviceID, SnsID = "", PushID;
 		public int Cash;
 		public bool Initialized;
 		public JObject Player = new JObject();
@@ -88,7 +88,7 @@ namespace GameServer
 				{ "game/getallcooltime", (a, b, c) => Ok("cooltime", new JArray(a.CoolTime)) },
 				{ "game/updatecooltime", UpdateCoolTime },
 				{ "game/abusingtime", (a, b, c) => { a.AbuseInfo.Add(b["ABUSE_INFO"]); return Ok(); } },
-				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
+				{ "updatesnsdata", UpdateSnsData },
 			};
 			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
 				foreach (RouteAttribute route in method.GetCustomAttributes(typeof(RouteAttribute), false))
@@ -340,6 +340,17 @@ namespace GameServer
 				to = account;
 			to.Cash += cash;
 			return Ok("cash", account.Cash);
+		}
+
+		// snsType 23/24: the device's push registration id (Android/iOS); else the SNS account id.
+		JObject UpdateSnsData(Account account, JToken req, HttpListenerContext context)
+		{
+			int type = (int?)req["snsType"] ?? 0;
+			if (type == 23 || type == 24)
+				account.PushID = (string)req["snsID"];
+			else
+				account.SnsID = (string)req["snsID"] ?? account.SnsID;
+			return Ok();
 		}
 
 		JObject UpdateCoolTime(Account account, JToken req, HttpListenerContext context)

@@ -98,6 +98,26 @@ namespace Game.Tests
 			}
 		}
 
+		// M7: the device's push registration id goes to the account once, before the session's events; the next start
+		// with the same id sends nothing.
+		[Fact]
+		public void PushRegistrationReachesTheAccountOnce()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				string push = Account(run).PushID;
+				Assert.False(string.IsNullOrEmpty(push));
+				Assert.Equal(run.Get(() => MyPlayerInfo.playerID) + " " + push, run.Get(() => PlayerPrefs.GetString(SAVEKEY.GCM_ID)));
+				Assert.Equal(EVENTSTATE.NONE, run.Get(() => EventManager.Instance.eEventState));
+
+				Account(run).PushID = null;
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Null(Account(run).PushID);
+			}
+		}
+
 		[Fact]
 		public void TheCheatBoxIsGoneInAPlayerBuild()
 		{
