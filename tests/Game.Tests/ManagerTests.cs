@@ -118,6 +118,28 @@ namespace Game.Tests
 			}
 		}
 
+		// M6: a friend's picture (uploaded to the server earlier, 3x2) is downloaded once; the friend list opened again
+		// takes it from the cache, though the server no longer has it.
+		[Fact]
+		public void FriendPicturesAreDownloadedOnceThenCached()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				GameServer.Account witch = run.Server.Accounts[18];
+				run.Server.Files["/ucc/18/1.png"] = new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 3, 0, 0, 0, 2, 8, 6, 0, 0, 0 };
+				witch.Player["PicURL"] = run.Server.BaseUrl + "ucc/18/1.png";
+				witch.Friends.Add(Account(run).PlayerID);
+				Account(run).Friends.Add(18);
+
+				run.Do("click Button (Friends)", "wait 1");
+				Assert.Equal(3, run.Get(() => GameObject.Find("1/Picture").GetComponent<UITexture>().mainTexture.width));
+				run.Server.Files.Clear();
+				run.Do("click Button (Home)", "click Button (Friends)", "wait 1");
+				Assert.Equal(3, run.Get(() => GameObject.Find("1/Picture").GetComponent<UITexture>().mainTexture.width));
+			}
+		}
+
 		[Fact]
 		public void TheCheatBoxIsGoneInAPlayerBuild()
 		{
