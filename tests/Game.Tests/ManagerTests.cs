@@ -118,14 +118,16 @@ namespace Game.Tests
 			}
 		}
 
-		// M6: a friend's picture (uploaded to the server earlier, 3x2) is downloaded once; the friend list opened again
-		// takes it from the cache, though the server no longer has it.
+		// M6: the own profile shows the default picture; a friend's picture (uploaded to the server earlier, 3x2) is
+		// downloaded once, and the friend list opened again takes it from the cache, though the server no longer has it.
 		[Fact]
 		public void FriendPicturesAreDownloadedOnceThenCached()
 		{
 			using (GameRun run = new GameRun())
 			{
 				Start(run);
+				// no picture of one's own: the default picture the app brings
+				Assert.True(run.Get(() => MainUIScript_NGUI.instance.profileImage.mainTexture != null));
 				GameServer.Account witch = run.Server.Accounts[18];
 				run.Server.Files["/ucc/18/1.png"] = new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 3, 0, 0, 0, 2, 8, 6, 0, 0, 0 };
 				witch.Player["PicURL"] = run.Server.BaseUrl + "ucc/18/1.png";
