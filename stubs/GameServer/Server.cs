@@ -289,7 +289,12 @@ namespace GameServer
 				foreach (JToken row in info[arrayName] as JArray ?? new JArray())
 				{
 					if (datatype == 1)
+					{
+						// The picture's address is the server's (uploaduccfile/removeucc), not the client's copy.
+						JToken picture = account.Player["PicURL"];
 						account.Player = (JObject)row.DeepClone();
+						account.Player["PicURL"] = picture ?? "";
+					}
 					else if (actiontype == 3)
 						account.Table(datatype).Remove(RowKey(datatype, row));
 					else
