@@ -117,24 +117,6 @@ namespace Game.Tests
 			}
 		}
 
-		// StoryBookScript is empty: the panel opens (full screen, so taps on the farm no longer reach it) and closes as
-		// another panel opens from the HUD (ShowPanel hides all others first).
-		[Fact]
-		public void StoryBookOpensAndCloses()
-		{
-			using (GameRun run = NewPlayerPastIntro())
-			{
-				run.Do("click Dialogue", "click Quest Main Accept", "click Button (Story Book)");
-				Assert.True(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
-				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") != null));
-				Assert.True(run.Get(() => UIManagerScript.instance.HaveFullScreenPanel()));
-
-				Assert.Contains("OptionPanel_NGUI(Clone)", run.Do("click Option"));
-				Assert.False(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
-				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") == null));
-			}
-		}
-
 		// A returning player (on the server) past the tutorial quests, with 3 wheat, an extra quest waiting for a pet
 		// (30001: give 3 wheat for 30 coins, 5 exp and a pet snack) and the pocket items given; the device showed the intro.
 		static GameRun PlayerPastTheTutorialQuests(int pocketSlots, params int[] pocketItems)
@@ -157,6 +139,25 @@ namespace Game.Tests
 			run.Get(() => { PlayerPrefs.SetInt("intro", 1); return 0; });
 			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
 			return run;
+		}
+
+		// StoryBookScript is empty: the panel opens full screen (the farm takes no taps) and closes as another panel opens
+		// from the HUD (ShowPanel hides all others first).
+		[Fact]
+		public void StoryBookOpensAndCloses()
+		{
+			using (GameRun run = PlayerPastTheTutorialQuests(5))
+			{
+				Assert.False(run.Get(() => UIManagerScript.instance.HaveFullScreenPanel()));
+				run.Do("click Button (Story Book)");
+				Assert.True(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
+				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") != null));
+				Assert.True(run.Get(() => UIManagerScript.instance.HaveFullScreenPanel()));
+
+				Assert.Contains("OptionPanel_NGUI(Clone)", run.Do("click Option"));
+				Assert.False(run.Get(() => UIManagerScript.instance.IsActivePanel(UI_PANEL.STORYBOOK_PANEL)));
+				Assert.True(run.Get(() => GameObject.Find("StoryBookPanelManager(Clone)") == null));
+			}
 		}
 
 		// A pet of the farm holds the extra quest; a tap on the pet hands it out.
