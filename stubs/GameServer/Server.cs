@@ -16,7 +16,7 @@ namespace GameServer
 	public class Account
 	{
 		public int PlayerID;
-		public string LoginID, Pwd, DeviceID, SnsID = "";
+		public string LoginID, Pwd, DeviceID, SnsID = "", PushID;
 		public int Cash;
 		// What the next login asks of the device, once (the operator sets it): 1 renew its tables, 2 upload its save file.
 		public int Extra;
@@ -90,7 +90,7 @@ namespace GameServer
 				{ "game/getallcooltime", (a, b, c) => Ok("cooltime", new JArray(a.CoolTime)) },
 				{ "game/updatecooltime", UpdateCoolTime },
 				{ "game/abusingtime", (a, b, c) => { a.AbuseInfo.Add(b["ABUSE_INFO"]); return Ok(); } },
-				{ "updatesnsdata", (a, b, c) => { a.SnsID = (string)b["snsID"] ?? a.SnsID; return Ok(); } },
+				{ "updatesnsdata", UpdateSnsData },
 			};
 			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
 				foreach (RouteAttribute route in method.GetCustomAttributes(typeof(RouteAttribute), false))
@@ -298,7 +298,12 @@ namespace GameServer
 				foreach (JToken row in info[arrayName] as JArray ?? new JArray())
 				{
 					if (datatype == 1)
+					{
+						// The picture's address is the server's (uploaduccfile/removeucc), not the client's copy.
+						JToken picture = account.Player["PicURL"];
 						account.Player = (JObject)row.DeepClone();
+						account.Player["PicURL"] = picture ?? "";
+					}
 					else if (actiontype == 3)
 						account.Table(datatype).Remove(RowKey(datatype, row));
 					else
@@ -349,6 +354,17 @@ namespace GameServer
 				to = account;
 			to.Cash += cash;
 			return Ok("cash", account.Cash);
+		}
+
+		// snsType 23/24: the device's push registration id (Android/iOS); else the SNS account id.
+		JObject UpdateSnsData(Account account, JToken req, HttpListenerContext context)
+		{
+			int type = (int?)req["snsType"] ?? 0;
+			if (type == 23 || type == 24)
+				account.PushID = (string)req["snsID"];
+			else
+				account.SnsID = (string)req["snsID"] ?? account.SnsID;
+			return Ok();
 		}
 
 		JObject UpdateCoolTime(Account account, JToken req, HttpListenerContext context)

@@ -121,6 +121,50 @@ namespace Game.Tests
 			}
 		}
 
+		// M7: the device's push registration id goes to the account once, before the session's events; the next start
+		// with the same id sends nothing.
+		[Fact]
+		public void PushRegistrationReachesTheAccountOnce()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				string push = Account(run).PushID;
+				Assert.False(string.IsNullOrEmpty(push));
+				Assert.Equal(run.Get(() => MyPlayerInfo.playerID) + " " + push, run.Get(() => PlayerPrefs.GetString(SAVEKEY.GCM_ID)));
+				Assert.Equal(EVENTSTATE.NONE, run.Get(() => EventManager.Instance.eEventState));
+
+				Account(run).PushID = null;
+				run.Restart();
+				run.Do("click Button (Start)", "wait 10");
+				Assert.Null(Account(run).PushID);
+			}
+		}
+
+		// M6: the own profile shows the default picture; a friend's picture (uploaded to the server earlier, 3x2) is
+		// downloaded once, and the friend list opened again takes it from the cache, though the server no longer has it.
+		[Fact]
+		public void FriendPicturesAreDownloadedOnceThenCached()
+		{
+			using (GameRun run = new GameRun())
+			{
+				Start(run);
+				// no picture of one's own: the default picture the app brings
+				Assert.True(run.Get(() => MainUIScript_NGUI.instance.profileImage.mainTexture != null));
+				GameServer.Account witch = run.Server.Accounts[18];
+				run.Server.Files["/ucc/18/1.png"] = new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 3, 0, 0, 0, 2, 8, 6, 0, 0, 0 };
+				witch.Player["PicURL"] = run.Server.BaseUrl + "ucc/18/1.png";
+				witch.Friends.Add(Account(run).PlayerID);
+				Account(run).Friends.Add(18);
+
+				run.Do("click Button (Friends)", "wait 1");
+				Assert.Equal(3, run.Get(() => GameObject.Find("1/Picture").GetComponent<UITexture>().mainTexture.width));
+				run.Server.Files.Clear();
+				run.Do("click Button (Home)", "click Button (Friends)", "wait 1");
+				Assert.Equal(3, run.Get(() => GameObject.Find("1/Picture").GetComponent<UITexture>().mainTexture.width));
+			}
+		}
+
 		[Fact]
 		public void TheCheatBoxIsGoneInAPlayerBuild()
 		{
