@@ -72,7 +72,8 @@ public class Host
 			GameObject viewCamera = Camera();
 			viewCamera.name = "View Camera";
 			viewCamera.transform.parent = view.transform;
-			viewCamera.AddComponent<UIViewport>();
+			// The farm's usual zoom (the intro ends on it).
+			viewCamera.AddComponent<UIViewport>().fullSize = 0.2f;
 			viewCamera.AddComponent<UIDraggableCamera>();
 			new GameObject("TL").transform.parent = view.transform;
 			new GameObject("BR").transform.parent = view.transform;
@@ -81,6 +82,8 @@ public class Host
 			GameObject uiCamera = new GameObject("2D Camera");
 			uiCamera.transform.parent = ui.transform;
 			AndroidManager.Instance.nguiCamera = uiCamera.AddComponent<Camera>();
+			// NGUI's 2D camera: its height in pixels places the view camera over the farm (WorldManager.SetViewCameraPosition).
+			AndroidManager.Instance.nguiCamera.orthographicSize = UnityEngine.Screen.height / 2f;
 			uiCamera.AddComponent<UICamera>();
 			AndroidManager.Instance.uipanel = uiPanel;
 			new GameObject("WorldPanel").AddComponent<UIPanel>();
@@ -146,7 +149,13 @@ public class Host
 			Tap(Point(words, 1));
 			break;
 		case "drag":
-			Drag(Point(words, 1), Point(words, 3));
+			Drag(Point(words, 1), Point(words, 3), false);
+			break;
+		case "hold":
+			Drag(Point(words, 1), Point(words, 3), true);
+			break;
+		case "pinch":
+			Pinch(float.Parse(words[1]), float.Parse(words[2]));
 			break;
 		case "key":
 			Input.PressKey(KeyCode.Escape);
@@ -168,7 +177,7 @@ public class Host
 			Application.Quit();
 			return false;
 		default:
-			output.WriteLine("commands: click|press|release <object>, type <input> <text>, tap <x> <y>, drag <x1> <y1> <x2> <y2>, key back, answer <dialog> ok|cancel, wait <seconds>, show, quit");
+			output.WriteLine("commands: click|press|release <object>, type <input> <text>, tap <x> <y>, drag|hold <x1> <y1> <x2> <y2>, pinch <distance1> <distance2>, key back, answer <dialog> ok|cancel, wait <seconds>, show, quit");
 			break;
 		}
 		return !Engine.QuitRequested;
@@ -230,7 +239,8 @@ public class Host
 		Run(FramesPerCommand);
 	}
 
-	void Drag(Vector2 from, Vector2 to)
+	// hold: a long press (NGUI's OnPressure after half a second) before the finger moves.
+	void Drag(Vector2 from, Vector2 to, bool hold)
 	{
 		const int steps = 10;
 		Input.mousePosition = from;
@@ -240,6 +250,11 @@ public class Host
 		Input.SetTouches(new Touch(0, from, Vector2.zero, TouchPhase.Began));
 		UICamera.Notify(hit, "OnPress", true);
 		Engine.RunFrames(1);
+		if (hold)
+		{
+			Engine.RunFrames(FramesPerCommand / 2);
+			UICamera.Notify(hit, "OnPressure", null);
+		}
 		for (int i = 1; i <= steps; i++)
 		{
 			Vector2 point = from + (to - from) * ((float)i / steps);
@@ -254,6 +269,21 @@ public class Host
 		Input.SetTouches(new Touch(0, to, Vector2.zero, TouchPhase.Ended));
 		UICamera.Notify(hit, "OnPress", false);
 		UICamera.currentTouch = null;
+		Run(FramesPerCommand);
+	}
+
+	// Two fingers about the screen's middle, their distance going from one to the other over a few frames.
+	void Pinch(float from, float to)
+	{
+		const int steps = 5;
+		Vector2 middle = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+		for (int i = 0; i <= steps; i++)
+		{
+			Vector2 half = new Vector2((from + (to - from) * i / steps) / 2f, 0f);
+			TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+			Input.SetTouches(new Touch(0, middle - half, Vector2.zero, phase), new Touch(1, middle + half, Vector2.zero, phase));
+			Engine.RunFrames(1);
+		}
 		Run(FramesPerCommand);
 	}
 

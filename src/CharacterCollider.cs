@@ -50,6 +50,8 @@ public class CharacterCollider : MonoBehaviour
 		manager.characterMovingMode = character;
 		character.SelectMovingMode( true );
 		isMoving = true;
+		// The world stays still while the pet is carried.
+		GetComponent<UIDragCamera>().enabled = false;
 	}
 
 	void ReleaseCharacter()
@@ -59,6 +61,7 @@ public class CharacterCollider : MonoBehaviour
 
 		isMoving = false;
 		releaseFrame = Time.frameCount;
+		GetComponent<UIDragCamera>().enabled = true;
 		if( SceneManager.instance.characterManager.characterMovingMode == character )
 		{
 			SceneManager.instance.characterManager.DragEndCharacter();

@@ -313,12 +313,13 @@ public class CharacterManager : MonoBehaviour
 		//해당 위치에 오브젝트 있는지 체크.
 		if(!characterMovingMode.IsPlaceableCharacter())
 		{
-			// The drop target is read before the pet is returned to its last valid tile, because
-			// moving it back would change what IsAvailableAddObject sees.
+			// A pet dropped on a building that takes it stays there for CharacterMovingAddProduce,
+			// which reads the building under it; otherwise it goes back to its last valid tile.
 			isPossibleAddObject = characterMovingMode.IsAvailableAddObject();
 
 			characterMovingMode.characterAI.isStun = true;
-			ReturnAvailableLastIndex();
+			if(!isPossibleAddObject)
+				ReturnAvailableLastIndex();
 			if(BuildVersion.ISVERSION(256))
 				Debug.Log("ALRARO:DEV " + Time.frameCount +" stun stun" + UnityEngine.StackTraceUtility.ExtractStackTrace());
 		}

@@ -10,7 +10,7 @@ public class DataEnum
 	static readonly float[] floatData = new float[(int)T_GAMEFLOATDATA.ENUM_SIZE]
 	{
 		10f,		// WORLD_BASE_Z
-		-10f,		// CAMERA_Z
+		-1000f,		// CAMERA_Z (in front of the pets, about -450, and the placing range, -500)
 		0.01f,		// MOUSE_WORLD_SPEED
 		0.9f,		// SCREEN_MOVE_RESISTANCE
 		1f,			// SCREEN_MOVE_MAX_SPEED
