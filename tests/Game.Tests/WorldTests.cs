@@ -142,9 +142,8 @@ namespace Game.Tests
 				run.Do("click Button (OK)");
 				Assert.Equal(stored, Flowerpots(run, false));
 
-				// The player drags the range onto free open ground (tile 10,42).
-				run.Get(() => { GameObject.Find("Object Range(Clone)").transform.position = SceneManager.instance.worldManager.GetTilePosition(10, 42); return 0; });
-				run.Do("click Button (Rotation)", "click Button (OK)", "wait 1");
+				// The player drags the range from the middle of the screen onto free open ground (tile 10,42).
+				run.Do("drag 400 240 290 137", "click Button (Rotation)", "click Button (OK)", "wait 1");
 
 				Assert.Equal(stored - 1, Flowerpots(run, false));
 				Assert.Equal(placed + 1, Flowerpots(run, true));
@@ -202,24 +201,11 @@ namespace Game.Tests
 			}
 		}
 
-		// The world camera as the game scene sets it up: the 2D camera's height in pixels places the view camera over the farm.
-		static void LookAtTheFarm(GameRun run)
-		{
-			run.Get(() =>
-			{
-				GameObject.Find("2D Camera").camera.orthographicSize = Screen.height / 2f;
-				SceneManager.instance.worldManager.SetViewCameraPosition();
-				SceneManager.instance.worldManager.SetViewCameraPoint();
-				return 0;
-			});
-		}
-
 		[Fact]
 		public void OpeningNewLandSpendsItsCostAndAddsTheSector()
 		{
 			using (GameRun run = Farm())
 			{
-				LookAtTheFarm(run);
 				Assert.Contains("You cannot open this land yet.", run.Do("tap 170 136", "tap 170 136"));
 				run.Do("click Button (OK)");
 
@@ -314,6 +300,70 @@ namespace Game.Tests
 
 				Assert.Equal(before + 1, Wheat(run));
 				Assert.Equal(CharacterIconStatus.NONE, PetIcon(run));
+			}
+		}
+
+		static float[] Camera(GameRun run)
+		{
+			return run.Get(() => new[] { UnityEngine.Camera.main.transform.position.x, UnityEngine.Camera.main.transform.position.y, UnityEngine.Camera.main.orthographicSize });
+		}
+
+		[Fact]
+		public void DraggingPansTheFarmWithinItsBoundsAndPinchingZoomsWithinItsLimits()
+		{
+			using (GameRun run = Farm())
+			{
+				// The first quest accepted, a field's product list open: the farm takes pinches (no full-screen panel).
+				run.Do("click Dialogue", "click Quest Main Accept", "click Crop_Farm_Prefab0(Clone)");
+				// The world follows the finger: 100 and 40 pixels at 3/240 world units a pixel.
+				run.Do("drag 400 240 300 200");
+				Assert.Equal(9.25f, Camera(run)[0], 3);
+				Assert.Equal(3.79f, Camera(run)[1], 2);
+				// A long drag up from the fog stops at the farm's top edge (TL).
+				run.Do("drag 200 190 600 0");
+				Assert.Equal(3.875f, Camera(run)[1], 3);
+
+				// Fingers together: full zoom-out (0.33) hides the info and menu; apart: full zoom-in (0.11) shows them again.
+				run.Do("pinch 300 100");
+				Assert.Equal(0.33f, run.Get(() => MainUIScript_NGUI.instance.viewPort.fullSize), 3);
+				Assert.Equal(4.95f, Camera(run)[2], 3);
+				Assert.True(run.Get(() => MainUIScript_NGUI.instance.hideUI));
+				run.Do("pinch 100 200");
+				Assert.Equal(0.11f, run.Get(() => MainUIScript_NGUI.instance.viewPort.fullSize), 3);
+				Assert.Equal(1.65f, Camera(run)[2], 3);
+				Assert.False(run.Get(() => MainUIScript_NGUI.instance.hideUI));
+
+			}
+		}
+
+		[Fact]
+		public void TheTutorialHoldsTheFarmStill()
+		{
+			using (GameRun run = Farm())
+			{
+				// The tutorial points at the crow: the view camera's drag scale is 0.
+				run.Do("click Dialogue", "click Quest Main Accept", "click Dialogue", "click Dialogue");
+				run.Do("drag 400 240 300 200");
+				Assert.Equal(8f, Camera(run)[0], 3);
+			}
+		}
+
+		[Fact]
+		public void APetDraggedOntoTheWorkingWorkshopWorksThere()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(2, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(2, bread, 1); return 0; });
+				run.Do("click Build_Workshop_Prefab0_(Clone)", "click Sprite_1", "wait 5");
+				// A long press on the pet picks it up; it is let go over the workshop (W5).
+				run.Do("hold 390 207 340 145", "wait 1");
+
+				Assert.True(run.Get(() =>
+				{
+					int pet = SceneManager.instance.characterManager.characterDictionary.Keys.First();
+					int workshop = SceneManager.instance.worldManager.tileObjectDictionary.Values.First(t => t.objectData.KeyIndex == "14000").sequentialNo;
+					return MyPlayerInfo.GetDeploy(workshop).petSeq == pet && MyPlayerInfo.GetPet(pet).objectno == workshop;
+				}));
 			}
 		}
 
