@@ -130,14 +130,9 @@ namespace Game.Tests
 			using (GameRun run = Farm())
 			{
 				int stored = Flowerpots(run, false), placed = Flowerpots(run, true);
-				// The inventory's "place" on an object (InventoryScript_NGUI.ObjectInstall).
-				run.Get(() =>
-				{
-					SceneManager.instance.worldManager.CreateObject("13001");
-					UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
-					MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
-					return 0;
-				});
+				// The inventory's flower pot row, then its "place" button.
+				const string Row = "InventoryPanel_NGUI(Clone)/Panel (UI)/Panel (Main)/Contents/Drag Panel/Grid (Inventory)/0";
+				run.Do("click Inventory", "click " + Row, "click " + Row + "/Button (Item Btn)", "wait 1");
 				// Under the camera there is no open ground: OK places nothing.
 				run.Do("click Button (OK)");
 				Assert.Equal(stored, Flowerpots(run, false));
@@ -147,7 +142,7 @@ namespace Game.Tests
 
 				Assert.Equal(stored - 1, Flowerpots(run, false));
 				Assert.Equal(placed + 1, Flowerpots(run, true));
-				Assert.DoesNotContain("Object Range(Clone)", run.Screen());
+				Assert.DoesNotContain("Button (Rotation)", run.Screen());
 			}
 		}
 
