@@ -168,7 +168,7 @@ public class Host
 			Application.Quit();
 			return false;
 		default:
-			output.WriteLine("commands: click|press|release <object>, type <input> <text>, tap <x> <y>, drag <x1> <y1> <x2> <y2>, key back, answer <dialog> ok|cancel, wait <seconds>, show, quit");
+			output.WriteLine("commands: click|press|release <object>[#n], type <input> <text>, tap <x> <y>, drag <x1> <y1> <x2> <y2>, key back, answer <dialog> ok|cancel, wait <seconds>, show, quit");
 			break;
 		}
 		return !Engine.QuitRequested;
@@ -179,14 +179,18 @@ public class Host
 		return new Vector2(float.Parse(words[at]), float.Parse(words[at + 1]));
 	}
 
-	// An object by its path (as GameObject.Find takes it) or, failing that, the first active one of that name.
+	// An object by its path (as GameObject.Find takes it) or, failing that, the first active one of that name;
+	// <name>#<n> picks the n-th (from 0) active one of that name.
 	static GameObject Find(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go != null)
 			return go;
+		int at = name.LastIndexOf('#'), n = 0;
+		if (at > 0 && int.TryParse(name.Substring(at + 1), out n))
+			name = name.Substring(0, at);
 		return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
-			.Select(t => t.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			.Select(t => t.gameObject).Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(n);
 	}
 
 	void Touch(string name, string message, object arg)

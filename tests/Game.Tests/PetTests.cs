@@ -196,9 +196,8 @@ namespace Game.Tests
 				Assert.Contains("Big Crow | Lv.12 Anna", run.Screen());
 				Assert.Contains("Lv.1 Puppy", run.Screen());
 
-				// the friend's row is the second of two rows of one name, which the host's click can't tell apart
-				run.Get(() => { UICamera.Notify(UnityEngine.GameObject.Find("WorkingBoardPanel_NGUI(Clone)/List/UIGrid").transform.GetChild(1).gameObject, "OnClick", null); return 0; });
-				run.Do("wait 1");
+				// the friend's row is the second of two rows of one name
+				run.Do("click WorkingBoardRaidListItemContainer_NGUI(Clone)#1", "wait 1");
 				Assert.Contains("Visit Lv.12 Anna?", run.Screen());
 				run.Do("click Button (OK)", "wait 5");
 				Assert.Equal(18, run.Get(() => FriendPlayerInfo.playerID));
@@ -212,14 +211,14 @@ namespace Game.Tests
 			using (GameRun run = MainScreen())
 			{
 				// the magic bag's PROMOTE row (W12) opens the panel
-				run.Get(() => { UIManagerScript.instance.ShowPanel(UI_PANEL.MAGICBAG_PROMOTE_PANEL); return 0; });
-				run.Do("wait 1", "click Button (Compose)");
+				WorldTests.Place(run, () => WorldTests.StartPlacing("18000"));
+				run.Do("click Build_Magicbag_Prefab0(Clone)", "click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/1", "wait 1", "click Button (Compose)");
 				Assert.Contains("Choose a pet first.", run.Screen());
 
 				run.Do("click Button (OK)", "click Button (Pet)", "click PetListPanel_NGUI(Clone)/List/Grid/0", "click PetListPanel_NGUI(Clone)/List/Grid/0/Btn Transform/Button (OK)");
 				Assert.Contains("Lv.1 | Puppy | EXP needed | 10 | EXP gained | 0 | Price | 100", run.Screen());
 				// the item picker (I5) hands the chosen material to the panel
-				run.Get(() => { UnityEngine.GameObject.Find("MagicBagPromote Controller").SendMessage("SetSlotInfo", new ITEM_BUY_INFO { item = DB.instance.GetT_Item("88102"), count = 1 }); return 0; });
+				run.Do("click Button (Material)", "click Grid (Item List)/0", "click Grid (Item List)/0/Button (Item Btn)", "click ItemBuySellPanel_NGUI(Clone)/Button (OK)");
 				Assert.Contains("EXP gained | 20", run.Screen());
 
 				run.Do("click Button (Compose)", "wait 10");

@@ -332,7 +332,7 @@ namespace Game.Tests
 		}
 
 		// Runs in the game: the object goes from the inventory to the placing range (as in W9).
-		static int StartPlacing(string key)
+		internal static int StartPlacing(string key)
 		{
 			T_Object tObject = DB.instance.GetT_Object(key);
 			MyPlayerInfo.AddInventoryItem(1, tObject, 1);
@@ -344,7 +344,7 @@ namespace Game.Tests
 		}
 
 		// Places an object on tile 10,42: start placing, drag the range there, OK.
-		static void Place(GameRun run, System.Func<int> start)
+		internal static void Place(GameRun run, System.Func<int> start)
 		{
 			run.Get(start);
 			run.Do("wait 1");
