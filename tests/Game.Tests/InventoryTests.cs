@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -85,6 +86,64 @@ namespace Game.Tests
 				run.Do("click Egg Piece/Button (Cancel)", "click Grid (Inventory)/3", "click Grid (Inventory)/3/Button (Item Btn)", "click Egg Piece/Button (OK)", "wait 2");
 				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88004")));
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "85000")));
+			}
+		}
+
+		// Buys the market tab's row with coins and uses it from the inventory, where it sorts in as row 4.
+		static void BuyAndUse(GameRun run, string tab, int row)
+		{
+			run.Do("click Market", "click " + tab, "click Grid (Market)/" + row, "click Button (OK)", "click Button (Close)",
+				"click Inventory", "click Grid (Inventory)/4", "click Grid (Inventory)/4/Button (Item Btn)");
+		}
+
+		const string PetRow = "PetListPanel_NGUI(Clone)/List/Grid/0";
+
+		[Fact]
+		public void BalloonRaisesAPetToLevelTen()
+		{
+			using (GameRun run = MainScreen())
+			{
+				BuyAndUse(run, "CHARACTER", 1);
+				run.Do("click " + PetRow, "click " + PetRow + "/Btn Transform/Button (OK)");
+
+				Assert.Equal(10, run.Get(() => MyPlayerInfo.pet.Values.First().petlvl));
+				Assert.Equal(35, run.Get(() => MyPlayerInfo.pet.Values.First().pethp));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88101")));
+				Assert.Contains("(Love 35/35) | Lv.10", run.Screen());
+			}
+		}
+
+		[Fact]
+		public void PetCookieGivesExpAndHeartLetterGivesLove()
+		{
+			using (GameRun run = MainScreen())
+			{
+				BuyAndUse(run, "CHARACTER", 2);
+				run.Do("click " + PetRow, "click " + PetRow + "/Btn Transform/Button (OK)");
+				Assert.Equal(4, run.Get(() => MyPlayerInfo.pet.Values.First().petexp));
+				Assert.Contains("Lv.1 | 40%", run.Screen());
+
+				run.Do("click PetListPanel_NGUI(Clone)/Button (Close)", "click Button (Close)");
+				BuyAndUse(run, "CHARACTER", 3);
+				run.Do("click " + PetRow, "click " + PetRow + "/Btn Transform/Button (OK)");
+				Assert.Equal(15, run.Get(() => MyPlayerInfo.pet.Values.First().pethp));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88105")));
+			}
+		}
+
+		[Fact]
+		public void ShineCoinGivesFreeScarecrowJobs()
+		{
+			using (GameRun run = MainScreen())
+			{
+				WorldTests.Place(run, () => WorldTests.StartPlacing("12999"));
+				BuyAndUse(run, "HOT", 3);
+				Assert.Contains("Use a shine coin for a free scarecrow job?", run.Do("wait 2"));
+				run.Do("click Button (OK)", "wait 1");
+
+				Assert.Equal(3, run.Get(() => MyPlayerInfo.playerInfo.InvenMax[INVENTORY_TYPE.FREE_SCARECROW]));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88106")));
+				Assert.Contains("Free uses left: 3", run.Screen());
 			}
 		}
 
