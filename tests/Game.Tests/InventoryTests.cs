@@ -136,6 +136,8 @@ namespace Game.Tests
 		{
 			using (GameRun run = MainScreen())
 			{
+				// Past the intro, on the player's own farm.
+				run.Do("click Button (Skip)", "click Button (OK)", "wait 5");
 				WorldTests.Place(run, () => WorldTests.StartPlacing("12999"));
 				BuyAndUse(run, "HOT", 3);
 				Assert.Contains("Use a shine coin for a free scarecrow job?", run.Do("wait 2"));
