@@ -9,8 +9,7 @@ namespace Game.Tests
 		// A new player past the intro, on the main screen.
 		static void Start(GameRun run)
 		{
-			BootTests.NewPlayer(run);
-			run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
+			BootTests.PastTheIntro(run, 2);
 		}
 
 		static int ServerCash(GameRun run)

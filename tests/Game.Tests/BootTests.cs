@@ -18,6 +18,13 @@ namespace Game.Tests
 			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");
 		}
 
+		// A new player past the intro (skipped), on the farm's main screen after the given seconds.
+		internal static void PastTheIntro(GameRun run, int seconds)
+		{
+			NewPlayer(run);
+			run.Do("click Button (Skip)", "click Button (OK)", "wait " + seconds);
+		}
+
 		[Fact]
 		public void TitleAndDataPatch()
 		{

@@ -12,7 +12,7 @@ namespace Game.Tests
 		static GameRun MainScreen()
 		{
 			GameRun run = new GameRun();
-			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 3");
+			BootTests.PastTheIntro(run, 3);
 			return run;
 		}
 
@@ -21,19 +21,24 @@ namespace Game.Tests
 			return run.Get(() => SceneManager.instance.villainManager.villainDictionary.Count);
 		}
 
+		// The card quest 20018 done, then harvests until one spawns a villain (VILLAIN_CREATE_RATIO).
+		static void SpawnVillain(GameRun run)
+		{
+			run.Get(() =>
+			{
+				MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = (int)QUEST_STATUS.END });
+				while (MyPlayerInfo.villain.Count == 0)
+					VillainManager.instance.CreateVillainPet(SCENE_STATUS.MY_SCENE);
+				return 0;
+			});
+		}
+
 		[Fact]
 		public void VillainOnTheOwnFarmIsHitForRewardsAndItsGhostCleared()
 		{
 			using (GameRun run = MainScreen())
 			{
-				// The card quest 20018 done, then harvests until one spawns a villain (VILLAIN_CREATE_RATIO).
-				run.Get(() =>
-				{
-					MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = (int)QUEST_STATUS.END });
-					while (MyPlayerInfo.villain.Count == 0)
-						VillainManager.instance.CreateVillainPet(SCENE_STATUS.MY_SCENE);
-					return 0;
-				});
+				SpawnVillain(run);
 				Assert.Equal(1, Villains(run));
 				int coins = run.Get(() => MyPlayerInfo.playerInfo.coin), exp = run.Get(() => MyPlayerInfo.playerInfo.Exp);
 
@@ -57,13 +62,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = MainScreen())
 			{
-				run.Get(() =>
-				{
-					MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = (int)QUEST_STATUS.END });
-					while (MyPlayerInfo.villain.Count == 0)
-						VillainManager.instance.CreateVillainPet(SCENE_STATUS.MY_SCENE);
-					return 0;
-				});
+				SpawnVillain(run);
 				run.Do("click " + VillainModel, "wait 3");
 				run.Restart();
 				run.Do("click Button (Start)", "wait 10");

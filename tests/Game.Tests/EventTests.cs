@@ -19,7 +19,7 @@ namespace Game.Tests
 		// A new player logs in and skips the intro: the session's events start.
 		static void Start(GameRun run)
 		{
-			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 2");
+			BootTests.PastTheIntro(run, 2);
 		}
 
 		static int Count(GameRun run, int item)

@@ -8,8 +8,7 @@ namespace Game.Tests
 	{
 		static void Start(GameRun run)
 		{
-			BootTests.NewPlayer(run);
-			run.Do("click Button (Skip)", "click Button (OK)", "wait 2");
+			BootTests.PastTheIntro(run, 2);
 		}
 
 		static GameServer.Account Account(GameRun run)

@@ -14,7 +14,7 @@ namespace Game.Tests
 		static GameRun MainScreen()
 		{
 			GameRun run = new GameRun();
-			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 3");
+			BootTests.PastTheIntro(run, 3);
 			run.Get(() => { MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20010, questStatus = (int)QUEST_STATUS.END }); return 0; });
 			return run;
 		}

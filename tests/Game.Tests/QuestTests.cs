@@ -12,7 +12,7 @@ namespace Game.Tests
 		static GameRun NewPlayerPastIntro()
 		{
 			GameRun run = new GameRun();
-			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 10");
+			BootTests.PastTheIntro(run, 10);
 			return run;
 		}
 

@@ -13,7 +13,7 @@ namespace Game.Tests
 		static GameRun Farm()
 		{
 			GameRun run = new GameRun();
-			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10", "click Button (Skip)", "click Button (OK)", "wait 5");
+			BootTests.PastTheIntro(run, 5);
 			return run;
 		}
 
