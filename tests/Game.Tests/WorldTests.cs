@@ -332,7 +332,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTutorialHoldsTheFarmStill()
+		public void TheTutorialHoldsTheFarmStillUntilTheCrowIsDrivenOff()
 		{
 			using (GameRun run = Farm())
 			{
@@ -340,6 +340,17 @@ namespace Game.Tests
 				run.Do("click Dialogue", "click Quest Main Accept", "click Dialogue", "click Dialogue");
 				run.Do("drag 400 240 300 200");
 				Assert.Equal(8f, Camera(run)[0], 3);
+
+				// Step 0_3: three hits leave its ghost, a tap on the ghost drives it off and ends the step (C1).
+				Assert.Contains("Tap the villain.", run.Do("wait 3", "click Dialogue", "click Dialogue"));
+				run.Do("click Villain_Crow_Prefab(Clone)", "click Villain_Crow_Prefab(Clone)", "click Villain_Crow_Prefab(Clone)", "wait 1");
+				Assert.Contains("Tap the villain.", run.Screen());
+				run.Do("click Villain_Crow_Prefab(Clone)", "wait 1");
+				Assert.DoesNotContain("Tap the villain.", run.Screen());
+				Assert.DoesNotContain("Villain_Crow_Prefab", run.Screen());
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.tutorial));
+				run.Do("drag 400 240 300 200");
+				Assert.Equal(9.25f, Camera(run)[0], 3);
 			}
 		}
 
