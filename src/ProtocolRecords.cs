@@ -101,11 +101,27 @@ public class DEPLOY_INFO
 		issue_DT = TSUtil.NowUnixTime();
 	}
 
-	// Production counts from now; the record is saved.
+	// Production counts from now; the record is saved. A placed production building starts its own
+	// product (the T_Production row naming it in Object_Ref0), as a planted field does (CT_PRODUCTION).
 	public void StatrProduction()
 	{
 		issue_DT = TSUtil.NowUnixTime();
 		MyPlayerInfo.AddDeploy(this);
+
+		T_Object obj = DB.instance.GetT_Object(objCD);
+		TileObject tileObject = SceneManager.instance.worldManager.GetTileObject(seqno);
+		if (obj == null || tileObject == null || (obj.WorldObjectType != (int)WORLD_OBJECT_TYPE.PRODUCTION && obj.WorldObjectType != (int)WORLD_OBJECT_TYPE.PRODUCTION3))
+			return;
+		foreach (T_Production production in DB.instance.T_ProductionDictionary.Values)
+		{
+			if (production.Object_Ref0.key == objCD)
+			{
+				productKey = production.KeyIndex;
+				tileObject.SetProduction();
+				MainUIScript_NGUI.instance.CheckQuestProgress(QUEST_COMPLETE_TYPE.PRODUCTION, int.Parse(productKey));
+				return;
+			}
+		}
 	}
 }
 

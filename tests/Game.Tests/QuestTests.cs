@@ -121,6 +121,12 @@ namespace Game.Tests
 		// (30001: give 3 wheat for 30 coins, 5 exp and a pet snack) and the pocket items given; the device showed the intro.
 		static GameRun PlayerPastTheTutorialQuests(int pocketSlots, params int[] pocketItems)
 		{
+			return PlayerAtTutorialQuest(0, pocketSlots, pocketItems);
+		}
+
+		// The same player with the tutorial quest given in progress and the ones before it done (0: all done).
+		static GameRun PlayerAtTutorialQuest(int quest, int pocketSlots, params int[] pocketItems)
+		{
 			GameRun run = new GameRun();
 			string device = run.Get(() => SystemInfo.deviceUniqueIdentifier);
 			GameServer.Account farm = run.Server.Accounts[18];
@@ -130,8 +136,10 @@ namespace Game.Tests
 			foreach (int datatype in new[] { 3, 4, 5 })
 				foreach (var row in farm.Table(datatype))
 					me.Table(datatype)[row.Key] = (JObject)row.Value.DeepClone();
-			foreach (int quest in new[] { 20001, 20002, 20009, 20010, 20018 })
-				me.Table(7)[quest.ToString()] = new JObject { ["questCD"] = quest, ["questStatus"] = QUEST_STATUS.END };
+			foreach (int done in new[] { 20001, 20002, 20009, 20010, 20018 }.TakeWhile(q => q != quest))
+				me.Table(7)[done.ToString()] = new JObject { ["questCD"] = done, ["questStatus"] = QUEST_STATUS.END };
+			if (quest != 0)
+				me.Table(7)[quest.ToString()] = new JObject { ["questCD"] = quest, ["questStatus"] = QUEST_STATUS.PROGRESS };
 			me.Table(7)["30001"] = new JObject { ["questCD"] = 30001, ["questStatus"] = QUEST_STATUS.START };
 			foreach (int item in new[] { 80001 }.Concat(pocketItems))
 				me.Table(2)[item + "/2"] = new JObject { ["PlayerID"] = me.PlayerID, ["CD"] = item, ["CD_type"] = 2, ["cnt"] = item == 80001 ? 3 : 1 };
@@ -217,6 +225,28 @@ namespace Game.Tests
 				Assert.Equal(3, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
 				Assert.Equal(1000, run.Get(() => MyPlayerInfo.playerInfo.coin));
 				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.Exp));
+			}
+		}
+
+		// W9, W3: quest 20009's bakery, bought in the market and placed, bakes bread by itself (T_Production 99101, 2 s)
+		// and its bread is harvested by a tap; the next bake counts for quest 20010 "Bake one bread.".
+		[Fact]
+		public void ABakeryFromTheMarketBakesByItselfAndCountsForTheBreadQuest()
+		{
+			using (GameRun run = PlayerAtTutorialQuest(20009, 5))
+			{
+				// The player drags the bakery onto free open ground (tile 10,42), places it and stops placing more.
+				run.Do("click Market", "click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
+				Assert.Equal(700, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Contains("Place a bakery on your farm. | 1/1 | Done", run.Do("click 20009"));
+				run.Do("click Quest Sub Accept", "wait 1");
+				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(20010).questStatus));
+
+				// The bread is baked: a tap on the bakery harvests it into the inventory (3 exp), and the bakery bakes again.
+				run.Do("click Build_Bakery_Prefab0(Clone)", "wait 4");
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "81001")));
+				Assert.Equal(13, run.Get(() => MyPlayerInfo.playerInfo.Exp));
+				Assert.Contains("Bake one bread. | 1/1 | Done", run.Do("click 20010", "click Dialogue"));
 			}
 		}
 	}
