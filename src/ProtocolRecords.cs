@@ -136,7 +136,7 @@ public class PET_INFO
 		petstatus = 1;
 		petlvl = 1;
 		petclass = 1;
-		petName = pet.DisplayName;
+		petName = StringManager.instance.GetString(pet.DisplayName);
 		giftTime_DT = TSUtil.NowUnixTime();
 		pethp = CharacterManager.GetPetMaxHp(this);
 	}

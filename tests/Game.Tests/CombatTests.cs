@@ -200,15 +200,9 @@ namespace Game.Tests
 			using (GameRun run = MainScreen())
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
-				// The adventure building (bought in the market, W-jobs) on the farm.
-				run.Get(() =>
-				{
-					DEPLOY_INFO deploy = new DEPLOY_INFO { seqno = MyPlayerInfo.GetLastSeq(), posX = 15, posY = 47, dir = 1, objCD = "15000" };
-					MyPlayerInfo.AddDeploy(deploy);
-					SceneManager.instance.worldManager.CreateObject(deploy);
-					return 0;
-				});
-				string screen = run.Do("wait 2", "click Build_Adventure_Prefab0_(Clone)", "wait 1");
+				// The adventure center, bought in the market for 400 coins and dragged onto free ground.
+				WorldTests.Buy(run, "BUILDING", 3);
+				string screen = run.Do("wait 2", "click Build_Adventure_Prefab0(Clone)", "wait 1");
 				Assert.Contains("AdventurePanel_NGUI(Clone): Adventure |", screen);
 				run.Do("click Add 0", "click 0", "click " + PetListOK, "wait 2");
 				Assert.Equal((int)PET_STATUS.ADVENTURE, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
@@ -220,15 +214,15 @@ namespace Game.Tests
 				// With 10 gems bought (server balance; seen at the next start), the speed-up ends it.
 				run.Server.Accounts[me].Cash = 10;
 				run.Restart();
-				run.Do("click Button (Start)", "wait 10", "click Build_Adventure_Prefab1_(Clone)", "click Button (SpeedUp Btn)");
+				run.Do("click Button (Start)", "wait 10", "click Build_Adventure_Prefab1(Clone)", "click Button (SpeedUp Btn)");
 				run.Do("click Button (OK)", "wait 3");
 				Assert.Equal(7, run.Server.Accounts[me].Cash);
 				Assert.Equal(7, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
 
 				// The end bubble: T_Adventure 50001 gives 2 of item 80001, 50 coins and 10 exp (level 2 and its 100 coins) for the one pet.
 				int wheat = run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001"));
-				screen = run.Do("click Build_Adventure_Prefab0_(Clone)", "wait 5");
-				Assert.Contains("level 2, coins 650", screen);
+				screen = run.Do("click Build_Adventure_Prefab0(Clone)", "wait 5");
+				Assert.Contains("level 2, coins 250", screen);
 				Assert.Equal(wheat + 2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
 			}

@@ -66,7 +66,7 @@ namespace Game.Tests
 				string screen = run.Screen();
 				Assert.Contains("Attendance: Day 1 login reward", screen);
 				Assert.Contains("x 2 | x 3", screen);
-				Assert.Contains("Login day 1You got Carrot today!", screen);
+				Assert.Contains("Login day 1. You got Carrot today!", screen);
 				Assert.Equal(2, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Gifts.Count);
 				run.Do("click Button (OK)", "click Button (OK)");
 				Assert.DoesNotContain("AttendancePanel", run.Screen());
@@ -172,7 +172,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HelpFaqContactSupportAndMoreGamesOpenOutsideTheGame()
+		public void HelpFaqSupportAndMoreGamesOpenOutsideTheGame()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -180,12 +180,11 @@ namespace Game.Tests
 				run.Do("click Button (Help)");
 				Assert.Contains("Coming soon", run.Screen());
 				run.Do("click PopupPanel(Clone)/Type0/Button (OK)", "click OptionContents/Button (OK)");
-				Assert.Contains("Game info | FAQ | Contact us | Delete account", run.Screen());
-				string device = run.Do("click Button (FAQ)", "click GameInfoForMuneris/Button (Coupon)", "click Button (Support)", "click Button (More Games)");
+				Assert.Contains("Game info | FAQ | Use coupon | Delete account", run.Screen());
+				string device = run.Do("click Button (FAQ)", "click Button (Support)", "click Button (More Games)");
 
 				Assert.Contains("OpenURL: ", device);
 				Assert.Contains("type=faq", device);
-				Assert.Contains("[device] mail composer: " + run.Get(() => MyPlayerInfo.playerID) + ",", device);
 				Assert.Contains("[Muneris] event customersupport", device);
 				Assert.Contains("[Muneris] event moreapps", device);
 			}

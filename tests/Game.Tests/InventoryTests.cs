@@ -159,7 +159,8 @@ namespace Game.Tests
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Count));
 				Assert.Equal(90, run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint));
 				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "85000")));
-				Assert.Contains("EffectPanel_NGUI(Clone)", run.Screen());
+				Assert.Contains("EffectPanel_NGUI(Clone): Puppy |", run.Screen());
+				Assert.Equal("Puppy", run.Get(() => MyPlayerInfo.pet.Values.OrderBy(p => p.seqno).Last().petName));
 			}
 		}
 

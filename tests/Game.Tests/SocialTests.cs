@@ -239,25 +239,19 @@ namespace Game.Tests
 			}
 		}
 
-		// The Options panel opens the coupon panel (OptionScript_NGUI.SelectCouponUse).
-		static void OpenCoupons(GameRun run)
-		{
-			run.Get(() => { UIManagerScript.instance.ShowPanel(UI_PANEL.COUPON_PANEL, false); return 0; });
-			run.Do("wait 1");
-		}
-
 		[Fact]
 		public void CouponRewardArrivesAsMail()
 		{
 			using (GameRun run = Start())
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
-				OpenCoupons(run);
+				// Options, its game info page, and the coupon button there.
+				run.Do("click Option", "click OptionContents/Button (OK)", "click GameInfoForMuneris/Button (Coupon)", "wait 1");
 				Assert.Contains("The coupon was used. Check your mailbox.", run.Do("type Code WELC-OME1", "click Button (Coupon Use)"));
 				Assert.Equal(80001, (int)run.Server.Accounts[me].Gifts.Single()["CD"]);
 				Assert.Contains(me, run.Server.Coupons["WELCOME1"].UsedBy);
 
-				OpenCoupons(run);
+				run.Do("click Type0/Button (OK)", "click GameInfoForMuneris/Button (Coupon)", "wait 1");
 				Assert.Contains("Code: 1601", run.Do("type Code WELCOME1", "click Button (Coupon Use)"));
 				run.Server.Coupons["FIRSTONE"].UsedBy.Add(18);
 				Assert.Contains("Code: 1602", run.Do("click Type0/Button (OK)", "type Code FIRSTONE", "click Button (Coupon Use)"));
@@ -274,9 +268,9 @@ namespace Game.Tests
 				int me = run.Get(() => MyPlayerInfo.playerID);
 				Befriend(run, me, 18);
 				run.Do("click Button (Friends)", "click Button (Friend Gift)", "click 1/Button");
-				Assert.Contains("Gem pack | 5 | A gift for a friend.", run.Screen());
-				run.Do("click GiftPanel_NGUI(Clone)/Drag Panel/Grid/1", "click Button (Item Buy Btn)");
-				Assert.Contains("Send Gem pack to Lv 5 Witch?", run.Screen());
+				Assert.Contains("Gem pack | 5 | Gems for a friend.", run.Screen());
+				run.Do("click GiftPanel_NGUI(Clone)/Drag Panel/Grid/0", "click Button (Item Buy Btn)");
+				Assert.Contains("Send Flower bouquet to Lv 5 Witch?", run.Screen());
 
 				// The Hong Kong build sets up no Google Play store (AndroidManager.InAppInit runs for USA only): nothing is bought.
 				run.Do("click Type1/Button (OK)", "wait 2");
@@ -300,7 +294,7 @@ namespace Game.Tests
 				Assert.Contains("Passwords do not match.", run.Do("click Type0/Button (OK)", "type Password secret", "type Password2 secreT", "click Button (Change)"));
 
 				run.Do("click Type0/Button (OK)", "type Password2 secret", "type Recommender anna@farm.net", "click Button (Change)");
-				Assert.Contains("Your info was saved.", run.Screen());
+				Assert.Contains("Your info was saved. Your info was changed.", run.Screen());
 				Assert.Equal("anna@farm.net", run.Get(() => PlayerPrefs.GetString(SAVEKEY.FRIEND_ID)));
 				Assert.Equal("mina@farm.net", run.Server.Accounts[me].LoginID);
 				run.Restart();

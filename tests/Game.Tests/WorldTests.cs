@@ -395,6 +395,12 @@ namespace Game.Tests
 			run.Do("wait 1", "drag 400 240 290 137", "click Button (OK)", "wait 1");
 		}
 
+		// Buys the market tab's row and places it on tile 10,42 the same way, then closes the range (it stays open to buy more).
+		internal static void Buy(GameRun run, string tab, int row)
+		{
+			run.Do("click Market", "click " + tab, "click Grid (Market)/" + row, "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
+		}
+
 		[Fact]
 		public void TheScarecrowHarvestsAndPlantsEveryFieldForCoins()
 		{
@@ -449,7 +455,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = Farm())
 			{
-				Place(run, () => StartPlacing("10100"));
+				Buy(run, "DECORATION", 2);
 				Assert.Contains("Picture frame | Gallery | Delete", run.Do("click Deco_Frame_Prefab(Clone)"));
 				run.Do("click Button (Gallery)");
 				Assert.True(run.Get(() => PickPicture()));
