@@ -136,7 +136,7 @@ namespace Game.Tests
 			foreach (int datatype in new[] { 3, 4, 5 })
 				foreach (var row in farm.Table(datatype))
 					me.Table(datatype)[row.Key] = (JObject)row.Value.DeepClone();
-			foreach (int done in new[] { 20001, 20002, 20009, 20010, 20018 }.TakeWhile(q => q != quest))
+			foreach (int done in new[] { 20001, 20002, 20009, 20011, 20003, 20010, 20013, 21001, 21004, 20018 }.TakeWhile(q => q != quest))
 				me.Table(7)[done.ToString()] = new JObject { ["questCD"] = done, ["questStatus"] = QUEST_STATUS.END };
 			if (quest != 0)
 				me.Table(7)[quest.ToString()] = new JObject { ["questCD"] = quest, ["questStatus"] = QUEST_STATUS.PROGRESS };
@@ -228,17 +228,17 @@ namespace Game.Tests
 			}
 		}
 
-		// W9, W3: quest 20009's bakery, bought in the market and placed, bakes bread by itself (T_Production 99101, 2 s)
+		// W9, W3: quest 20003's bakery, bought in the market and placed, bakes bread by itself (T_Production 99101, 2 s)
 		// and its bread is harvested by a tap; the next bake counts for quest 20010 "Bake one bread.".
 		[Fact]
 		public void ABakeryFromTheMarketBakesByItselfAndCountsForTheBreadQuest()
 		{
-			using (GameRun run = PlayerAtTutorialQuest(20009, 5))
+			using (GameRun run = PlayerAtTutorialQuest(20003, 5))
 			{
 				// The player drags the bakery onto free open ground (tile 10,42), places it and stops placing more.
 				run.Do("click Market", "click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
 				Assert.Equal(700, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Contains("Place a bakery on your farm. | 1/1 | Done", run.Do("click 20009"));
+				Assert.Contains("Place a bakery on your farm. | 1/1 | Done", run.Do("click 20003"));
 				run.Do("click Quest Sub Accept", "wait 1");
 				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(20010).questStatus));
 
