@@ -74,14 +74,15 @@ namespace Game.Tests
 			using (GameRun run = NewPlayerPastIntro())
 			{
 				FinishFirstQuest(run);
-				// the player holds the 2 items the quest asks for: its goal is met on reading it
-				Assert.Contains("Bring 2 wheat. | 2/2 | Done", run.Do("click 20002", "click Dialogue"));
-				run.Do("click Quest Main Accept", "click 20002", "click Quest Sub Accept", "wait 1");
+				// one of the 2 flower pots the quest asks for stands on the farm; its market shortcut sells the other (20 coins)
+				Assert.Contains("Have 2 flower pots on your farm. | Goal | 1/2 | Accept", run.Do("click 20002", "click Dialogue"));
+				run.Do("click Condition Market", "click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
+				run.Do("click 20002", "click Quest Sub Accept", "wait 1");
 
 				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20002).questStatus));
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.lvl));
 				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.Exp));
-				Assert.Equal(700, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(680, run.Get(() => MyPlayerInfo.playerInfo.coin));
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "85000")));
 				Assert.Contains("LevelupPanel_NGUI(Clone): Level 2!", run.Screen());
