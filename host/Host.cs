@@ -25,6 +25,7 @@ public class Host
 	public void Boot()
 	{
 		Engine.Reset();
+		AndroidNative.Install(AssetBundleManager.GetDirectorySystem());
 		Engine.SceneBuilder = BuildScene;
 		HashSet<string> errors = new HashSet<string>();
 		Engine.ExceptionHandler = e =>
@@ -166,6 +167,10 @@ public class Host
 				output.WriteLine("no such dialog");
 			Run(FramesPerCommand);
 			break;
+		case "pick":
+			AndroidNative.Pick(rest);
+			Run(FramesPerCommand);
+			break;
 		case "wait":
 			Run(Math.Max(1, (int)(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) / Engine.FrameStep)));
 			break;
@@ -177,7 +182,7 @@ public class Host
 			Application.Quit();
 			return false;
 		default:
-			output.WriteLine("commands: click|press|release <object>[#n], type <input> <text>, tap <x> <y>, drag|hold <x1> <y1> <x2> <y2>, pinch <distance1> <distance2>, key back, answer <dialog> ok|cancel, wait <seconds>, show, quit");
+			output.WriteLine("commands: click|press|release <object>[#n], type <input> <text>, tap <x> <y>, drag|hold <x1> <y1> <x2> <y2>, pinch <distance1> <distance2>, key back, answer <dialog> ok|cancel, pick <picture file>, wait <seconds>, show, quit");
 			break;
 		}
 		return !Engine.QuitRequested;

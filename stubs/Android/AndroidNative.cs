@@ -1,15 +1,18 @@
-// Stand-in for the game's native Android plug-in (AndroidNative.CallNativeFunc): the device's dialogs, toasts, progress, pickers, mail, notifications, the push registration id and quit, printed to standard output; plus the host's and tests' device controls.
+// Stand-in for the game's native Android plug-in (AndroidNative.CallNativeFunc): the device's dialogs, toasts, progress, pickers, mail, notifications, the push registration id, the hack-tool check and quit, printed to standard output; plus the host's and tests' device controls.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class AndroidNative
 {
-	class Dialog
+	internal class Dialog
 	{
 		public int id;
 		public string title;
 		public string okMethod, cancelMethod;
+		public bool quits;
 	}
 
 	// The object the plug-in sends its UnitySendMessage callbacks to.
@@ -20,7 +23,10 @@ public static class AndroidNative
 
 	static readonly List<Dialog> dialogs = new List<Dialog>();
 	static int lastDialogId;
-	static bool pickerOpen;
+	// The picker's answer: where the chosen picture is kept (null: no picker open).
+	static string pickTarget;
+	// The app's files folder (/data/data/<package>/files/), made at install.
+	static string filesDir;
 	static string payReceipt;
 
 	internal static bool signedIn;
@@ -54,7 +60,8 @@ public static class AndroidNative
 			break;
 		case "LoadGallery":
 		case "LoadCamera":
-			pickerOpen = true;
+			// Type 0 is the profile picture (seq is its number), else a picture frame's: the game's own paths for them.
+			pickTarget = filesDir + ((int)args[0] == 0 ? "cache/" : "/cache/") + args[1] + ".png";
 			Print((name == "LoadGallery" ? "gallery" : "camera") + " open: pick a picture");
 			break;
 		case "SendMailContact":
@@ -71,7 +78,10 @@ public static class AndroidNative
 			Application.Quit();
 			break;
 		case "noCheat":
-			// Shows its dialog only when one of the listed packages is installed; this device has none.
+			// "title,message,button,package...": the dialog shows when a listed package is installed (setting GAME_PACKAGES); its button stops the app.
+			string[] parts = ((string)args[0]).Split(',');
+			if (parts.Skip(3).Intersect((Environment.GetEnvironmentVariable("GAME_PACKAGES") ?? "").Split(',')).Any(p => p != ""))
+				OpenDialog(parts[0], parts[1], new[] { parts[2] }, null, null).quits = true;
 			break;
 		}
 	}
@@ -82,11 +92,12 @@ public static class AndroidNative
 		return name == "getGCMID" ? "gcm-" + SystemInfo.deviceUniqueIdentifier : string.Empty;
 	}
 
-	internal static void OpenDialog(string title, string text, string[] buttons, string okMethod, string cancelMethod)
+	internal static Dialog OpenDialog(string title, string text, string[] buttons, string okMethod, string cancelMethod)
 	{
 		Dialog d = new Dialog { id = ++lastDialogId, title = title, okMethod = okMethod, cancelMethod = cancelMethod };
 		dialogs.Add(d);
 		Print("dialog " + d.id + (title == "" ? "" : " \"" + title + "\"") + ": " + text + " [" + string.Join("] [", buttons) + "]");
+		return d;
 	}
 
 	/// <summary>Host: answers an open dialog (by number or title; empty = the last one) with its first (ok) or second button.</summary>
@@ -103,21 +114,32 @@ public static class AndroidNative
 		string method = ok ? d.okMethod : d.cancelMethod;
 		if (method != null)
 			Send(method, null);
+		if (d.quits)
+			CallNativeFunc("quit");
 		return true;
 	}
 
-	/// <summary>Host: answers the open camera or gallery with the picture file at this path.</summary>
+	/// <summary>Host: the player picks this picture file in the open camera or gallery; the device keeps it where the game reads it and answers with that path.</summary>
 	public static bool Pick(string pictureFile)
 	{
-		if (!pickerOpen)
+		if (pickTarget == null || !File.Exists(pictureFile))
 		{
-			Print("no picker open");
+			Print(pickTarget == null ? "no picker open" : "no such picture: " + pictureFile);
 			return false;
 		}
-		pickerOpen = false;
+		string target = pickTarget;
+		pickTarget = null;
+		File.Copy(pictureFile, target, true);
 		Print("picked " + pictureFile);
-		Send("CallBackString", pictureFile);
+		Send("CallBackString", target);
 		return true;
+	}
+
+	/// <summary>Host: the app is installed at this files folder; the device makes it.</summary>
+	public static void Install(string folder)
+	{
+		filesDir = folder;
+		Directory.CreateDirectory(folder);
 	}
 
 	/// <summary>Host: signs the device's Facebook and Google accounts in as the test user; friends are "id:name" or "id:name:installed".</summary>
@@ -138,7 +160,7 @@ public static class AndroidNative
 	public static void Reset()
 	{
 		dialogs.Clear();
-		pickerOpen = false;
+		pickTarget = null;
 		payReceipt = null;
 		signedIn = false;
 		friends = new string[0];

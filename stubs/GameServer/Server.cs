@@ -52,11 +52,14 @@ namespace GameServer
 	{
 		// Versions this server publishes: the app version it runs, and the data version for it (parts 0,1,3 match).
 		public const string LiveVersion = "1.0.1.18.0", LiveDataVersion = "1.0.1.18.1";
+		// The app version the store has and every device must run: the setting GAME_STABLE_VERSION, else LiveVersion.
+		readonly string stableVersion = Environment.GetEnvironmentVariable("GAME_STABLE_VERSION") ?? LiveVersion;
 		// SYNC_INFO datatype -> the array that carries its rows
 		static readonly Dictionary<int, string> SyncArrays = new Dictionary<int, string> {
 			{ 1, "PLAYER_INFO" }, { 2, "INVEN_INFO" }, { 3, "DEPLOY_INFO" }, { 4, "PET_INFO" },
 			{ 5, "WORLD_INFO" }, { 6, "SHOPOPEN_INFO" }, { 7, "QUEST_INFO" }, { 9, "SKILL_INFO" } };
 
+		public const int GameMaster = 11;
 		public readonly Dictionary<int, Account> Accounts = new Dictionary<int, Account>();
 		public string BaseUrl { get; private set; }
 		readonly Dictionary<string, int> sessions = new Dictionary<string, int>();
@@ -97,7 +100,7 @@ namespace GameServer
 					routes[route.Path] = (Func<Account, JToken, HttpListenerContext, JObject>)Delegate.CreateDelegate(typeof(Func<Account, JToken, HttpListenerContext, JObject>), this, method);
 		}
 
-		// The players the server starts with (the intro shows player 18's farm).
+		// The players the server starts with (the intro shows player 18's farm; player 11 is the game master).
 		void LoadPlayers(string file)
 		{
 			foreach (JObject player in JArray.Parse(File.ReadAllText(file)))
@@ -164,7 +167,7 @@ namespace GameServer
 				else if (endpoint == "ping")
 					answer = Ok();
 				else if (endpoint == "baseinfo/disallowpackage")
-					answer = Ok("data", new JArray());
+					answer = Ok("data", JArray.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DisallowPackages.json"))));
 				else if (endpoint == null)
 					answer = null;
 				else
@@ -213,8 +216,10 @@ namespace GameServer
 			int isNewAccount;
 			if (account == null)
 			{
-				account = new Account { PlayerID = nextPlayerID++, LoginID = loginID, Pwd = pwd, DeviceID = deviceID };
+				// The game master (player 11) is every account's friend.
+				account = new Account { PlayerID = nextPlayerID++, LoginID = loginID, Pwd = pwd, DeviceID = deviceID, Friends = { GameMaster } };
 				Accounts[account.PlayerID] = account;
+				Accounts[GameMaster].Friends.Add(account.PlayerID);
 				isNewAccount = 1;
 			}
 			else if (account.Pwd != pwd)
@@ -381,7 +386,7 @@ namespace GameServer
 		{
 			string folder = "android/" + LiveDataVersion + "/";
 			if (name.StartsWith("ver01_") && name.EndsWith(".ini"))
-				return Encoding.UTF8.GetBytes("live=" + LiveVersion + "\nlivedata=" + LiveDataVersion + "\nstable=" + LiveVersion + "\n");
+				return Encoding.UTF8.GetBytes("live=" + stableVersion + "\nlivedata=" + LiveDataVersion + "\nstable=" + stableVersion + "\n");
 			if (name == folder + "PatchInfo.txt")
 				return Encoding.UTF8.GetBytes(LiveDataVersion + "\nDocuments,\n");
 			if (name == folder + "Documents.unity3d")
