@@ -80,7 +80,7 @@ public static class AndroidNative
 		case "noCheat":
 			// "title,message,button,package...": the dialog shows when a listed package is installed (setting GAME_PACKAGES); its button stops the app.
 			string[] parts = ((string)args[0]).Split(',');
-			if (parts.Skip(3).Intersect((Environment.GetEnvironmentVariable("GAME_PACKAGES") ?? "").Split(',')).Any(p => p != ""))
+			if (parts.Skip(3).Intersect((Environment.GetEnvironmentVariable("GAME_PACKAGES") ?? "").Split(',')).Any())
 				OpenDialog(parts[0], parts[1], new[] { parts[2] }, null, null).quits = true;
 			break;
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,49 @@ namespace Game.Tests
 			{
 				Assert.Contains("Download complete.", run.Screen());
 				Assert.NotEqual("damaged", File.ReadAllText(Device("Documents.unity3d")));
+			}
+		}
+
+		[Fact]
+		public void ANewerStableVersionSendsAFreshDeviceToTheStore()
+		{
+			Environment.SetEnvironmentVariable("GAME_STABLE_VERSION", "1.0.1.19.0");
+			try
+			{
+				using (GameRun run = new GameRun())
+				{
+					Assert.Contains("Please update the game from the store. | Install | Quit", run.Screen());
+					string screen = run.Do("click Button (OK)", "wait 2");
+					Assert.Contains("OpenURL: http://us.patch.example/fstryadmin/_redirect.php?store=google&type=upgrade", screen);
+					Assert.Contains("[device] quit", screen);
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_STABLE_VERSION", null);
+			}
+		}
+
+		[Fact]
+		public void AListedHackToolOnTheDeviceShowsTheWarningWhoseButtonStopsTheGame()
+		{
+			try
+			{
+				Environment.SetEnvironmentVariable("GAME_PACKAGES", "com.android.chrome");
+				using (GameRun run = new GameRun())
+				{
+					Assert.DoesNotContain("dialog", run.Started);
+					Assert.Contains("Button (Guest)", run.Do("click Button (OK Btn)"));
+
+					Environment.SetEnvironmentVariable("GAME_PACKAGES", "com.android.chrome,cn.mm.gk");
+					run.Restart();
+					Assert.Contains("[device] dialog 1 \"Warning\": A forbidden program is running. The game will close. [Quit]", run.Started);
+					Assert.Contains("[device] quit", run.Do("answer Warning ok"));
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PACKAGES", null);
 			}
 		}
 

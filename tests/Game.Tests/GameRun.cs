@@ -10,6 +10,8 @@ namespace Game.Tests
 	public sealed class GameRun : IDisposable
 	{
 		public readonly GameServer.Server Server;
+		// What the screen printed while the game last started (the device's dialogs at the title come here).
+		public string Started;
 		readonly string data;
 		AppDomain domain;
 		Game game;
@@ -49,7 +51,7 @@ namespace Game.Tests
 		{
 			domain = AppDomain.CreateDomain("game", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
 			game = (Game)domain.CreateInstanceAndUnwrap(typeof(Game).Assembly.FullName, typeof(Game).FullName);
-			game.Boot();
+			Started = game.Boot();
 		}
 
 		// The player quits and starts the game again on the same device.
@@ -77,6 +79,14 @@ namespace Game.Tests
 			return game.Get(read);
 		}
 
+		// A picture file of the test's own (it goes with the run), for the device's picker.
+		public string Picture(byte[] png)
+		{
+			string file = Path.Combine(data, "picture.png");
+			File.WriteAllBytes(file, png);
+			return file;
+		}
+
 		public void Dispose()
 		{
 			AppDomain.Unload(domain);
@@ -89,10 +99,11 @@ namespace Game.Tests
 			readonly StringWriter output = new StringWriter();
 			Host host;
 
-			public void Boot()
+			public string Boot()
 			{
 				host = new Host(output);
 				host.Boot();
+				return output.ToString();
 			}
 
 			public string Do(string[] commands)

@@ -44,14 +44,15 @@ namespace Game.Tests
 				Befriend(run, me, 18);
 				Befriend(run, me, 2001);
 				string screen = run.Do("click Button (Friends)");
-				Assert.Contains("(2/100)", screen);
-				Assert.Matches("LV.7 Zed .*LV.5 Witch", screen);
+				// The game master (player 11) is every player's friend.
+				Assert.Contains("(3/100)", screen);
+				Assert.Matches("LV.7 Zed .*LV.5 Witch .*LV.1 GM", screen);
 				run.Do("click Button (Sort)", "click Button (Sort)", "click Button (Sort)");
-				Assert.Matches("Name.*LV.5 Witch .*LV.7 Zed", run.Screen());
+				Assert.Matches("Name.*LV.1 GM .*LV.5 Witch .*LV.7 Zed", run.Screen());
 
-				run.Do("click Button (Friend Delete)", "click 2/Button");
+				run.Do("click Button (Friend Delete)", "click 3/Button");
 				Assert.Contains("Remove Lv 7 Zed from your friends?", run.Screen());
-				Assert.Contains("(1/100)", run.Do("click Type1/Button (OK)"));
+				Assert.Contains("(2/100)", run.Do("click Type1/Button (OK)"));
 				Assert.DoesNotContain(2001, run.Server.Accounts[me].Friends);
 				Assert.DoesNotContain(me, run.Server.Accounts[2001].Friends);
 			}
@@ -63,15 +64,13 @@ namespace Game.Tests
 			using (GameRun run = Start())
 			{
 				int me = run.Get(() => MyPlayerInfo.playerID);
-				Player(run, 11, "GM", 50);
-				Befriend(run, me, 11);
 				Befriend(run, me, 18);
 				run.Do("click Button (Friends)", "click Button (Friend Delete)");
-				Assert.Contains("LV.50 GM | (Landmark Lv1) | Delete this friend? | LV.5 Witch | (Landmark Lv1) | Delete [", run.Screen());
-				Assert.Contains("no such object: 1/Button", run.Do("click 1/Button"));
+				Assert.Contains("Delete this friend? | LV.5 Witch | (Landmark Lv1) | Delete | LV.1 GM | (Landmark Lv1) [", run.Screen());
+				Assert.Contains("no such object: 2/Button", run.Do("click 2/Button"));
 
 				run.Server.Accounts[me].Friends.Remove(18);
-				run.Do("click 2/Button");
+				run.Do("click 1/Button");
 				Assert.Contains("Code: 1200", run.Do("click Type1/Button (OK)"));
 				Assert.Contains("(2/100)", run.Screen());
 			}
@@ -99,7 +98,8 @@ namespace Game.Tests
 				int me = run.Get(() => MyPlayerInfo.playerID);
 				Player(run, 2001, "Anna", 7).LoginID = "anna@farm.net";
 				Player(run, 2002, "Bert", 3);
-				Assert.Contains("Bert | Anna | Witch | Send", run.Do("click Button (Friends)", "click Button (Friend Invite)", "click Button1"));
+				Assert.Contains("Random friends | (0/10)", run.Do("click Button (Friends)", "click Button (Friend Invite)"));
+				Assert.Contains("Bert | Anna | Witch | Send", run.Do("click Button1"));
 				run.Do("click Random/Contents/0_Friend", "click Random/Contents/1_Friend", "click Random/Contents/Button (OK)");
 				Assert.Contains("Bert and 1 more were sent friend requests.", run.Screen());
 				Assert.Contains(me, run.Server.Invites[2002]);
@@ -143,7 +143,7 @@ namespace Game.Tests
 				Assert.Contains("(1)", run.Do("click Type0/Button (OK)", "click 0/Gift/Recive"));
 				Assert.Equal(6, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
 				Assert.Equal(81001, (int)run.Server.Accounts[me].Gifts.Single()["CD"]);
-				Assert.Contains("(1/100)", run.Do("click Button (Close)"));
+				Assert.Contains("(2/100)", run.Do("click Button (Close)"));
 			}
 		}
 
@@ -185,14 +185,9 @@ namespace Game.Tests
 				run.Do("type Nickname \u2764\u2764");
 				Assert.Equal("Mina", run.Get(() => MyPlayerInfo.playerInfo.PlayerNM));
 
-				// The gallery picker leaves the chosen picture, cut to size, at the path the game gave it.
-				run.Do("click Picture", "click Button (SelectGallery)");
-				Assert.True(run.Get(() =>
-				{
-					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(ProfileScript_NGUI.myPictureUrl));
-					System.IO.File.WriteAllBytes(ProfileScript_NGUI.myPictureUrl, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 255 });
-					return AndroidNative.Pick(ProfileScript_NGUI.myPictureUrl);
-				}));
+				// The player picks a picture in the gallery; the device keeps it at the profile picture's path.
+				string picture = run.Picture(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 255 });
+				Assert.Contains("[device] picked " + picture, run.Do("click Picture", "click Button (SelectGallery)", "pick " + picture));
 				run.Do("wait 1", "click Popup/Contents/Button (OK)");
 				Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 255 }, run.Server.Files["/ucc/" + me + "/100000.png"]);
 				Assert.Equal(run.Server.BaseUrl + "ucc/" + me + "/100000.png", (string)run.Server.Accounts[me].Player["PicURL"]);

@@ -436,14 +436,6 @@ namespace Game.Tests
 			}
 		}
 
-		// Runs in the game: the device's picker saves the chosen picture where the frame's picture goes and answers with it.
-		static bool PickPicture()
-		{
-			string file = AssetBundleManager.GetDirectorySystem() + "/cache/" + UccManager.Instance.UccSeq + ".png";
-			System.IO.File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 1, 2 });
-			return AndroidNative.Pick(file);
-		}
-
 		[Fact]
 		public void APictureFrameShowsAPictureFromTheGalleryUploadsAndDeletesIt()
 		{
@@ -451,8 +443,8 @@ namespace Game.Tests
 			{
 				Place(run, () => StartPlacing("10100"));
 				Assert.Contains("Picture frame | Gallery | Delete", run.Do("click Deco_Frame_Prefab(Clone)"));
-				run.Do("click Button (Gallery)");
-				Assert.True(run.Get(() => PickPicture()));
+				string picture = run.Picture(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 1, 2 });
+				Assert.Contains("[device] picked " + picture, run.Do("click Button (Gallery)", "pick " + picture));
 				run.Do("wait 2");
 				string md5 = run.Get(() => MyPlayerInfo.GetUCC(UccManager.Instance.UccSeq).data);
 				int player = run.Get(() => MyPlayerInfo.playerID), frame = run.Get(() => UccManager.Instance.UccSeq);
