@@ -136,7 +136,7 @@ namespace Game.Tests
 			foreach (int datatype in new[] { 3, 4, 5 })
 				foreach (var row in farm.Table(datatype))
 					me.Table(datatype)[row.Key] = (JObject)row.Value.DeepClone();
-			foreach (int done in new[] { 20001, 20002, 20009, 20010, 20018 }.TakeWhile(q => q != quest))
+			foreach (int done in new[] { 20001, 20002, 20009, 20010, 20013, 21001, 21004, 20018 }.TakeWhile(q => q != quest))
 				me.Table(7)[done.ToString()] = new JObject { ["questCD"] = done, ["questStatus"] = QUEST_STATUS.END };
 			if (quest != 0)
 				me.Table(7)[quest.ToString()] = new JObject { ["questCD"] = quest, ["questStatus"] = QUEST_STATUS.PROGRESS };
