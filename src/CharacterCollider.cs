@@ -41,7 +41,8 @@ public class CharacterCollider : MonoBehaviour
 		if( isMoving || character is Villain || SceneManager.instance.IsFriendScene() || SceneManager.instance.worldManager.isDesignMode )
 			return;
 
-		if( character.characterAI.IsFreeAI() == false )
+		// The tutorial (STEP_2_4) holds the pet in MOVE_WAIT for the player to pick it up.
+		if( character.characterAI.IsFreeAI() == false && character.characterAI.currentState != AI_STATE.MOVE_WAIT )
 			return;
 
 		CharacterManager manager = SceneManager.instance.characterManager;

@@ -7,7 +7,7 @@ namespace Game.Tests
 	// W1-W14, C6, M10: the farm's world jobs, from the main screen.
 	public class WorldTests
 	{
-		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0";
+		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel (ScrollList)/UIGrid/0";
 
 		// A new player past the intro, on the farm's main screen.
 		static GameRun Farm()
