@@ -27,6 +27,15 @@ public class CharacterCollider : MonoBehaviour
 		if( isMoving || releaseFrame == Time.frameCount )
 			return;
 
+		// A pet waiting for cheering on its building is cheered up by a tap, as the building is (the
+		// tutorial's STEP_2_7 keeps the building itself from taps: MainUIScript_NGUI.IsTutorialTileObject).
+		if( !( character is Villain ) && !SceneManager.instance.IsFriendScene() && character.IsCheerUpWait() )
+		{
+			PET_INFO pet = MyPlayerInfo.GetPet( character.sequentialNo );
+			if( pet != null && SceneManager.instance.worldManager.tileObjectDictionary.ContainsKey( pet.objectno ) && SceneManager.instance.worldManager.tileObjectDictionary[ pet.objectno ].CheerUpCheck() )
+				return;
+		}
+
 		if( character.CheckTouchEvent() )
 			return;
 
