@@ -111,7 +111,7 @@ namespace Game.Tests
 				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 5");
 				GiveFiveCash(run);
 				Assert.Contains("Producing | Wheat", run.Do("click Crop_Farm_Prefab1(Clone)"));
-				run.Do("click Button (Speed Up)", "click Button (OK)", "wait 5");
+				run.Do("click Button (SpeedUp Btn)", "click Button (OK)", "wait 5");
 
 				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
 				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
