@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// On a pet's model (Character.AddCharacterCollider): receives the model's button messages. A tap
-/// runs the pet's bubble action, or opens its info panel when it shows none; a long press picks
-/// a free pet of one's own farm up, it follows the pointer, and releasing drops it
-/// (CharacterManager.DragEndCharacter). Villains only take taps.
+/// cheers up a pet waiting on its building, else runs the pet's bubble action, or opens its info
+/// panel when it shows none; a long press picks a free pet of one's own farm up, it follows the
+/// pointer, and releasing drops it (CharacterManager.DragEndCharacter). Villains only take taps.
 /// </summary>
 public class CharacterCollider : MonoBehaviour
 {
