@@ -7,7 +7,7 @@ namespace Game.Tests
 	// W1-W14, C6, M10: the farm's world jobs, from the main screen.
 	public class WorldTests
 	{
-		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel/Drag Panel/Grid/0";
+		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel (ScrollList)/UIGrid/0";
 
 		// A new player past the intro, on the farm's main screen.
 		static GameRun Farm()
@@ -111,7 +111,7 @@ namespace Game.Tests
 				run.Do("click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 5");
 				GiveFiveCash(run);
 				Assert.Contains("Producing | Wheat", run.Do("click Crop_Farm_Prefab1(Clone)"));
-				run.Do("click Button (Speed Up)", "click Button (OK)", "wait 5");
+				run.Do("click Button (SpeedUp Btn)", "click Button (OK)", "wait 5");
 
 				Assert.Contains("Crop_Wheat_Prefab4(Clone)", run.Screen());
 				Assert.Equal(4, run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)].Cash);
