@@ -383,9 +383,11 @@ public class CommanderController : MonoBehaviour {
 				
 				int price = to.GetSpeedUpPrice();
 				
-				// During tutorial step 3_5 the speed-up is free and finishes production at once.
+				// During tutorial step 3_5 the speed-up is free and finishes production at once; it
+				// counts for speed-up quests as the paid one does (SpeedUpCallBack).
 				if(TUTORIAL_TABLE.IsTutorialStep(TUTORIAL_STEP.STEP_3_5))
 				{
+					MainUIScript_NGUI.instance.CheckQuestProgress(25);
 					// Moving the issue time back by ProTime makes the production finish now.
 					deployInfo.issue_DT -= tableData.ProTime;
 					SceneManager.instance.worldManager.tileObjectDictionary[to.sequentialNo].SetDEPLOY_INFO( deployInfo );
