@@ -229,26 +229,69 @@ namespace Game.Tests
 			}
 		}
 
-		// W9, W3: quest 20003's bakery, bought in the market and placed, bakes bread by itself (T_Production 99101, 2 s)
-		// and its bread is harvested by a tap; the next bake counts for quest 20010 "Bake one bread.".
+		// Q1/Q2: a new player plays the tutorial's chapters and the quest chain by typed commands alone; each chapter
+		// ends at step 0 (saved), each quest is rewarded and the next one offered.
 		[Fact]
-		public void ABakeryFromTheMarketBakesByItselfAndCountsForTheBreadQuest()
+		public void ANewPlayerPlaysTheTutorialChaptersAndTheQuestChain()
 		{
-			using (GameRun run = PlayerAtTutorialQuest(20003, 5))
+			const string plant = "click ProductListPanel_NGUI(Clone)/Panel (ScrollList)/UIGrid/0";
+			using (GameRun run = NewPlayerPastIntro())
 			{
-				// The player drags the bakery onto free open ground (tile 10,42), places it and stops placing more.
-				run.Do("click Market", "click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
-				Assert.Equal(700, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Contains("Place a bakery on your farm. | 1/1 | Done", run.Do("click 20003"));
-				run.Do("click Quest Sub Accept", "wait 1");
-				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(20010).questStatus));
+				// Chapter 0 (20001): the first pet and the crow, driven off by taps; then wheat is planted on a field.
+				run.Do("click Dialogue", "click Quest Main Accept", "click Dialogue", "click Dialogue", "wait 3", "click Dialogue", "click Dialogue");
+				Assert.Contains("Tap the villain.", run.Screen());
+				run.Do("click Villain_Crow_Prefab(Clone)", "click Villain_Crow_Prefab(Clone)", "click Villain_Crow_Prefab(Clone)", "wait 1", "click Villain_Crow_Prefab(Clone)", "wait 1");
+				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Contains("Plant wheat on a field. | 1/1 | Done", run.Do("click Crop_Farm_Prefab0(Clone)", plant, "wait 5"));
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept", "wait 1");
 
-				// The bread is baked: a tap on the bakery harvests it into the inventory (3 exp), and the bakery bakes again.
-				run.Do("click Build_Bakery_Prefab0(Clone)", "wait 4");
+				// Chapter 1 (20002): the quest's market shortcut is pointed at; the player buys a flower pot through it.
+				run.Do("click 20002", "click Dialogue");
+				Assert.Equal((int)TUTORIAL_STEP.STEP_1_0, run.Get(() => TUTORIAL_TABLE.step));
+				run.Do("click Condition Market");
+				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
+				run.Do("click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
+				Assert.Contains("Have 2 flower pots on your farm. | 2/2 | Done", run.Do("click 20002"));
+				run.Do("click Quest Sub Accept", "wait 1", "click Popup Reward Panel/Quest Main Accept", "click PopupPanel(Clone)/Event/Button (OK)",
+					"click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)", "wait 1");
+
+				// Chapter 2 (20009): a product on the field, the pet dragged onto it to work, cheered up, the harvest.
+				run.Do("click 20009");
+				Assert.Contains("Pets help on the farm.", run.Screen());
+				run.Do("click Dialogue", "click Quest Main Accept", "click Dialogue", "click Dialogue");
+				Assert.Contains("Tap the field.", run.Screen());
+				run.Do("tap 400 240", plant, "wait 3", "click Dialogue", "click Dialogue");
+				Assert.Contains("Hold your pet and drag it to the field.", run.Screen());
+				run.Do("hold 450 240 400 250", "click Dialogue", "click Dialogue");
+				Assert.Contains("Tap your pet to cheer it up.", run.Screen());
+				run.Do("click Pet_Puppy_Prefab(Clone)", "click Pet_Puppy_Prefab(Clone)");
+				Assert.Contains("Harvest the wheat.", run.Screen());
+				run.Do("tap 400 240", "wait 3");
+				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.tutorial));
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20009).questStatus));
+
+				// Chapter 3 (20011): the growing wheat is sped up for free, then harvested.
+				run.Do("click Dialogue", "click Quest Main Accept", "click Dialogue", "click Dialogue", "tap 400 240", plant, "wait 3",
+					"click Dialogue", "click Dialogue", "tap 400 240");
+				Assert.Contains("Speed it up for free.", run.Screen());
+				run.Do("click Button (SpeedUp Btn)", "wait 3", "tap 400 240", "wait 3");
+				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.tutorial));
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20011).questStatus));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+
+				// 20003, 20010: a bakery from the market shortcut's building tab, placed on free ground; its bread counts.
+				run.Do("click 20003", "click Dialogue", "click Condition Market", "click Grid (Market)/4", "wait 1", "drag 400 240 330 200",
+					"click Button (OK)", "click Button (Cancel)", "wait 1", "click 20003", "click Quest Sub Accept", "wait 1",
+					"click Popup Reward Panel/Quest Main Accept", "click Build_Bakery_Prefab0(Clone)", "wait 4");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20003).questStatus));
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "81001")));
-				Assert.Equal(13, run.Get(() => MyPlayerInfo.playerInfo.Exp));
 				Assert.Contains("Bake one bread. | 1/1 | Done", run.Do("click 20010", "click Dialogue"));
 			}
+		}
 		}
 	}
 }
