@@ -122,12 +122,6 @@ namespace Game.Tests
 		// (30001: give 3 wheat for 30 coins, 5 exp and a pet snack) and the pocket items given; the device showed the intro.
 		static GameRun PlayerPastTheTutorialQuests(int pocketSlots, params int[] pocketItems)
 		{
-			return PlayerAtTutorialQuest(0, pocketSlots, pocketItems);
-		}
-
-		// The same player with the tutorial quest given in progress and the ones before it done (0: all done).
-		static GameRun PlayerAtTutorialQuest(int quest, int pocketSlots, params int[] pocketItems)
-		{
 			GameRun run = new GameRun();
 			string device = run.Get(() => SystemInfo.deviceUniqueIdentifier);
 			GameServer.Account farm = run.Server.Accounts[18];
@@ -137,10 +131,8 @@ namespace Game.Tests
 			foreach (int datatype in new[] { 3, 4, 5 })
 				foreach (var row in farm.Table(datatype))
 					me.Table(datatype)[row.Key] = (JObject)row.Value.DeepClone();
-			foreach (int done in new[] { 20001, 20002, 20009, 20011, 20003, 20010, 20013, 21001, 21004, 20018 }.TakeWhile(q => q != quest))
+			foreach (int done in new[] { 20001, 20002, 20009, 20011, 20003, 20010, 20013, 21001, 21004, 20018 })
 				me.Table(7)[done.ToString()] = new JObject { ["questCD"] = done, ["questStatus"] = QUEST_STATUS.END };
-			if (quest != 0)
-				me.Table(7)[quest.ToString()] = new JObject { ["questCD"] = quest, ["questStatus"] = QUEST_STATUS.PROGRESS };
 			me.Table(7)["30001"] = new JObject { ["questCD"] = 30001, ["questStatus"] = QUEST_STATUS.START };
 			foreach (int item in new[] { 80001 }.Concat(pocketItems))
 				me.Table(2)[item + "/2"] = new JObject { ["PlayerID"] = me.PlayerID, ["CD"] = item, ["CD_type"] = 2, ["cnt"] = item == 80001 ? 3 : 1 };
@@ -291,7 +283,6 @@ namespace Game.Tests
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "81001")));
 				Assert.Contains("Bake one bread. | 1/1 | Done", run.Do("click 20010", "click Dialogue"));
 			}
-		}
 		}
 	}
 }
