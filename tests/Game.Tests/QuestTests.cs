@@ -16,14 +16,6 @@ namespace Game.Tests
 			return run;
 		}
 
-		// Accepts the first quest, plants (the farm's production event), and takes the rewards.
-		static void FinishFirstQuest(GameRun run)
-		{
-			run.Do("click Dialogue", "click Quest Main Accept");
-			run.Get(() => { MainUIScript_NGUI.instance.CheckQuestProgress(QUEST_COMPLETE_TYPE.PRODUCTION, 99001); return 0; });
-			run.Do("wait 1", "click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept");
-		}
-
 		[Fact]
 		public void IntroStoryPlaysOverPlayer18sFarmAndEndsOnTheOwnFarm()
 		{
@@ -41,55 +33,6 @@ namespace Game.Tests
 				Assert.Equal(SCENE_STATUS.MY_SCENE, run.Get(() => SceneManager.instance.sceneStatus));
 				Assert.DoesNotContain("IntroPanel_NGUI", run.Screen());
 				Assert.Contains("Hello PET_", run.Screen());
-			}
-		}
-
-		[Fact]
-		public void FirstQuestIsAcceptedCompletedAndRewarded()
-		{
-			using (GameRun run = NewPlayerPastIntro())
-			{
-				Assert.Contains("Plant wheat on a field. | 0/1 | Accept", run.Do("click Dialogue"));
-				run.Do("click Quest Main Accept");
-				Assert.Equal(QUEST_STATUS.PROGRESS, run.Get(() => MyPlayerInfo.GetQuest(20001).questStatus));
-				Assert.Contains("In progress", run.Screen());
-
-				run.Get(() => { MainUIScript_NGUI.instance.CheckQuestProgress(QUEST_COMPLETE_TYPE.PRODUCTION, 99001); return 0; });
-				Assert.Contains("1/1 | Done | Complete", run.Do("wait 1"));
-				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept");
-
-				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20001).questStatus));
-				Assert.Equal(550, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Equal(5, run.Get(() => MyPlayerInfo.playerInfo.Exp));
-				Assert.Equal(5, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "80001")));
-				// the next quest waits in a HUD slot
-				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(20002).questStatus));
-				Assert.Contains("New quest", run.Screen());
-			}
-		}
-
-		[Fact]
-		public void SecondQuestLevelsThePlayerUpWithTheLevelRewards()
-		{
-			using (GameRun run = NewPlayerPastIntro())
-			{
-				FinishFirstQuest(run);
-				// one of the 2 flower pots the quest asks for stands on the farm; its market shortcut sells the other (20 coins)
-				Assert.Contains("Have 2 flower pots on your farm. | Goal | 1/2 | Accept", run.Do("click 20002", "click Dialogue"));
-				run.Do("click Condition Market", "click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
-				run.Do("click 20002", "click Quest Sub Accept", "wait 1");
-
-				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20002).questStatus));
-				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.lvl));
-				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.Exp));
-				Assert.Equal(680, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
-				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "85000")));
-				Assert.Contains("LevelupPanel_NGUI(Clone): Level 2!", run.Screen());
-				Assert.Contains("You reached level 2!", run.Screen());
-
-				run.Do("click PopupPanel(Clone)/Event/Button (OK)", "click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)");
-				Assert.DoesNotContain("LevelupPanel_NGUI", run.Screen());
 			}
 		}
 
@@ -236,6 +179,8 @@ namespace Game.Tests
 				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
 				Assert.Contains("Plant wheat on a field. | 1/1 | Done", run.Do("click Crop_Farm_Prefab0(Clone)", plant, "wait 5"));
 				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept", "wait 1");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20001).questStatus));
+				Assert.Equal(QUEST_STATUS.PROGRESS_READY, run.Get(() => MyPlayerInfo.GetQuest(20002).questStatus));
 
 				// Chapter 1 (20002): the quest's market shortcut is pointed at; the player buys a flower pot through it.
 				run.Do("click 20002", "click Dialogue");
@@ -244,8 +189,15 @@ namespace Game.Tests
 				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
 				run.Do("click Grid (Market)/0", "wait 1", "drag 400 240 290 137", "click Button (OK)", "click Button (Cancel)", "wait 1");
 				Assert.Contains("Have 2 flower pots on your farm. | 2/2 | Done", run.Do("click 20002"));
-				run.Do("click Quest Sub Accept", "wait 1", "click Popup Reward Panel/Quest Main Accept", "click PopupPanel(Clone)/Event/Button (OK)",
+				// its reward levels the player up: the level's gift (a gem, 2 golden eggs) and the level-up panel
+				run.Do("click Quest Sub Accept", "wait 1");
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.lvl));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
+				Assert.Equal(2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "85000")));
+				Assert.Contains("LevelupPanel_NGUI(Clone): Level 2!", run.Screen());
+				run.Do("click Popup Reward Panel/Quest Main Accept", "click PopupPanel(Clone)/Event/Button (OK)",
 					"click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)", "wait 1");
+				Assert.DoesNotContain("LevelupPanel_NGUI", run.Screen());
 
 				// Chapter 2 (20009): a product on the field, the pet dragged onto it to work, cheered up, the harvest.
 				run.Do("click 20009");
@@ -278,10 +230,49 @@ namespace Game.Tests
 				// 20003, 20010: a bakery from the market shortcut's building tab, placed on free ground; its bread counts.
 				run.Do("click 20003", "click Dialogue", "click Condition Market", "click Grid (Market)/4", "wait 1", "drag 400 240 330 200",
 					"click Button (OK)", "click Button (Cancel)", "wait 1", "click 20003", "click Quest Sub Accept", "wait 1",
-					"click Popup Reward Panel/Quest Main Accept", "click Build_Bakery_Prefab0(Clone)", "wait 4");
+					"click Popup Reward Panel/Quest Main Accept");
 				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20003).questStatus));
+				run.Do("click 20010", "click Dialogue", "click Quest Main Accept", "click Build_Bakery_Prefab0(Clone)", "wait 4");
 				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)INVEN_TYPE.ITEM, "81001")));
-				Assert.Contains("Bake one bread. | 1/1 | Done", run.Do("click 20010", "click Dialogue"));
+				Assert.Contains("Bake one bread. | 1/1 | Done", run.Do("click 20010"));
+				run.Do("click Quest Sub Accept", "wait 1", "click Popup Reward Panel/Quest Main Accept", "click PopupPanel(Clone)/Event/Button (OK)",
+					"click LevelupPanel_NGUI(Clone)/Panel (UI)/Contents/Button (OK)", "wait 1");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20010).questStatus));
+
+				// 20013 (step 6_1): the pet is tired; the player gives it love from its info panel (a first tap may take its gift).
+				run.Do("click Dialogue", "click Quest Main Accept", "click Pet_Puppy_Prefab(Clone)");
+				if (!run.Screen().Contains("PetInfoPanel_NGUI(Clone)"))
+					run.Do("click Pet_Puppy_Prefab(Clone)");
+				Assert.Contains("Give your tired pet love. | 1/1 | Done", run.Do("click Button (Love_Happiness)"));
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept", "wait 1");
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.tutorial));
+
+				// 21001 (step 7_1): the three egg pieces it gives are put together in the inventory.
+				run.Do("click Dialogue", "click Quest Main Accept", "click Inventory");
+				Assert.Contains("Egg piece | Three pieces make a golden egg. | 5/99", run.Screen());
+				run.Do("click Grid (Inventory)/4", "click Grid (Inventory)/4/Button (Item Btn)", "click Egg Piece/Button (OK)", "wait 2");
+				Assert.Contains("Put 3 egg pieces together. | 3/3 | Done", run.Screen());
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept", "wait 1");
+
+				// 21004 (step 8_1): the gift box it gives is opened from the inventory.
+				run.Do("click Dialogue", "click Quest Main Accept", "click Inventory", "click Grid (Inventory)/5", "click Grid (Inventory)/5/Button (Item Btn)", "wait 2");
+				Assert.Contains("Open a gift box. | 1/1 | Done", run.Screen());
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept", "wait 1");
+
+				// 20018 (step 9_1): a cake is made from the bread in the magic workshop; the tutorial quests are done.
+				run.Do("click Dialogue", "click Quest Main Accept", "click Build_Workshop_Prefab0_(Clone)", "click Grid/1/Material0/Sprite_1");
+				Assert.Contains("Make a cake", run.Screen());
+				run.Do("click Quest Main Accept", "click Popup Reward Panel/Quest Main Accept", "wait 1");
+				Assert.Equal(QUEST_STATUS.END, run.Get(() => MyPlayerInfo.GetQuest(20018).questStatus));
+				Assert.Equal(0, run.Get(() => TUTORIAL_TABLE.step));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.tutorial));
+
+				// Then the pet book opens, and a villain comes to the own farm after a harvest (a chance each harvest).
+				Assert.Contains("PetBookPanel_NGUI(Clone): Pet book", run.Do("click Pet Book"));
+				run.Do("click Button (Close)");
+				for (int harvest = 0; harvest < 10 && !run.Screen().Contains("Villain_"); harvest++)
+					run.Do("click Crop_Farm_Prefab0(Clone)", plant, "wait 35", "click Crop_Wheat_Prefab4(Clone)", "wait 5");
+				Assert.Contains("Villain_Crow_Prefab(Clone)", run.Screen());
 			}
 		}
 	}
