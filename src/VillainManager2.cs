@@ -57,7 +57,7 @@ public class VillainManager2 : MonoBehaviour
 	public void DeleteVillainGhost(int seqno)
 	{
 		DeleteVillain(seqno);
-		// 튜토리얼 빌런을 쫓아내면 0-3 이 끝난다
+		// Driving the tutorial villain off ends tutorial step 0_3.
 		if (seqno == TUTORIAL_VILLAIN_SEQNO)
 			TUTORIAL_TABLE.TutorialFinishCheck(TUTORIAL_STEP.STEP_0_3);
 	}
