@@ -129,6 +129,7 @@ public class AndroidManager : MonoBehaviour {
 	
 	public void LoadGallery(DelegateString CallBackMethod, int type, int seq) {
 		
+		iPictureType = type;
 		delegateString = null;
 		delegateString = CallBackMethod;
 		AndroidNative.CallNativeFunc( "LoadGallery", type, seq );
@@ -160,6 +161,7 @@ public class AndroidManager : MonoBehaviour {
 	}
 	public void LoadCamera(DelegateString CallBackMethod, int type, int seq) {
 		
+		iPictureType = type;
 		delegateString = null;
 		delegateString = CallBackMethod;
 		AndroidNative.CallNativeFunc( "LoadCamera", type, seq );
