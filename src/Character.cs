@@ -346,6 +346,7 @@ public class Character
 			SetPosition(tileIndex);
 		}
 		
+		animationDictionary.Clear();
 		T_PetAnimations	animationData = petData.Animations_Ref.linkT_PetAnimations;
 		for( int i = 0; i < EVENT_ANIMATION_COUNT;++i)
 		{
@@ -639,7 +640,7 @@ public class Character
 		if( IsAlive() || CurrentTime < AnimationLength)
 		{
 			petModel.animation.Play( GetEventAnimation(CurrAniname).AnimationName  );
-			petModel.animation[CurrAniname].time = CurrentTime;
+			petModel.animation[GetEventAnimation(CurrAniname).AnimationName].time = CurrentTime;
 		}
 	}
 	
