@@ -62,10 +62,9 @@ public class CharacterManager : MonoBehaviour
 				// (int)1.4 = 2 pets, and 12 pets gives 1 + 2 = 3.
 				int charge = 1 + (int)(petCount * 0.2f);
 				Dictionary<int, Character>.Enumerator enumer = characterDictionary.GetEnumerator();
-				// The loop is bounded by the player's pet list but steps the enumerator of
-				// characterDictionary. The loop stops at charge, so it reads at most that many
-				// characters.
-				for(int i = 0; i < MyPlayerInfo.pet.Count; i++) 
+				// The loop is bounded by characterDictionary and steps its enumerator. The loop
+				// stops at charge, so it reads at most that many characters.
+				for(int i = 0; i < characterDictionary.Count; i++) 
 				{
 					if(i == charge) break;
 					enumer.MoveNext();
