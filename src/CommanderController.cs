@@ -99,8 +99,9 @@ public class CommanderController : MonoBehaviour {
             Vector3 N = info.dest - info.begin;
             N.Normalize();
 			// The arc height follows sin(pi*L/L0): 0 at both ends and the full height halfway. L0
-			// is 0 when begin equals dest, which is why AddCommand nudges CT_TILE destinations.
-			float S = Mathf.Sin(L/L0*Mathf.PI)*height;
+			// is 0 when begin equals dest, and the flight is then flat; AddCommand nudges CT_TILE
+			// destinations so a tile hop still arcs.
+			float S = L0 > 0f ? Mathf.Sin(L/L0*Mathf.PI)*height : 0f;
 			
 			// The arc offset is turned 90 degrees towards the side that keeps the bulge pointing
 			// up for both flight directions.
