@@ -686,12 +686,14 @@ public class CooperationScript_NGUI : MonoBehaviour {
 
 
     /// <summary>
-    /// In the running list, a click opens the helper's scene by friendID and closes this panel. The
-    /// mission row's T_Cooperation data would be cast as COOPERATION_JOIN_INFO here.
+    /// In the running list, a click opens the helper's scene by friendID and closes this panel. A
+    /// click on the mission row, whose data is T_Cooperation, does nothing.
     /// </summary>
     private void SelectIngListItem(){
         if(LastClickedControl != null){
-            COOPERATION_JOIN_INFO info = (COOPERATION_JOIN_INFO)LastClickedControl.GetComponent<Object_Data>().data;
+            COOPERATION_JOIN_INFO info = LastClickedControl.GetComponent<Object_Data>().data as COOPERATION_JOIN_INFO;
+            if(info == null)
+                return;
             MainUIScript_NGUI.instance.VisitFriend(info.friendID);
             SelectClose();
         }
