@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class DB : MonoBehaviour
@@ -47,15 +48,14 @@ public class DB : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// An empty field gives 0. Otherwise Convert.ToSingle parses with the current culture and
-	/// throws FormatException on non-numeric text. For example, "2.5" gives 2.5f where the culture
-	/// uses "." as its decimal separator.
+	/// An empty field gives 0. Otherwise Convert.ToSingle parses with the invariant culture and
+	/// throws FormatException on non-numeric text. For example, "2.5" gives 2.5f on every device.
 	/// </summary>
 	public float ConvertToSingle(string data)
 	{
 		if(data.Length == 0)
 			return 0.0f;
-		return Convert.ToSingle(data);
+		return Convert.ToSingle(data, CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
@@ -1705,11 +1705,12 @@ public class DB : MonoBehaviour
 	/// <summary>
 	/// Returns the text for key in the player's language. When currentLanguage is NONE,
 	/// tempLanguage decides instead. Any language without its own case falls back to the Taiwan
-	/// column. A key GetT_String cannot resolve gives null, and reading a column from it throws
-	/// NullReferenceException.
+	/// column. A key GetT_String cannot resolve gives back the key itself.
 	/// </summary>
 	public string GetString(string key)
 	{
+		if(null == GetT_String(key))
+			return key;
         switch(GameManager.currentLanguage)
 		{
         case LANGUAGE.NONE:
