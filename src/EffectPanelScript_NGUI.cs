@@ -175,8 +175,8 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 				// ShowPetUpgradeEffPanel. If gold is short now, nothing is upgraded or charged.
 				if (MyPlayerInfo.BuyPossible((int)PriceType.MONEY_TYPE_GOLD, upgradeInfo.UpgradeItemCount))
 				{
-					UpgradePet(petInfo);
-					MyPlayerInfo.UpdateMoney((int)PriceType.MONEY_TYPE_GOLD, -upgradeInfo.UpgradeItemCount);
+					if (UpgradePet(petInfo))
+						MyPlayerInfo.UpdateMoney((int)PriceType.MONEY_TYPE_GOLD, -upgradeInfo.UpgradeItemCount);
 				}
 				else
 				{
@@ -191,18 +191,21 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 				// upgrade and the deduction are both skipped silently.
 				if (MyPlayerInfo.GetInventoryItemCnt((int)InventoryType.IVTYPE_ITEM, item.KeyIndex) >= upgradeInfo.UpgradeItemCount)
 				{
-					UpgradePet(petInfo);
-					MyPlayerInfo.UpdateInventoryItemCnt((int)InventoryType.IVTYPE_ITEM, item, -upgradeInfo.UpgradeItemCount);
+					if (UpgradePet(petInfo))
+						MyPlayerInfo.UpdateInventoryItemCnt((int)InventoryType.IVTYPE_ITEM, item, -upgradeInfo.UpgradeItemCount);
 				}
 			}
 		}
 	}
 	
-	void UpgradePet(PET_INFO petInfo)
+	/// <summary>
+	/// Returns false when the pet was not upgraded, so the caller charges nothing.
+	/// </summary>
+	bool UpgradePet(PET_INFO petInfo)
 	{
 		T_Pet pet = DB.instance.GetT_Pet(petInfo.petCD);
 		if (pet == null)
-			return;
+			return false;
 		T_Pet upgradePetEx = MainUIScript_NGUI.instance.GetUpgradePetEx(pet);
 		
 		if (upgradePetEx == null)
@@ -211,7 +214,7 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 				StringManager.instance.GetString("PET_UPGRADE_FAIL"),
 				StringManager.instance.GetString("PET_UPGRADE_FAIL_MSG"));
 			SelectClose();
-			return;
+			return false;
 		}
 		
 		// Stats come from the upgraded table row, while the name and state are copied from the old
@@ -290,6 +293,7 @@ public class EffectPanelScript_NGUI : MonoBehaviour
 		labelPetCheerUpText.text = (upgradePetEx.CheerUpIncreaseTime/Define.MIN_HOUR_SEC).ToString() + StringManager.instance.GetString("MINUTE")
 									+ " (+" + ((int)(upgradePetEx.CheerUpIncreaseTime - pet.CheerUpIncreaseTime)/Define.MIN_HOUR_SEC).ToString() + ")";
 		labelPetProTimeText.text = upgradePetEx.ProductionIncrease.ToString() + "% (+" + (upgradePetEx.ProductionIncrease - pet.ProductionIncrease).ToString() + ")";
+		return true;
 	}
 	///////////////////////////////////////////////////////////////////////////////////////////////////
 	void ShowEggHatchEffPanel()
