@@ -56,9 +56,11 @@ public class FarmTileObject : TileObject
         // anything at the middle.
         Vector3 pos = Get3DPosition(GetObjectMiddlePosition(), index);
         pos.z -= 0.5f;
-        objectFarm[0].obj.transform.position = pos;
+        if (objectFarm[0] != null)
+            objectFarm[0].obj.transform.position = pos;
         pos.z++;
-        objectFarm[1].obj.transform.position = pos;
+        if (objectFarm[1] != null)
+            objectFarm[1].obj.transform.position = pos;
 
         MovingConnectPet();
 
@@ -79,9 +81,11 @@ public class FarmTileObject : TileObject
 
         Vector3 pos = Get3DPosition(GetObjectMiddlePosition(), tileIndex);
         pos.z -= 0.5f;
-        objectFarm[0].obj.transform.position = pos;
+        if (objectFarm[0] != null)
+            objectFarm[0].obj.transform.position = pos;
         pos.z++;
-        objectFarm[1].obj.transform.position = pos;
+        if (objectFarm[1] != null)
+            objectFarm[1].obj.transform.position = pos;
     }
 
     /// <summary>
