@@ -330,14 +330,15 @@ public class FriendListScript_NGUI : MonoBehaviour
 				}
 				
 				JsonExSerializer.Serializer webData = new Serializer(typeof(Friend_List_Res));
-				// Assigned to the static field before the checksum check, so the cached list is
-				// replaced even when the checksum later fails.
-				friendListRes = (Friend_List_Res)webData.Deserialize(www.text);
+				// Deserialized into a local first, so the cached list is replaced only by a
+				// successful response that passes the checksum check.
+				Friend_List_Res listRes = (Friend_List_Res)webData.Deserialize(www.text);
 				
 				if(WWWManager.instance.IsRightResponseMD5ChecksumHeader(www))
 				{
-					if(friendListRes.result == 0)
+					if(listRes.result == 0)
 					{
+						friendListRes = listRes;
 						// Records the load day that Start compares against to decide whether the
 						// cache is stale.
 						viewDay = DateTime.Today.Day;
@@ -351,21 +352,21 @@ public class FriendListScript_NGUI : MonoBehaviour
 						}
 						SetFriendRequestPanelCount();
 					}
-					else if(friendListRes.result == 1)
+					else if(listRes.result == 1)
 					{
 						PopupManager.instance.ShowPopup(POPUPBOX_ERROR_TYPE.NEED_VERSIONUP);
 					}
-					else if(friendListRes.result == 3)
+					else if(listRes.result == 3)
 					{
 						PopupManager.instance.ShowPopup(POPUPBOX_ERROR_TYPE.SERVER_CHECK);
 					}
 					else
 					{
-						PopupManager.instance.ShowErrorPopup(friendListRes.result);
+						PopupManager.instance.ShowErrorPopup(listRes.result);
 						
 						if(BuildVersion.ISVERSION(256))
 						{
-							Debug.Log("[E]Error : GameServerError[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + "[E]CODE : " + friendListRes.result);
+							Debug.Log("[E]Error : GameServerError[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + "[E]CODE : " + listRes.result);
 						}
 					}
 				}
