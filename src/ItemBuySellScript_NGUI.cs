@@ -133,8 +133,8 @@ public class ItemBuySellScript_NGUI : MonoBehaviour {
 			if (item.StackSize == 1) {
 				maxCount = 1;
 			} else {
-				// If the held count exceeds StackSize, this goes negative. SelectPlus would then
-				// never match curCount == maxCount.
+				// If the held count exceeds StackSize, this goes negative. SelectPlus then allows
+				// no step.
 				maxCount = Mathf.Min(maxCount, item.StackSize - MyPlayerInfo.GetInventoryItemCnt((int)INVENTORY_TYPE.ITEM, item.KeyIndex));
 			}
 			
@@ -203,8 +203,8 @@ public class ItemBuySellScript_NGUI : MonoBehaviour {
 	
 	void SelectPlus()
 	{
-		// This uses equality rather than >=. It relies on curCount never passing maxCount.
-		if (curCount == maxCount)
+		// This uses >= so a maxCount below curCount also stops the step.
+		if (curCount >= maxCount)
 			return;
 		
 		++curCount;
