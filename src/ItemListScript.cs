@@ -129,6 +129,7 @@ public class ItemListScript : MonoBehaviour {
 			staticHappyPoint.gameObject.SetActive(false);
 			
 			INVEN_INFO info = itemlist[item.Index];
+			item.Target.GetComponent<Object_Data>().data = null;
 			
 			// Only ITEM entries are drawn. The placeholder rows stay blank, and clicking them
 			// returns early because their Object_Data is never set to an INVEN_INFO.
