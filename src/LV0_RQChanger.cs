@@ -9,12 +9,14 @@ public class LV0_RQChanger : MonoBehaviour
     public Material _mat;
     public int _renderQueue;
     public MeshRenderer _meshRender;
+    private bool _matFetched;
 
 	void Update () {
-        if (_meshRender != null)
+        if (_meshRender != null && !_matFetched)
         {
             // Note that .materials makes instanced copies, so the shared material is left alone.
             _mat = _meshRender.materials[0];
+            _matFetched = true;
         }
         if (_mat != null)
         {
@@ -22,7 +24,10 @@ public class LV0_RQChanger : MonoBehaviour
             // next update.
             if (Time.timeSinceLevelLoad > 0)
             {
-                Destroy(this);    //Destroy the script to improve performance.
+                if (Application.isPlaying)
+                {
+                    Destroy(this);    //Destroy the script to improve performance.
+                }
             }
             else
             {

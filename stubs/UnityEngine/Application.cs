@@ -16,6 +16,7 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
 		public static string dataPath { get { return BaseDir; } }
 		/// <summary>The setting GAME_DATA, else the folder "data" beside the exe; made if missing.</summary>
 		public static string persistentDataPath
