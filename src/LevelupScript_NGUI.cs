@@ -114,7 +114,7 @@ public class LevelupScript_NGUI : MonoBehaviour
 		}
 		else if (MyPlayerInfo.playerInfo.lvl == 12)
 		{
-			PopupManager.instance.ShowEvent(DB.instance.GetString("LEVEL5_EVENT_TITLE"), DB.instance.GetString("LEVEL5_EVENT_CONTENTS"), DataEnum.GetInt(T_GAMEINTDATA.LEVEL12_EVENT_ITEMTYPE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL12_EVENT_ITEMCODE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL12_EVENT_ITEMCNT), DB.instance.GetString("OK"));
+			PopupManager.instance.ShowEvent(DB.instance.GetString("LEVEL12_EVENT_TITLE"), DB.instance.GetString("LEVEL12_EVENT_CONTENTS"), DataEnum.GetInt(T_GAMEINTDATA.LEVEL12_EVENT_ITEMTYPE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL12_EVENT_ITEMCODE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL12_EVENT_ITEMCNT), DB.instance.GetString("OK"));
 		}
 		else if (MyPlayerInfo.playerInfo.lvl == 13)
 		{
@@ -122,7 +122,7 @@ public class LevelupScript_NGUI : MonoBehaviour
 		}
 		else if (MyPlayerInfo.playerInfo.lvl == 14)
 		{
-			PopupManager.instance.ShowEvent(DB.instance.GetString("LEVEL14_EVENT_TITLE"), DB.instance.GetString("LEVEL14_EVENT_CONTENTS"), DataEnum.GetInt(T_GAMEINTDATA.LEVEL14_EVENT_ITEMTYPE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL14_EVENT_ITEMCODE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL5_EVENT_ITEMCNT), DB.instance.GetString("OK"));
+			PopupManager.instance.ShowEvent(DB.instance.GetString("LEVEL14_EVENT_TITLE"), DB.instance.GetString("LEVEL14_EVENT_CONTENTS"), DataEnum.GetInt(T_GAMEINTDATA.LEVEL14_EVENT_ITEMTYPE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL14_EVENT_ITEMCODE), DataEnum.GetInt(T_GAMEINTDATA.LEVEL14_EVENT_ITEMCNT), DB.instance.GetString("OK"));
 		}
 		else if (MyPlayerInfo.playerInfo.lvl == 15)
 		{
