@@ -1420,7 +1420,7 @@ public class LocalDB : MonoBehaviour {
     private IEnumerator Load_QUEST_INFO(int playerID)
     {
         query = "SELECT * FROM T_Quest WHERE PlayerID = ?";
-        List<DT_Quest> questItem = dbManager.Query<DT_Quest>(query, SecureInt(MyPlayerInfo.playerID));
+        List<DT_Quest> questItem = dbManager.Query<DT_Quest>(query, SecureInt(playerID));
         foreach (DT_Quest questRow in questItem)
         {
             QUEST_INFO questInfo = new QUEST_INFO();
@@ -1831,7 +1831,7 @@ public class LocalDB : MonoBehaviour {
 					        {
 					            Debug.Log("로그인 성공!!! 로컬DB에 데이터 있음. 로컬DB로드.");
 					        }
-					        StartCoroutine("LoadMyplayerInfo", playerID);
+					        StartCoroutine("LoadMyplayerInfo", MyPlayerInfo.playerID);
 					    }
 						
 					}
@@ -2460,31 +2460,31 @@ public class LocalDB : MonoBehaviour {
 		//- MyPlayerInfo > T_Player
 		{
 	        string query = "DELETE FROM T_Player WHERE PlayerID = ?";
-	        dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+	        dbManager.Execute(query, SecureInt(playerID));
 		
 	        query = "DELETE FROM T_Inven WHERE PlayerID = ?";
-	        dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+	        dbManager.Execute(query, SecureInt(playerID));
 
 	        query = "DELETE FROM T_Deploy WHERE PlayerID = ?";
-	        dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+	        dbManager.Execute(query, SecureInt(playerID));
 
 	        query = "DELETE FROM T_World WHERE PlayerID = ?";
-	        dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+	        dbManager.Execute(query, SecureInt(playerID));
 
             query = "DELETE FROM T_Quest WHERE PlayerID = ?";
-            dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+            dbManager.Execute(query, SecureInt(playerID));
 
             query = "DELETE FROM T_Pet WHERE PlayerID = ?";
-            dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+            dbManager.Execute(query, SecureInt(playerID));
 
             query = "DELETE FROM T_PetVillain WHERE PlayerID = ?";
-            dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+            dbManager.Execute(query, SecureInt(playerID));
 			
 			query = "DELETE FROM T_UCC WHERE PlayerID = ?";
-			dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+			dbManager.Execute(query, SecureInt(playerID));
 			
             query = "DELETE FROM T_Skill WHERE PlayerID = ?";
-            dbManager.Execute(query, SecureInt(MyPlayerInfo.playerID));
+            dbManager.Execute(query, SecureInt(playerID));
 		}
 	}
 
