@@ -117,7 +117,7 @@ public class MagicBagScript_NGUI : MonoBehaviour
             PopupManager.instance.ShowPopup(POPUP.TYPE0, StringManager.instance.GetString("POPUP_CONFIRM"), StringManager.instance.GetString("COMING_SOON"));
             return;
         }
-        else if (MyPlayerInfo.playerInfo.lvl <= tmb.MinLevel)
+        else if (MyPlayerInfo.playerInfo.lvl < tmb.MinLevel)
         {
             PopupManager.instance.ShowPopup(POPUP.TYPE0, StringManager.instance.GetString("POPUP_CONFIRM"), StringManager.instance.GetString("MAGICBAG_MINLEVEL", tmb.MinLevel.ToString()));
             return;
