@@ -156,7 +156,6 @@ public class MailBoxScript_NGUI : MonoBehaviour {
 		if( GO.transform.parent.parent.GetComponent<UIDragPanelContents>() != null )
 		{
 			selectIndex = iScrollListIndex = int.Parse(GO.transform.parent.parent.name);
-			bNetCheck	= false;
 		}
 		else
 		{
@@ -193,6 +192,7 @@ public class MailBoxScript_NGUI : MonoBehaviour {
 			// 방문하기
 			if (GO.name == "Visit")
 			{
+				bNetCheck	= false;
 				SelectClose();
 
 				MainUIScript_NGUI.instance.VisitFriend(giftInfo.fromID);
@@ -386,6 +386,7 @@ public class MailBoxScript_NGUI : MonoBehaviour {
 		www.Dispose();
 		www	= null;
 		NetworkManager.instance.bTimeoutCheck = false;
+		bNetCheck	= false;
 	}
 
 	IEnumerator GiftAcceptReq(MAILBOX_INFO mailBoxInfo)
