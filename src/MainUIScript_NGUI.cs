@@ -3374,8 +3374,8 @@ public class MainUIScript_NGUI : MonoBehaviour
 	// pointMark2를 NGUI position 좌표에 옮긴다.
 	public void SetPointMarkUIPositionToScreenPosition( Vector3 pos )
 	{
-		// active pointMark1
-		SetActivePointMark1( true );
+		// active pointMark2
+		SetActivePointMark2( true );
 		
 		pointMark2.transform.localPosition = pos; 
 	}
