@@ -177,6 +177,7 @@ public class MixScript_NGUI : MonoBehaviour {
 	
 		for(int i=0;i<3;i++)
 		{
+			level[i].gameObject.SetActive(true);
 			level[i].instantTween = true;
 			level[i].value = false;
 		}
@@ -198,7 +199,7 @@ public class MixScript_NGUI : MonoBehaviour {
 		}
 		else 
 		{
-			upgradeBtn.gameObject.SetActive(true);
+			upgradeBtn.gameObject.SetActive(upgrade != null);
 			upgradeBtn.transform.FindChild("Label").GetComponent<UILabel>().text = StringManager.instance.GetString("MIXPANEL_STR1");
 		} 
 		
@@ -303,7 +304,7 @@ public class MixScript_NGUI : MonoBehaviour {
 					
 					// When a coin price exists, it takes the Material1 slot and the three item
 					// materials shift to Material2 to Material4. Without a price they use
-					// Material1 to Material3 and Material4 keeps the state it was given above.
+					// Material1 to Material3 and Material4 is hidden.
 					int offset = 0;
 					// 1번 재료(돈)
 					if(_pro.Price > 0)
@@ -341,6 +342,7 @@ public class MixScript_NGUI : MonoBehaviour {
 							moneyToggle.value = false;
 						}
 					}
+					if(offset == 0) item.Target.transform.FindChild("Material4").gameObject.SetActive(false);
 					
 					for(int i=0;i<3;i++)
 					{
@@ -522,15 +524,15 @@ public class MixScript_NGUI : MonoBehaviour {
 				{
 					itemNumberLabel.color = TSColor.red;
 					itemIconToggle.value = false;
+					bUpgradePossible = false;
 					itemIcon.color = Color.white;
 				}
 			}
 			else
 			{
-				// An empty material link disables the upgrade button, but the slot keeps whatever
-				// active state it had. A shortage of an item only colours it red and does not hide
-				// the button.
-				bUpgradePossible = false;
+				// An empty material link hides its slot. A shortage of an item colours it red and
+				// hides the button.
+				upInfoItemSlot[i].gameObject.SetActive(false);
 			}
 		}
 	
