@@ -539,8 +539,8 @@ public class NetworkManager : MonoBehaviour
 						for(int i = 0; i < res.cooltime.Length; ++i)
 						{
 							MyPlayerInfo.collTime[i + 1] = res.cooltime[i];
-							// CheckCollTime receives i, not the slot i + 1 that was just written.
-							MyPlayerInfo.CheckCollTime(i);
+							// CheckCollTime receives the slot i + 1 that was just written.
+							MyPlayerInfo.CheckCollTime(i + 1);
 						}
 					}
 					else if(res.result == 1)
@@ -1861,8 +1861,8 @@ public class NetworkManager : MonoBehaviour
 				FRIENDVILLAIN_RES res = (FRIENDVILLAIN_RES)s.Deserialize(www.text);
 				Serializer ss = new Serializer(typeof(GEN_VILLAIN_INFO[]));
 				// The villain list is nested JSON in the first entry, parsed before the checksum
-				// check; an empty FRIENDVILLAIN_INFO throws here.
-				GEN_VILLAIN_INFO[] data = (GEN_VILLAIN_INFO[])ss.Deserialize(res.FRIENDVILLAIN_INFO[0].json);
+				// check only when the result is 0.
+				GEN_VILLAIN_INFO[] data = res.result == 0 ? (GEN_VILLAIN_INFO[])ss.Deserialize(res.FRIENDVILLAIN_INFO[0].json) : null;
 				
 				if ( WWWManager.instance.IsRightResponseMD5ChecksumHeader(www) == true)
 				{
