@@ -152,9 +152,9 @@ public class ObjectInstallScript_NGUI : MonoBehaviour {
 			return;
 		}
 		
-		// The inventory count drops by one before BuyTile is tried, and quest progress is checked
+		// The inventory count drops by one only when BuyTile succeeds, and quest progress is checked
 		// either way.
-		MyPlayerInfo.UpdateInventoryItemCnt(1, SceneManager.instance.worldManager.ObjectMovingMode.objectData, -1);
+		T_Object t_Obj = SceneManager.instance.worldManager.ObjectMovingMode.objectData;
 		
 		DEPLOY_INFO curDeploy = new DEPLOY_INFO(SceneManager.instance.worldManager.ObjectMovingMode.objectData);
 		curDeploy.posX = SceneManager.instance.worldManager.ObjectMovingMode.tileIndex.x;
@@ -164,6 +164,7 @@ public class ObjectInstallScript_NGUI : MonoBehaviour {
 		if( SceneManager.instance.worldManager.BuyTile(curDeploy) )
 		{
 			MyPlayerInfo.AddDeploy(curDeploy);
+			MyPlayerInfo.UpdateInventoryItemCnt(1, t_Obj, -1);
 		}
 		
 		MainUIScript_NGUI.instance.UpdateHappyPoint();
