@@ -313,7 +313,7 @@ public class OptionScript_NGUI : MonoBehaviour
 
     void GameInfoUIForMuneris()
     {
-        GameInfoForMuneris.SetActive(!GameInfo.activeSelf);
+        GameInfoForMuneris.SetActive(!GameInfoForMuneris.activeSelf);
     }
 
     void MunerisCustomerSupport()
@@ -451,6 +451,16 @@ public class OptionScript_NGUI : MonoBehaviour
                 PopupManager.instance.ShowPopup(6);
                 NetworkManager.instance.SetTimeOutError("ALRARO === " + "[E]Error : TIMEOUT" + "[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
                 yield return removeAccountReq;
+            }
+        }
+        else
+        {
+            PopupManager.instance.HideNetWork();
+            NetworkManager.instance.setOnline(false);
+            PopupManager.instance.ShowPopup(7, removeAccountReq.error);
+            if (BuildVersion.ISVERSION(256))
+            {
+                Debug.Log("ALRARO === " + "[E]Error : www.error" + "[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + removeAccountReq.error);
             }
         }
     }
