@@ -729,6 +729,7 @@ public class PetBookScript_NGUI : MonoBehaviour
 				// never becomes claimable.
 				if(t_pet != null)
 				{
+					icon.gameObject.SetActive(true);
 					bool bHaveSame = false;
 					for(int k = 0;  k < petCollection.Count; k++)
 					{
@@ -757,8 +758,7 @@ public class PetBookScript_NGUI : MonoBehaviour
 				}
 				else
 				{
-					// A hidden icon is not re-enabled in the other branch. A recycled row that
-					// once hid a slot keeps it hidden.
+					// The other branch re-enables the icon, so a recycled row shows it again.
 					icon.gameObject.SetActive(false);
 					text.text = string.Empty;
 				}
