@@ -994,14 +994,19 @@ public class PetListScript_NGUI : MonoBehaviour
 			}
 		}
 		
+		bool slotFound = false;
 		for (int i=0; i<3; i++) {
 			// Up to three adventure slots; a zero seqno marks a free slot. If all three are taken,
-			// the pet is still marked as away and bound to this object, but it is not written into
-			// any slot.
+			// the list closes and the pet stays as it was.
 			if (dinfo.adventurePet [i] == 0) {
 				dinfo.adventurePet [i] = selectPet.seqno;
+				slotFound = true;
 				break;
 			}
+		}
+		if (!slotFound) {
+			SelectClose ();
+			return;
 		}
 		
 		selectPet.objectno = dinfo.seqno;
