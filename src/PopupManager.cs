@@ -296,9 +296,8 @@ public class PopupManager : MonoBehaviour
         baseUI.SetActive( true );
         switch( type )
         {
-            // Two-price variant. The second price icon and label are not turned active here, so
-            // after a single-price dialog they remain hidden unless the panel's own setup
-            // activates them.
+            // Two-price variant. The second price icon and label are turned active here, since a
+            // single-price dialog hides them.
             case POPUP.TYPE2:
                 title.text = _title;
                 T2_Comment.text = contents;
@@ -310,6 +309,8 @@ public class PopupManager : MonoBehaviour
                 T2_Price1.text = price1;
                 WorldUIScript.instance.SetIcon_NGUI( T2_PriceType2, priceStateName2 );
                 T2_Price2.text = price2;
+                T2_PriceType2.gameObject.SetActive( true );
+                T2_Price2.gameObject.SetActive( true );
                 break;
             default:
                 break;
@@ -386,20 +387,31 @@ public class PopupManager : MonoBehaviour
 
     public void HideNetWork()
     {
-        // Releases one lock whether or not the wait screen was showing, so it must pair with one
-        // ShowNetWork.
-        UIManagerScript.instance.UnLockInput();
+        // Releases the wait screen's lock only while it is showing; a dialog shown over it has
+        // already closed it and released that lock.
+        if( PopupType[(int)POPUP.NETWORK].activeSelf )
+            UIManagerScript.instance.UnLockInput();
 
         PopupType[(int)POPUP.NETWORK].gameObject.SetActive( false );
     }
 
     /// <summary>
-    /// Unlike the other dialogs this does not clear button events or close other open panels, and
-    /// it takes a lock without releasing any, so showing it over another dialog leaves both panels
-    /// active and one extra lock held.
+    /// Like the other dialogs this clears button events and closes other open panels, releasing
+    /// their locks before taking its own.
     /// </summary>
     public void ShowEvent( string _title, string contents, int itemType, int itemCode ,int itemCnt, string button0Title )
     {
+        SelectPopupButton0Event = null;
+        SelectPopupButton1Event = null;
+
+        for( int i = 0; i < (int)POPUP.SIZE; i++ )
+        {
+            if( PopupType[i].gameObject.activeSelf )
+            {
+                UIManagerScript.instance.UnLockInput();
+                PopupType[i].gameObject.SetActive( false );
+            }
+        }
         UIManagerScript.instance.LockInput();
 
         PopupType[(int)POPUP.EVENT_REWARD].gameObject.SetActive( true );
@@ -818,8 +830,8 @@ public class PopupManager : MonoBehaviour
         UIManagerScript.instance.LockInput();
 
         baseUI.SetActive( true );
-        // GoRating and RemindmeLater each call HidePopup, and SelectButton0 and SelectButton1 also
-        // hide first, so a rating button releases the input lock twice.
+        // SelectButton0 and SelectButton1 hide first, so GoRating and RemindmeLater call HidePopup
+        // only while the rating panel is still open.
         SelectPopupButton0Event += GoRating;
         SelectPopupButton1Event += RemindmeLater;
 
@@ -835,7 +847,8 @@ public class PopupManager : MonoBehaviour
         AlraroMunerisHelper.Instance.rateapp();
         // Stored after rating so the request does not come back.
         PlayerPrefs.SetInt( SAVEKEY.NOTHANKS,1 );
-        HidePopup();
+        if( PopupType[(int)POPUP.TYPE_RATE].gameObject.activeSelf )
+            HidePopup();
     }
     void NoThanks()
     {
@@ -844,7 +857,8 @@ public class PopupManager : MonoBehaviour
     }
     void RemindmeLater()
     {
-        HidePopup();
+        if( PopupType[(int)POPUP.TYPE_RATE].gameObject.activeSelf )
+            HidePopup();
     }
     /// <summary>
     /// Not wired to any event here; it may be bound to a button in the scene.
