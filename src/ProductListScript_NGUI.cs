@@ -384,9 +384,9 @@ public class ProductListScript_NGUI : MonoBehaviour
 			int useMoney = DataEnum.GetInt(T_GAMEINTDATA.SCARECROW_FARMSEED_PRICE);
 			int price = farmTileCnt * production.Price;
 			
-			// Paid use: each check covers the fee and the seed total on their own, not their sum,
-			// so the charge can go above the balance checked.
-			if(MyPlayerInfo.BuyPossible((int)CURRENCY_TYPE.POPCORN, useMoney) && MyPlayerInfo.BuyPossible((int)CURRENCY_TYPE.POPCORN, price))
+			// Paid use: one check covers the fee and the seed total together,
+			// so the charge stays within the balance checked.
+			if(MyPlayerInfo.BuyPossible((int)CURRENCY_TYPE.POPCORN, useMoney + price))
 			{
 				SelectClose();
 
@@ -399,7 +399,7 @@ public class ProductListScript_NGUI : MonoBehaviour
 			{
 				PopupManager.instance.LackOfMoneyMsg((int)CURRENCY_TYPE.POPCORN);
 			}
-			else if(!MyPlayerInfo.BuyPossible((int)CURRENCY_TYPE.POPCORN, price))
+			else
 			{
 				PopupManager.instance.LackOfMoneyMsg((int)CURRENCY_TYPE.POPCORN);
 			}
