@@ -1607,6 +1607,7 @@ public class RaidScript_NGUI : MonoBehaviour
             reward.score                    = (int)raidManageRes.data.stat;
             
             RaidManager.instance.RaidRewarReq(reward);
+            return;
         }
         
         T_Raid    t_raid       = DB.instance.GetT_Raid(raidManageRes.data.raid_CD.ToString());
