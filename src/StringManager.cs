@@ -48,8 +48,8 @@ public class StringManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Each loop below repeats until its token is gone, so a filled value must never contain its
-	/// own token.
+	/// Each loop below fills a token once (Replace clears every copy), so a filled value that
+	/// contains its own token is left as it is.
 	/// </summary>
 	Dictionary<STRING_REPLACEMENT,string> stringReplacementTable = new Dictionary<STRING_REPLACEMENT, string>();
 	
@@ -104,8 +104,8 @@ public class StringManager : MonoBehaviour {
 		{
 			enumer.MoveNext();
 
-			// Replace clears every copy at once, so this normally runs once per token present.
-			while( str.IndexOf( enumer.Current.Value ) != -1)
+			// Replace clears every copy at once, so this runs once per token present.
+			if( str.IndexOf( enumer.Current.Value ) != -1)
 				str = GetReplaceString( str, enumer.Current.Key, data);
 		}
 		
@@ -127,7 +127,7 @@ public class StringManager : MonoBehaviour {
 		{
 			stringEnumer.MoveNext();
 				
-			while( str.IndexOf( stringEnumer.Current.Value ) != -1)
+			if( str.IndexOf( stringEnumer.Current.Value ) != -1)
 			{
 				str = GetReplaceString(str, stringEnumer.Current.Key, data1);
 				// Tokens filled before the break already used data1; the second pass no longer
@@ -149,7 +149,7 @@ public class StringManager : MonoBehaviour {
 		{
 			stringEnumer.MoveNext();
 				
-			while( str.IndexOf( stringEnumer.Current.Value ) != -1)
+			if( str.IndexOf( stringEnumer.Current.Value ) != -1)
 				str = GetReplaceString(str, stringEnumer.Current.Key, data2);
 		}
 		
@@ -193,7 +193,7 @@ public class StringManager : MonoBehaviour {
 		{
 			enumer.MoveNext();
 
-			while( str.IndexOf( enumer.Current.Value ) != -1)
+			if( str.IndexOf( enumer.Current.Value ) != -1)
 				str = GetReplaceString(str, enumer.Current.Key, data);
 		}
 		
@@ -210,7 +210,7 @@ public class StringManager : MonoBehaviour {
 		{
 			enumer.MoveNext();
 
-			while( tipString.IndexOf( enumer.Current.Value ) != -1)
+			if( tipString.IndexOf( enumer.Current.Value ) != -1)
 				tipString = GetReplaceString(tipString, enumer.Current.Key, data);
 		}
 		
