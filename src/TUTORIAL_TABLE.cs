@@ -417,7 +417,7 @@ public static class TUTORIAL_TABLE
 		DEPLOY_INFO deploy_House = house.GetDEPLOY_INFO();
 		
 		// If the pet is already working elsewhere, that tile is emptied and the pet is detached. A
-		// deploy record built from the house with petSeq and cheerUpCnt cleared is also stored.
+		// deploy record built from the old tile with petSeq and cheerUpCnt cleared is also stored.
 		// The house's own deploy record is saved afterwards in either case.
 		if( Char.IsWorkingPet() == true )
 		{
@@ -426,7 +426,7 @@ public static class TUTORIAL_TABLE
 			oldTileObject.produceStatus = PRODUCE_STATUS.EMPTY;
 			oldTileObject.DetachPet();
 			
-			DEPLOY_INFO deploy = house.GetDEPLOY_INFO();
+			DEPLOY_INFO deploy = oldTileObject.GetDEPLOY_INFO();
 			deploy.petSeq = 0;
 			deploy.cheerUpCnt = 0;
 			MyPlayerInfo.AddDeploy( deploy );
