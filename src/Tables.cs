@@ -1265,14 +1265,14 @@ public class T_Seed
 
 		KeyIndex = lines[0];
 		DisplayName = lines[1];
-		// Unlike the other tables, this one uses System.Convert.ToInt32, which throws
-		// FormatException on a blank or non-numeric cell.
-		LifeTime = System.Convert.ToInt32(lines[2]);
-		LIimitTime = System.Convert.ToInt32(lines[3]);
+		// Like the other tables, this one uses DB.instance.ConvertToInt32, so a blank cell (the
+		// other kind's columns) reads as 0.
+		LifeTime = DB.instance.ConvertToInt32(lines[2]);
+		LIimitTime = DB.instance.ConvertToInt32(lines[3]);
 		// ProductionItem is kept as a plain int, not an item link, so SetTableLink resolves
 		// nothing for it.
-		ProductionItem = System.Convert.ToInt32(lines[4]);
-		ProductionItemCount = System.Convert.ToInt32(lines[5]);
+		ProductionItem = DB.instance.ConvertToInt32(lines[4]);
+		ProductionItemCount = DB.instance.ConvertToInt32(lines[5]);
 	}
 
 	public void SetTableLink()
