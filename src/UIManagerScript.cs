@@ -459,14 +459,13 @@ public class UIManagerScript : MonoBehaviour {
 					string[] name2 = uiPanel[panel].Split('/');
 					bool exist2 = false;
 
-					// Unlike the group above, every cached panel visited before the match is also
-					// set active, not only the matching one.
+					// As in the group above, only the matching cached panel is set active.
 					for(int i=0;i<arrPanel.Count;i++)
 					{
 						GameObject obj = arrPanel[i];
-						obj.SetActive(true);
 						if(obj.name == name2[name2.Length-1]+"(Clone)")
 						{
+							obj.SetActive(true);
 							GameObject temp = GameObject.Find(name2[name2.Length-1] + " Controller");
 							if(temp != null) {
 								temp.SendMessage("Show");
@@ -624,6 +623,7 @@ public class UIManagerScript : MonoBehaviour {
 					case UI_PANEL.MAINUI_PANEL:
 					case UI_PANEL.WORLDUI_PANEL:
 					case UI_PANEL.DESIGN_PANEL:
+					case UI_PANEL.WORLDCAMERA_PANEL:
 					case UI_PANEL.OBJECTINSTALL_PANEL:
 					case UI_PANEL.PRODUCTLIST_PANEL:
 					case UI_PANEL.PRODUCTION_PANEL:
