@@ -72,8 +72,8 @@ public class ViralManager : MonoBehaviour {
             	
             	if (PatchVersion.countryType == CountryType.USA) 
             	{
-					// Listeners are added on every call and never removed in the shown code, so
-					// repeated sends may invoke the callbacks more than once per post.
+					// Listeners are added on every call and removed again when the post succeeds
+					// or fails.
 					Singletone<SPFacebook>.instance.addEventListener("post_succeeded", graphRequestDidSucceedEvent);
 					Singletone<SPFacebook>.instance.addEventListener("post_failed", graphRequestDidFailEvent);
  					Singletone<SPFacebook>.instance.Post(Singletone<SPFacebook>.instance.UserId, 
@@ -102,6 +102,8 @@ public class ViralManager : MonoBehaviour {
 					} else {
 						// When not logged in, init and login run first and OnFacebookAuth calls
 						// SendViral again to make the post.
+						Singletone<SPFacebook>.instance.removeEventListener("facebook_inited", OnFacebookInit);
+						Singletone<SPFacebook>.instance.removeEventListener("authentication_succeeded", OnFacebookAuth);
 						Singletone<SPFacebook>.instance.addEventListener("facebook_inited", OnFacebookInit);
 						Singletone<SPFacebook>.instance.addEventListener("authentication_succeeded", OnFacebookAuth);
 						Singletone<SPFacebook>.instance.Init();
@@ -115,6 +117,8 @@ public class ViralManager : MonoBehaviour {
 
     void graphRequestDidSucceedEvent()
     {
+    	Singletone<SPFacebook>.instance.removeEventListener("post_succeeded", graphRequestDidSucceedEvent);
+    	Singletone<SPFacebook>.instance.removeEventListener("post_failed", graphRequestDidFailEvent);
     	sendSuccess = true;
     	// A friend invitation succeeds silently; other types show the success panel.
     	if (eType != VIRAL_TYPE.FRIEND_VIRAL)
@@ -141,6 +145,8 @@ public class ViralManager : MonoBehaviour {
 
     void graphRequestDidFailEvent()
     {
+		Singletone<SPFacebook>.instance.removeEventListener("post_succeeded", graphRequestDidSucceedEvent);
+		Singletone<SPFacebook>.instance.removeEventListener("post_failed", graphRequestDidFailEvent);
 		PopupManager.instance.ShowPopup(POPUP.TYPE0,
 		                                StringManager.instance.GetString("WARNING"), 
 		                                StringManager.instance.GetString("VIRAL_WARNING"));
@@ -167,6 +173,8 @@ public class ViralManager : MonoBehaviour {
 			Debug.Log ("OnFacebookAuth");
 		}
 
+		Singletone<SPFacebook>.instance.removeEventListener("facebook_inited", OnFacebookInit);
+		Singletone<SPFacebook>.instance.removeEventListener("authentication_succeeded", OnFacebookAuth);
 		SendViral(VIRAL_TYPE.FRIEND_VIRAL);
 	}
 
