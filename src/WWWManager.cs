@@ -435,9 +435,15 @@ public class WWWManager : MonoBehaviour {
 					Debug.Log("ALRARO === "+System.Reflection.MethodBase.GetCurrentMethod().DeclaringType +" Receive : "+www.text);
 
 				Serializer s = new Serializer(typeof(SYNC_RES_ARRAY));
-				SYNC_RES_ARRAY res = (SYNC_RES_ARRAY)s.Deserialize(www.text);
+				SYNC_RES_ARRAY res = null;
+				try {
+					res = (SYNC_RES_ARRAY)s.Deserialize(www.text);
+				} catch (Exception e) {
+					if (BuildVersion.ISVERSION(256))
+						Debug.Log("ALRARO === [E]Error : Deserialize[E]" + e.Message);
+				}
 
-				if (instance.IsRightResponseMD5ChecksumHeader (www)) {
+				if (res != null && instance.IsRightResponseMD5ChecksumHeader (www)) {
 					if (res.result == 0)
 					{					
 						for(int i = 0; i < res.SYNC_RES.Length; i++)
@@ -532,7 +538,7 @@ public class WWWManager : MonoBehaviour {
 
 	bool LastSyncResult(SYNC_RESULT syncResult)
 	{				
-		for (int i = 0; i < arrSyncData.Count; i++) {
+		for (int i = arrSyncData.Count - 1; i >= 0; i--) {
 			SYNC_DATA checkData = arrSyncData[i];
 			switch (checkData.datatype) {
 			case 1:
@@ -649,9 +655,15 @@ public class WWWManager : MonoBehaviour {
 					Debug.Log("ALRARO === "+System.Reflection.MethodBase.GetCurrentMethod().DeclaringType +" Receive : "+www.text);
 
 				Serializer s = new Serializer(typeof(RES_BASE));
-				RES_BASE res = (RES_BASE)s.Deserialize(www.text);
+				RES_BASE res = null;
+				try {
+					res = (RES_BASE)s.Deserialize(www.text);
+				} catch (Exception e) {
+					if (BuildVersion.ISVERSION(256))
+						Debug.Log("ALRARO === [E]Error : Deserialize[E]" + e.Message);
+				}
 
-				if (instance.IsRightResponseMD5ChecksumHeader (www)) {
+				if (res != null && instance.IsRightResponseMD5ChecksumHeader (www)) {
 					if (res.result == 0)
 					{					
 					}
