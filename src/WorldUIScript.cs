@@ -682,7 +682,7 @@ public class WorldUIScript : MonoBehaviour
                         d.check = false;
 
                         // Item group boxes leave the list here and do not bounce or fly.
-                        // ItemGroupWait removes their object after a short delay.
+                        // ItemGroupWait returns their sprite to the pool after a short delay.
                         if (d.type == WORLDUI_TYPE.WT_ITEMGROUP_BOX) {
                             dropItem.RemoveAt(i);
                             StartCoroutine("ItemGroupWait", d);
@@ -873,13 +873,13 @@ public class WorldUIScript : MonoBehaviour
 
 
     /// <summary>
-    /// Removes an item group box object after it has been on screen for 2 s.
+    /// Returns an item group box's sprite to the pool (inactive) after it has been on screen for 2 s.
     /// </summary>
     IEnumerator ItemGroupWait(DropInfo info)
     {
         yield return new WaitForSeconds(2f);
 
-        Destroy(info.obj);
+        info.obj.SetActive(false);
     }
 
     /// <summary>
