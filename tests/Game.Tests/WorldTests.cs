@@ -278,6 +278,27 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheMagicWorkshopUpgradesAtLevelTwoWithItsCoinsAndWheat()
+		{
+			using (GameRun run = Farm())
+			{
+				run.Get(() => { MyPlayerInfo.playerInfo.lvl = 2; MyPlayerInfo.playerInfo.coin = 1000; return 0; });
+				run.Do("click Build_Workshop_Prefab0_(Clone)");
+				// Its one material, wheat, is short: no upgrade button.
+				Assert.DoesNotContain("Button (Upgrade)", run.Do("click Button (Upgrade)"));
+
+				// A wheat harvest brings the 2 wheat missing.
+				run.Do("click Button (Close)", "click Crop_Farm_Prefab0(Clone)", "click " + FirstRow, "wait 35", "click Crop_Wheat_Prefab4(Clone)", "wait 5");
+				run.Get(() => MyPlayerInfo.playerInfo.coin = 1000);
+				run.Do("click Build_Workshop_Prefab0_(Clone)");
+				Assert.Contains("Wheat | 5/5", run.Do("click Button (Upgrade)"));
+				run.Do("click Upgrade Info/Button (Upgrade)", "wait 2");
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.playerInfo.coin));
+				Assert.Equal(0, Wheat(run));
+			}
+		}
+
 		static CharacterIconStatus PetIcon(GameRun run)
 		{
 			return run.Get(() => SceneManager.instance.characterManager.characterDictionary.Values.First().iconStatus);
@@ -437,6 +458,20 @@ namespace Game.Tests
 				run.Do("click Button (OK)", "wait 10");
 				Assert.Contains("coins 270", run.Screen());
 				Assert.Equal(2, run.Get(() => SceneManager.instance.worldManager.tileObjectDictionary.Values.Count(t => t.objectData.KeyIndex == "11000" && t.IsGrowing())));
+			}
+		}
+
+		[Fact]
+		public void TheScarecrowPlantsNothingWhenTheCoinsCoverTheFeeButNotTheSeedsToo()
+		{
+			using (GameRun run = Farm())
+			{
+				Place(run, () => StartPlacing("12999"));
+				run.Get(() => MyPlayerInfo.playerInfo.coin = 110);
+				run.Do("click Build_Scarecrow_Prefab0(Clone)", "wait 2", "click Button (Farm Seed)");
+				Assert.Contains("Plant 2 fields with Wheat? | Plant all | 100 | 20", run.Do("click " + FirstRow));
+				Assert.Contains("You do not have enough coins.", run.Do("click Button (OK)", "wait 10"));
+				Assert.Equal(110, run.Get(() => MyPlayerInfo.playerInfo.coin));
 			}
 		}
 
