@@ -250,6 +250,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SoloRaidLeftPastItsTimeEndsAtItsButton()
+		{
+			using (GameRun run = MainScreen())
+			{
+				int me = run.Get(() => MyPlayerInfo.playerID);
+				run.Get(() => MyPlayerInfo.playerInfo.lvl = MyPlayerInfo.pet.Values.First().petlvl = 10);
+				run.Do("click Button (Raid)", "wait 2", "click 10002", "wait 1", "click 0", "click " + PetListOK, "wait 3", "click Close Btn", "wait 2");
+
+				// Its two minutes over (the server's clock), the raid button opens it failed, and its button takes the result.
+				run.Server.Raids[me].EndDT = 0;
+				run.Do("click Button (Raid)", "wait 2");
+				string screen = run.Do("click Status Btn", "wait 3");
+				Assert.Contains("Raid failed | The boss got away.", screen);
+				Assert.DoesNotContain("[error]", screen);
+				Assert.DoesNotContain("RaidPanel_NGUI", run.Screen());
+				Assert.False(run.Server.Raids.ContainsKey(me));
+			}
+		}
+
+		[Fact]
 		public void CooperationNeedsItsCoinsAndCanBeGivenUp()
 		{
 			using (GameRun run = MainScreen())
