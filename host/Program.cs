@@ -1,4 +1,4 @@
-// The start: the host's part of the game (shared/design.md, "The start"). It builds the scenes' objects, runs
+// The start: the host's part of the game. It builds the scenes' objects, runs
 // the engine's frames and reads typed commands that stand for the player's touches.
 using System;
 

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// $1 spending premium cash, $2 buying it; A1 ads, A2 the rating prompt (HONGKONG build, Muneris).
+	// Spending premium cash and buying it; ads and the rating prompt (HONGKONG build, Muneris).
 	public class BillingTests
 	{
 		// A new player past the intro, on the main screen.

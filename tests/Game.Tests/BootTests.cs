@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// B1-B8: from the start to the farm's main screen.
+	// From the start to the farm's main screen.
 	public class BootTests
 	{
 		static string Device(string file)

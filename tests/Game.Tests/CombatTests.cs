@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// C1-C5: villains, hunting on a friend's farm, adventure, co-op, raid.
+	// Villains, hunting on a friend's farm, adventure, co-op, raid.
 	public class CombatTests
 	{
 		const string VillainModel = "Villain_Crow_Prefab(Clone)";
@@ -82,7 +82,7 @@ namespace Game.Tests
 				run.Restart();
 				run.Do("click Button (Start)", "wait 10");
 
-				// The friend list's visit (S2) of the friend's farm: the first visit raises the villains.
+				// The friend list's visit of the friend's farm: the first visit raises the villains.
 				run.Get(() => { MainUIScript_NGUI.instance.VisitFriend(18); return 0; });
 				run.Do("wait 10");
 				GameServer.Hunt hunt = run.Server.Hunts[me + "/18"];

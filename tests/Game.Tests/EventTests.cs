@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// E1-E3: the events after the start; O1-O5: options, help, credits, deleting the account, quitting.
+	// The events after the start; options, help, credits, deleting the account, quitting.
 	public class EventTests
 	{
 		const string Wheat = "{\"content\":\"Three wheat for you.\",\"reward\":[{\"CD_type\":2,\"CD\":\"80001\",\"cnt\":3}]}";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// I1-I6: inventory, pocket, market.
+	// Inventory, pocket, market.
 	public class InventoryTests
 	{
 		// A new player on the farm's main screen: 500 coins, 3 wheat and a flower pot in an inventory of 8.
@@ -314,7 +314,7 @@ namespace Game.Tests
 			}
 		}
 
-		// $2: only a test's own call makes the store pay; the server grants the cash for its receipt, once.
+		// Buying cash: only a test's own call makes the store pay; the server grants the cash for its receipt, once.
 		[Fact]
 		public void MarketCashPackPaidByTheStoreIsGrantedOncePerReceipt()
 		{

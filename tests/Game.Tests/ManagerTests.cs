@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// M1-M11: the managers with no screen of their own (sync, clocks, guards, network, popups, strings, cheat box).
+	// The managers with no screen of their own (sync, clocks, guards, network, popups, strings, cheat box).
 	public class ManagerTests
 	{
 		static void Start(GameRun run)
@@ -31,7 +31,7 @@ namespace Game.Tests
 			}
 		}
 
-		// M2: at login the server may ask for the device's save file (extra 2), or have the device drop its save of the
+		// At login the server may ask for the device's save file (extra 2), or have the device drop its save of the
 		// player and load the server's (extra 1); otherwise the device plays from its own save.
 		[Fact]
 		public void AtLoginTheServerTakesTheSaveFileOrRenewsIt()
@@ -54,7 +54,7 @@ namespace Game.Tests
 			}
 		}
 
-		// M3: friendly points regenerate with the clock; with tooltips on, past the first quests, a tip shows every 10 s.
+		// Friendly points regenerate with the clock; with tooltips on, past the first quests, a tip shows every 10 s.
 		[Fact]
 		public void FriendlyPointsComeBackAndTipsShowWithTime()
 		{
@@ -120,7 +120,7 @@ namespace Game.Tests
 			}
 		}
 
-		// M7: the device's push registration id goes to the account once, before the session's events; the next start
+		// The device's push registration id goes to the account once, before the session's events; the next start
 		// with the same id sends nothing.
 		[Fact]
 		public void PushRegistrationReachesTheAccountOnce()
@@ -140,7 +140,7 @@ namespace Game.Tests
 			}
 		}
 
-		// M6: the own profile shows the default picture; a friend's picture (uploaded to the server earlier, 3x2) is
+		// The own profile shows the default picture; a friend's picture (uploaded to the server earlier, 3x2) is
 		// downloaded once, and the friend list opened again takes it from the cache, though the server no longer has it.
 		[Fact]
 		public void FriendPicturesAreDownloadedOnceThenCached()

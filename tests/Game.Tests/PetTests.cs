@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// P1-P8: the pet book, care, info, upgrade, sale, collection rewards, promotion and the working board.
+	// The pet book, care, info, upgrade, sale, collection rewards, promotion and the working board.
 	public class PetTests
 	{
 		const string Row = "PetBookPanel_NGUI(Clone)/Panel (UI)/Pet List/UIGrid/0";
@@ -210,14 +210,14 @@ namespace Game.Tests
 		{
 			using (GameRun run = MainScreen())
 			{
-				// the magic bag's PROMOTE row (W12) opens the panel
+				// the magic bag's PROMOTE row opens the panel
 				WorldTests.Place(run, () => WorldTests.StartPlacing("18000"));
 				run.Do("click Build_Magicbag_Prefab0(Clone)", "click MagicBagPanel_NGUI(Clone)/Panel/Drag Panel/Grid/1", "wait 1", "click Button (Compose)");
 				Assert.Contains("Choose a pet first.", run.Screen());
 
 				run.Do("click Button (OK)", "click Button (Pet)", "click PetListPanel_NGUI(Clone)/List/Grid/0", "click PetListPanel_NGUI(Clone)/List/Grid/0/Btn Transform/Button (OK)");
 				Assert.Contains("Lv.1 | Puppy | EXP needed | 10 | EXP gained | 0 | Price | 100", run.Screen());
-				// the item picker (I5) hands the chosen material to the panel
+				// the item picker hands the chosen material to the panel
 				run.Do("click Button (Material)", "click Grid (Item List)/0", "click Grid (Item List)/0/Button (Item Btn)", "click ItemBuySellPanel_NGUI(Clone)/Button (OK)");
 				Assert.Contains("EXP gained | 20", run.Screen());
 

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Q1-Q5: quests, the tutorial, the intro story, level-up, the story book.
+	// Quests, the tutorial, the intro story, level-up, the story book.
 	public class QuestTests
 	{
 		// A new player skips the intro story; the first (tutorial) quest's dialogue opens.
@@ -164,7 +164,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Q1/Q2: a new player plays the tutorial's chapters and the quest chain by typed commands alone; each chapter
+		// A new player plays the tutorial's chapters and the quest chain by typed commands alone; each chapter
 		// ends at step 0 (saved), each quest is rewarded and the next one offered.
 		[Fact]
 		public void ANewPlayerPlaysTheTutorialChaptersAndTheQuestChain()

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// S1-S10: friends, visits, mail, guest book, coupons, profile and account.
+	// Friends, visits, mail, guest book, coupons, profile and account.
 	public class SocialTests
 	{
 		// A new player on the main screen.

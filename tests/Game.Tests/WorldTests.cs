@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// W1-W14, C6, M10: the farm's world jobs, from the main screen.
+	// The farm's world jobs, from the main screen.
 	public class WorldTests
 	{
 		const string FirstRow = "ProductListPanel_NGUI(Clone)/Panel (ScrollList)/UIGrid/0";
@@ -40,7 +40,7 @@ namespace Game.Tests
 			using (GameRun run = Farm())
 			{
 				Assert.Contains("Choose a product | Wheat", run.Do("click Crop_Farm_Prefab0(Clone)"));
-				// The commander flies to the plot and plants it (C6); the cost floats up over it (M10).
+				// The commander flies to the plot and plants it; the cost floats up over it.
 				Assert.Contains("WorldUIPanel(Clone): -10", run.Do("click " + FirstRow, "wait 3"));
 				run.Do("wait 2");
 
@@ -362,7 +362,7 @@ namespace Game.Tests
 				run.Do("drag 400 240 300 200");
 				Assert.Equal(8f, Camera(run)[0], 3);
 
-				// Step 0_3: three hits leave its ghost, a tap on the ghost drives it off and ends the step (C1).
+				// Step 0_3: three hits leave its ghost, a tap on the ghost drives it off and ends the step.
 				Assert.Contains("Tap the villain.", run.Do("wait 3", "click Dialogue", "click Dialogue"));
 				run.Do("click Villain_Crow_Prefab(Clone)", "click Villain_Crow_Prefab(Clone)", "click Villain_Crow_Prefab(Clone)", "wait 1");
 				Assert.Contains("Tap the villain.", run.Screen());
@@ -382,7 +382,7 @@ namespace Game.Tests
 			{
 				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(2, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(2, bread, 1); return 0; });
 				run.Do("click Build_Workshop_Prefab0_(Clone)", "click Sprite_1", "wait 5");
-				// A long press on the pet picks it up; it is let go over the workshop (W5).
+				// A long press on the pet picks it up; it is let go over the workshop.
 				run.Do("hold 390 207 340 145", "wait 1");
 
 				Assert.True(run.Get(() =>
@@ -408,7 +408,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Runs in the game: the object goes from the inventory to the placing range (as in W9).
+		// Runs in the game: the object goes from the inventory to the placing range, as a stored object does when placed.
 		internal static int StartPlacing(string key)
 		{
 			T_Object tObject = DB.instance.GetT_Object(key);
