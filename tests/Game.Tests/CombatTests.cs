@@ -220,10 +220,10 @@ namespace Game.Tests
 				Assert.Equal(7, run.Get(() => MyPlayerInfo.playerInfo.cash_money));
 
 				// The end bubble: T_Adventure 50001 gives 2 of item 80001, 50 coins and 10 exp (level 2 and its 100 coins) for the one pet.
-				int wheat = run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001"));
+				int wheat = run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "80001"));
 				screen = run.Do("click Build_Adventure_Prefab0(Clone)", "wait 5");
 				Assert.Contains("level 2, coins 250", screen);
-				Assert.Equal(wheat + 2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
+				Assert.Equal(wheat + 2, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "80001")));
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
 			}
 		}

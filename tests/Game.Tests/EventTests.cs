@@ -24,8 +24,8 @@ namespace Game.Tests
 
 		static int Count(GameRun run, int item)
 		{
-			return item == 80001 ? run.Get(() => MyPlayerInfo.GetInventoryItem(2, 80001).cnt)
-				: run.Get(() => MyPlayerInfo.GetInventoryItem(2, 80002) == null ? 0 : MyPlayerInfo.GetInventoryItem(2, 80002).cnt);
+			return item == 80001 ? run.Get(() => MyPlayerInfo.GetInventoryItem(OBJECT_KIND.ITEM, 80001).cnt)
+				: run.Get(() => MyPlayerInfo.GetInventoryItem(OBJECT_KIND.ITEM, 80002) == null ? 0 : MyPlayerInfo.GetInventoryItem(OBJECT_KIND.ITEM, 80002).cnt);
 		}
 
 		static void OpenOptions(GameRun run)
@@ -237,11 +237,11 @@ namespace Game.Tests
 				run.Do("click Button (OK)");
 				int wheat = Count(run, 80001);
 				GameServer.Account account = run.Server.Accounts[run.Get(() => MyPlayerInfo.playerID)];
-				Assert.NotEqual(wheat, (int?)account.Table(2)["80001/2"]["cnt"]);
+				Assert.NotEqual(wheat, (int?)account.Table(SYNCDATA_DATATYPE.DT_INVEN)["80001/2"]["cnt"]);
 				run.Do("click Option", "click Button (Quit)", "wait 2");
 
 				Assert.True(run.Get(() => Engine.QuitRequested));
-				Assert.Equal(wheat, (int)account.Table(2)["80001/2"]["cnt"]);
+				Assert.Equal(wheat, (int)account.Table(SYNCDATA_DATATYPE.DT_INVEN)["80001/2"]["cnt"]);
 			}
 		}
 	}

@@ -224,7 +224,7 @@ namespace Game.Tests
 				run.Do("click Button (Compose)", "wait 10");
 				Assert.Contains("Promotion done! | EXP gained : 20Exp | Level 2Lv", run.Screen());
 				Assert.Equal(400, run.Get(() => MyPlayerInfo.playerInfo.coin));
-				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "88102")));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "88102")));
 				run.Do("click Button (Confirm)");
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.pet.Values.First().petlvl));
 			}

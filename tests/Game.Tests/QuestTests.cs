@@ -71,14 +71,14 @@ namespace Game.Tests
 			GameServer.Account me = new GameServer.Account { PlayerID = 5000, LoginID = device, Pwd = device, DeviceID = device, Initialized = true,
 				Player = (JObject)farm.Player.DeepClone() };
 			me.Player["invenMax"] = "[8," + pocketSlots + ",5,0,0,0]";
-			foreach (int datatype in new[] { 3, 4, 5 })
+			foreach (int datatype in new[] { SYNCDATA_DATATYPE.DT_DEPLOY, SYNCDATA_DATATYPE.DT_PET, SYNCDATA_DATATYPE.DT_WORLD })
 				foreach (var row in farm.Table(datatype))
 					me.Table(datatype)[row.Key] = (JObject)row.Value.DeepClone();
 			foreach (int done in new[] { 20001, 20002, 20009, 20011, 20003, 20010, 20013, 21001, 21004, 20018 })
-				me.Table(7)[done.ToString()] = new JObject { ["questCD"] = done, ["questStatus"] = QUEST_STATUS.END };
-			me.Table(7)["30001"] = new JObject { ["questCD"] = 30001, ["questStatus"] = QUEST_STATUS.START };
+				me.Table(SYNCDATA_DATATYPE.DT_QUEST)[done.ToString()] = new JObject { ["questCD"] = done, ["questStatus"] = QUEST_STATUS.END };
+			me.Table(SYNCDATA_DATATYPE.DT_QUEST)["30001"] = new JObject { ["questCD"] = 30001, ["questStatus"] = QUEST_STATUS.START };
 			foreach (int item in new[] { 80001 }.Concat(pocketItems))
-				me.Table(2)[item + "/2"] = new JObject { ["PlayerID"] = me.PlayerID, ["CD"] = item, ["CD_type"] = 2, ["cnt"] = item == 80001 ? 3 : 1 };
+				me.Table(SYNCDATA_DATATYPE.DT_INVEN)[item + "/2"] = new JObject { ["PlayerID"] = me.PlayerID, ["CD"] = item, ["CD_type"] = 2, ["cnt"] = item == 80001 ? 3 : 1 };
 			run.Server.Accounts[me.PlayerID] = me;
 			run.Get(() => { PlayerPrefs.SetInt("intro", 1); return 0; });
 			run.Do("click Button (OK Btn)", "click Button (Guest)", "wait 10");

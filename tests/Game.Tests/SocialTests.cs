@@ -137,11 +137,11 @@ namespace Game.Tests
 				Assert.Contains("(2)", run.Do("click 0/Invite/Delete"));
 				Assert.Empty(run.Server.Invites[me]);
 				Assert.DoesNotContain(2002, run.Server.Accounts[me].Friends);
-				run.Get(() => MyPlayerInfo.playerInfo.InvenMax[0] = MyPlayerInfo.GetInventoryItemCount(0));
+				run.Get(() => MyPlayerInfo.playerInfo.InvenMax[INVENTORY_TYPE.EQUIP] = MyPlayerInfo.GetInventoryItemCount(INVENTORY_TYPE.EQUIP));
 				Assert.Contains("Warning | Inventory is full.", run.Do("click 1/Gift/Recive"));
 				Assert.Equal(2, run.Server.Accounts[me].Gifts.Count);
 				Assert.Contains("(1)", run.Do("click Type0/Button (OK)", "click 0/Gift/Recive"));
-				Assert.Equal(6, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(2, "80001")));
+				Assert.Equal(6, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "80001")));
 				Assert.Equal(81001, (int)run.Server.Accounts[me].Gifts.Single()["CD"]);
 				Assert.Contains("(2/100)", run.Do("click Button (Close)"));
 			}

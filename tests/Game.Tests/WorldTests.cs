@@ -254,7 +254,7 @@ namespace Game.Tests
 			using (GameRun run = Farm())
 			{
 				// A loaf of bread from the bakery (not on a new farm).
-				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(2, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(2, bread, 1); return 0; });
+				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(OBJECT_KIND.ITEM, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(OBJECT_KIND.ITEM, bread, 1); return 0; });
 				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Bread | 1/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
 				run.Do("click Sprite_1", "wait 5");
 				Assert.Contains("coins 490", run.Screen());
@@ -380,7 +380,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = Farm())
 			{
-				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(2, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(2, bread, 1); return 0; });
+				run.Get(() => { T_Item bread = DB.instance.GetT_Item("81001"); MyPlayerInfo.AddInventoryItem(OBJECT_KIND.ITEM, bread, 1); MyPlayerInfo.UpdateInventoryItemCnt(OBJECT_KIND.ITEM, bread, 1); return 0; });
 				run.Do("click Build_Workshop_Prefab0_(Clone)", "click Sprite_1", "wait 5");
 				// A long press on the pet picks it up; it is let go over the workshop.
 				run.Do("hold 390 207 340 145", "wait 1");
@@ -412,8 +412,8 @@ namespace Game.Tests
 		internal static int StartPlacing(string key)
 		{
 			T_Object tObject = DB.instance.GetT_Object(key);
-			MyPlayerInfo.AddInventoryItem(1, tObject, 1);
-			MyPlayerInfo.UpdateInventoryItemCnt(1, tObject, 1);
+			MyPlayerInfo.AddInventoryItem(OBJECT_KIND.OBJECT, tObject, 1);
+			MyPlayerInfo.UpdateInventoryItemCnt(OBJECT_KIND.OBJECT, tObject, 1);
 			SceneManager.instance.worldManager.CreateObject(key);
 			UIManagerScript.instance.ShowPanel(UI_PANEL.OBJECTINSTALL_PANEL);
 			MainUIScript_NGUI.instance.objectInstallType = OBJECT_INSTALL_TYPE.USE;
