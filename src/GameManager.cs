@@ -331,8 +331,8 @@ public class GameManager : MonoBehaviour
 	{
 		if( Screen.width > 0 && Screen.height > 0 )
 		{
-			XConvertRatio = (float)Screen.width / (float)TargetResolutionX;
-			YConvertRatio = (float)Screen.height / (float)TargetResolutionY;
+			XConvertRatio = (float)Screen.width / TargetResolutionX;
+			YConvertRatio = (float)Screen.height / TargetResolutionY;
 		}
 	}
 

@@ -26,7 +26,7 @@ namespace Game.Tests
 		{
 			run.Get(() =>
 			{
-				MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = (int)QUEST_STATUS.END });
+				MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20018, questStatus = QUEST_STATUS.END });
 				while (MyPlayerInfo.villain.Count == 0)
 					VillainManager.instance.CreateVillainPet(SCENE_STATUS.MY_SCENE);
 				return 0;
@@ -205,7 +205,7 @@ namespace Game.Tests
 				string screen = run.Do("wait 2", "click Build_Adventure_Prefab0(Clone)", "wait 1");
 				Assert.Contains("AdventurePanel_NGUI(Clone): Adventure |", screen);
 				run.Do("click Add 0", "click 0", "click " + PetListOK, "wait 2");
-				Assert.Equal((int)PET_STATUS.ADVENTURE, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
+				Assert.Equal(PET_STATUS.ADVENTURE, run.Get(() => MyPlayerInfo.pet.Values.First().petstatus));
 
 				// No gems to speed it up.
 				screen = run.Do("click Button (SpeedUp Btn)");

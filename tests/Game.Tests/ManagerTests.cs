@@ -66,7 +66,7 @@ namespace Game.Tests
 				Assert.Equal(2, run.Get(() => MyPlayerInfo.playerInfo.frindlyPoint));
 
 				run.Do("click Option", "click ToolTip", "click Button (Close)");
-				run.Get(() => { MyPlayerInfo.quest[20010] = new QUEST_INFO { questCD = 20010, questStatus = (int)QUEST_STATUS.END }; return 0; });
+				run.Get(() => { MyPlayerInfo.quest[20010] = new QUEST_INFO { questCD = 20010, questStatus = QUEST_STATUS.END }; return 0; });
 				System.Threading.Thread.Sleep(10500);
 				run.Do("wait 1");
 				Assert.Matches("MainUIPanel_NGUI\\(Clone\\):.*\\| (Tap a field to plant crops\\.|Pets help your buildings work faster\\.|Visit friends to catch villains\\.)", run.Screen());

@@ -15,7 +15,7 @@ namespace Game.Tests
 		{
 			GameRun run = new GameRun();
 			BootTests.PastTheIntro(run, 3);
-			run.Get(() => { MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20010, questStatus = (int)QUEST_STATUS.END }); return 0; });
+			run.Get(() => { MyPlayerInfo.AddQuest(new QUEST_INFO { questCD = 20010, questStatus = QUEST_STATUS.END }); return 0; });
 			return run;
 		}
 

@@ -24,7 +24,7 @@ namespace Game.Tests
 
 		static int Wheat(GameRun run)
 		{
-			return run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "80001"));
+			return run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "80001"));
 		}
 
 		// The player has 5 cash (as after a purchase): the server's balance and the client's copy of it.
@@ -121,7 +121,7 @@ namespace Game.Tests
 
 		static int Flowerpots(GameRun run, bool placed)
 		{
-			return placed ? run.Get(() => MyPlayerInfo.GetSameKindDeployCount("13001")) : run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.OBJECT, "13001"));
+			return placed ? run.Get(() => MyPlayerInfo.GetSameKindDeployCount("13001")) : run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.OBJECT, "13001"));
 		}
 
 		[Fact]
@@ -258,10 +258,10 @@ namespace Game.Tests
 				Assert.Contains("Magic potion | (0/99) | Coin | 10 | Bread | 1/1", run.Do("click Build_Workshop_Prefab0_(Clone)"));
 				run.Do("click Sprite_1", "wait 5");
 				Assert.Contains("coins 490", run.Screen());
-				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "81001")));
+				Assert.Equal(0, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "81001")));
 
 				run.Do("wait 35", "click Build_Workshop_Prefab0_(Clone)", "wait 5");
-				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt((int)OBJECT_KIND.ITEM, "82001")));
+				Assert.Equal(1, run.Get(() => MyPlayerInfo.GetInventoryItemCnt(OBJECT_KIND.ITEM, "82001")));
 				Assert.Contains("exp 5", run.Screen());
 			}
 		}
