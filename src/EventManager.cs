@@ -152,12 +152,12 @@ public class EventManager : MonoBehaviour
 			break;
 		case EVENTSTATE.EVENT_ENGAGE:
 		{
-			EVENTTYPE eVENTTYPE = (EVENTTYPE)res.EVENT_BASE_INFO[iEventCurrentCursor].eventType;
-			JSON_NOTICE jSON_NOTICE = null;
-			JSON_TIME jSON_TIME = null;
-			REWARD_RESULT reward_RESULT = null;
-			int num = 0;
-			switch (eVENTTYPE)
+			EVENTTYPE eventType = (EVENTTYPE)res.EVENT_BASE_INFO[iEventCurrentCursor].eventType;
+			JSON_NOTICE jsonNotice = null;
+			JSON_TIME jsonTime = null;
+			REWARD_RESULT rewardResult = null;
+			int addCash = 0;
+			switch (eventType)
 			{
 			case EVENTTYPE.ET_NOTICE_EVERYTIME:
 			case EVENTTYPE.ET_NOTICE_DAY_LOOP:
@@ -165,13 +165,13 @@ public class EventManager : MonoBehaviour
 			case EVENTTYPE.ET_NOTICE_UPDATE:
 			{
 				JsonExSerializer.Serializer serializer = new JsonExSerializer.Serializer(typeof(JSON_NOTICE));
-				jSON_NOTICE = (JSON_NOTICE)serializer.Deserialize(res.EVENT_BASE_INFO[iEventCurrentCursor].eventJson);
-				if (jSON_NOTICE.reward != null)
+				jsonNotice = (JSON_NOTICE)serializer.Deserialize(res.EVENT_BASE_INFO[iEventCurrentCursor].eventJson);
+				if (jsonNotice.reward != null)
 				{
-					for (int i = 0; i < jSON_NOTICE.reward.Length; i++)
+					for (int i = 0; i < jsonNotice.reward.Length; i++)
 					{
-						reward_RESULT = MyPlayerInfo.isAddReward(jSON_NOTICE.reward[i].CD_type, jSON_NOTICE.reward[i].CD, jSON_NOTICE.reward[i].cnt);
-						num += reward_RESULT.addCash;
+						rewardResult = MyPlayerInfo.isAddReward(jsonNotice.reward[i].CD_type, jsonNotice.reward[i].CD, jsonNotice.reward[i].cnt);
+						addCash += rewardResult.addCash;
 					}
 				}
 				break;
@@ -179,19 +179,19 @@ public class EventManager : MonoBehaviour
 			case EVENTTYPE.ET_TIME:
 			{
 				JsonExSerializer.Serializer serializer = new JsonExSerializer.Serializer(typeof(JSON_TIME));
-				jSON_TIME = (JSON_TIME)serializer.Deserialize(res.EVENT_BASE_INFO[iEventCurrentCursor].eventJson);
-				if (jSON_TIME.reward != null)
+				jsonTime = (JSON_TIME)serializer.Deserialize(res.EVENT_BASE_INFO[iEventCurrentCursor].eventJson);
+				if (jsonTime.reward != null)
 				{
-					for (int j = 0; j < jSON_TIME.reward.Length; j++)
+					for (int j = 0; j < jsonTime.reward.Length; j++)
 					{
-						reward_RESULT = MyPlayerInfo.isAddReward(jSON_TIME.reward[j].CD_type, jSON_TIME.reward[j].CD, jSON_TIME.reward[j].cnt);
-						num += reward_RESULT.addCash;
+						rewardResult = MyPlayerInfo.isAddReward(jsonTime.reward[j].CD_type, jsonTime.reward[j].CD, jsonTime.reward[j].cnt);
+						addCash += rewardResult.addCash;
 					}
 				}
 				break;
 			}
 			}
-			StartCoroutine("eventEngageReq", num);
+			StartCoroutine("eventEngageReq", addCash);
 			eEventState = eNextEventState;
 			break;
 		}
@@ -217,9 +217,9 @@ public class EventManager : MonoBehaviour
 						break;
 					case EVENTTYPE.ET_NOTICE_DAY_LOOP:
 					{
-						int day = TSUtil.ConvertFromUnixTimestamp(notice.lastDate).Day;
-						int day2 = TSUtil.ConvertFromUnixTimestamp(res.serverTime).Day;
-						if (day != day2)
+						int lastDay = TSUtil.ConvertFromUnixTimestamp(notice.lastDate).Day;
+						int today = TSUtil.ConvertFromUnixTimestamp(res.serverTime).Day;
+						if (lastDay != today)
 						{
 							eEventState = EVENTSTATE.EVENT_ENGAGE;
 							eNextEventState = EVENTSTATE.NOTICE_WAIT;
@@ -239,9 +239,9 @@ public class EventManager : MonoBehaviour
 			}
 			else
 			{
-				JsonExSerializer.Serializer serializer2 = new JsonExSerializer.Serializer(typeof(JSON_TIME));
-				JSON_TIME jSON_TIME2 = (JSON_TIME)serializer2.Deserialize(Instance.res.EVENT_BASE_INFO[iEventCurrentCursor].eventJson);
-				switch (jSON_TIME2.repeat)
+				JsonExSerializer.Serializer timeSerializer = new JsonExSerializer.Serializer(typeof(JSON_TIME));
+				JSON_TIME jsonTime = (JSON_TIME)timeSerializer.Deserialize(Instance.res.EVENT_BASE_INFO[iEventCurrentCursor].eventJson);
+				switch (jsonTime.repeat)
 				{
 				case 0:
 				case 1:
@@ -250,15 +250,15 @@ public class EventManager : MonoBehaviour
 					break;
 				case 3:
 				{
-					int num2 = Convert.ToInt32(string.Format("{0:HHmm}", TSUtil.ConvertFromUnixTimestamp(res.serverTime)));
-					if (jSON_TIME2.start <= num2 && jSON_TIME2.end >= num2)
+					int serverHourMinute = Convert.ToInt32(string.Format("{0:HHmm}", TSUtil.ConvertFromUnixTimestamp(res.serverTime)));
+					if (jsonTime.start <= serverHourMinute && jsonTime.end >= serverHourMinute)
 					{
 						if (notice != null)
 						{
-							int num3 = Convert.ToInt16(string.Format("{0:HHmm}", TSUtil.ConvertFromUnixTimestamp(notice.lastDate)));
-							int day3 = TSUtil.ConvertFromUnixTimestamp(notice.lastDate).Day;
-							int day4 = TSUtil.ConvertFromUnixTimestamp(res.serverTime).Day;
-							if (day3 != day4 || (jSON_TIME2.start > num3 && jSON_TIME2.end < num3))
+							int lastHourMinute = Convert.ToInt16(string.Format("{0:HHmm}", TSUtil.ConvertFromUnixTimestamp(notice.lastDate)));
+							int lastDay = TSUtil.ConvertFromUnixTimestamp(notice.lastDate).Day;
+							int today = TSUtil.ConvertFromUnixTimestamp(res.serverTime).Day;
+							if (lastDay != today || (jsonTime.start > lastHourMinute && jsonTime.end < lastHourMinute))
 							{
 								eEventState = EVENTSTATE.EVENT_ENGAGE;
 								eNextEventState = EVENTSTATE.NOTICE_WAIT;
@@ -321,9 +321,9 @@ public class EventManager : MonoBehaviour
 			}
 			if (updateNotice != null)
 			{
-				int day5 = TSUtil.ConvertFromUnixTimestamp(updateNotice.lastDate).Day;
-				int day6 = TSUtil.ConvertFromUnixTimestamp(res.serverTime).Day;
-				if (day5 != day6)
+				int lastDay = TSUtil.ConvertFromUnixTimestamp(updateNotice.lastDate).Day;
+				int today = TSUtil.ConvertFromUnixTimestamp(res.serverTime).Day;
+				if (lastDay != today)
 				{
 					eEventState = EVENTSTATE.EVENT_ENGAGE;
 					eNextEventState = EVENTSTATE.UPDATE_NOTICE_WAIT;
@@ -443,12 +443,12 @@ public class EventManager : MonoBehaviour
 			{
 				Debug.Log("ALRARO === [E]Error : www.error[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + www.error);
 				System.Collections.Generic.Dictionary<string, string>.Enumerator enumerator = www.responseHeaders.GetEnumerator();
-				int num = 0;
-				while (num < www.responseHeaders.Count)
+				int i = 0;
+				while (i < www.responseHeaders.Count)
 				{
 					enumerator.MoveNext();
 					Debug.Log("ALRARO === Key : " + enumerator.Current.Key + " : value : " + enumerator.Current.Value);
-					num++;
+					i++;
 				}
 			}
 		}
@@ -488,16 +488,16 @@ public class EventManager : MonoBehaviour
 					Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Receive : " + www.text);
 				}
 				JsonExSerializer.Serializer serializer = new JsonExSerializer.Serializer(typeof(EVENTENGAGE_RES));
-				EVENTENGAGE_RES eVENTENGAGE_RES = (EVENTENGAGE_RES)serializer.Deserialize(www.text);
+				EVENTENGAGE_RES engageRes = (EVENTENGAGE_RES)serializer.Deserialize(www.text);
 				if (WWWManager.instance.IsRightResponseMD5ChecksumHeader(www))
 				{
-					if (eVENTENGAGE_RES.result == 0)
+					if (engageRes.result == 0)
 					{
 						for (int i = 0; i < res.EVENT_INFO.Length; i++)
 						{
-							if (res.EVENT_INFO[i].eventID == eVENTENGAGE_RES.EVENT_INFO[0].eventID)
+							if (res.EVENT_INFO[i].eventID == engageRes.EVENT_INFO[0].eventID)
 							{
-								res.EVENT_INFO[i].eventJson = eVENTENGAGE_RES.EVENT_INFO[0].eventJson;
+								res.EVENT_INFO[i].eventJson = engageRes.EVENT_INFO[0].eventJson;
 								break;
 							}
 						}
@@ -517,17 +517,17 @@ public class EventManager : MonoBehaviour
 							break;
 						}
 					}
-					else if (eVENTENGAGE_RES.result == 1)
+					else if (engageRes.result == 1)
 					{
 						PopupManager.instance.ShowPopup(4);
 					}
-					else if (eVENTENGAGE_RES.result == 3)
+					else if (engageRes.result == 3)
 					{
 						PopupManager.instance.ShowPopup(5);
 					}
 					else if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 					{
-						Debug.Log("ALRARO === [E]Error : GameServerError[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + "[E]CODE : " + eVENTENGAGE_RES.result);
+						Debug.Log("ALRARO === [E]Error : GameServerError[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + "[E]CODE : " + engageRes.result);
 					}
 				}
 			}
@@ -544,12 +544,12 @@ public class EventManager : MonoBehaviour
 			{
 				Debug.Log("ALRARO === [E]Error : www.error[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + www.error);
 				System.Collections.Generic.Dictionary<string, string>.Enumerator enumerator = www.responseHeaders.GetEnumerator();
-				int num = 0;
-				while (num < www.responseHeaders.Count)
+				int i = 0;
+				while (i < www.responseHeaders.Count)
 				{
 					enumerator.MoveNext();
 					Debug.Log("ALRARO === Key : " + enumerator.Current.Key + " : value : " + enumerator.Current.Value);
-					num++;
+					i++;
 				}
 			}
 		}
@@ -665,12 +665,12 @@ public class EventManager : MonoBehaviour
 			{
 				Debug.Log("ALRARO === [E]Error : www.error[E]" + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " : " + www.error);
 				System.Collections.Generic.Dictionary<string, string>.Enumerator enumerator = www.responseHeaders.GetEnumerator();
-				int num = 0;
-				while (num < www.responseHeaders.Count)
+				int i = 0;
+				while (i < www.responseHeaders.Count)
 				{
 					enumerator.MoveNext();
 					Debug.Log("ALRARO === Key : " + enumerator.Current.Key + " : value : " + enumerator.Current.Value);
-					num++;
+					i++;
 				}
 			}
 		}
