@@ -207,7 +207,7 @@ public class EventManager : MonoBehaviour
 					notice = (EVENT_INFO_EVENTJSON_BASE)serializer.Deserialize(res.EVENT_INFO[k].eventJson);
 				}
 			}
-			if (res.EVENT_BASE_INFO[iEventCurrentCursor].eventType != 7)
+			if (res.EVENT_BASE_INFO[iEventCurrentCursor].eventType != (int)EVENTTYPE.ET_TIME)
 			{
 				if (notice != null)
 				{
