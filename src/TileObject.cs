@@ -229,12 +229,12 @@ public class TileObject
 	/// </summary>
 	public bool ResetPlaceableMark(Index2 index)
 	{
-		bool flag = this.IsPlaceableObject();
+		bool placeable = this.IsPlaceableObject();
 		for (int i = 0; i < this.tileSize.y; i++)
 		{
 			for (int j = 0; j < this.tileSize.x; j++)
 			{
-				if (flag)
+				if (placeable)
 				{
 					if (this.placeableMarkOk != null)
 					{
@@ -247,15 +247,15 @@ public class TileObject
 				}
 				else if (this.placeableMarkOk != null)
 				{
-					Vector3 tilePosition2 = SceneManager.instance.worldManager.GetTilePosition(index.x + j, index.y + i);
-					tilePosition2.z = -800f;
-					this.placeableMarkNo[j, i].transform.position = tilePosition2;
+					Vector3 tilePosition = SceneManager.instance.worldManager.GetTilePosition(index.x + j, index.y + i);
+					tilePosition.z = -800f;
+					this.placeableMarkNo[j, i].transform.position = tilePosition;
 					this.placeableMarkNo[j, i].SetActive(true);
 					this.placeableMarkOk[j, i].SetActive(false);
 				}
 			}
 		}
-		return flag;
+		return placeable;
 	}
 	public Vector3 Get3DPosition(Vector2 pos2d, Index2 index)
 	{
@@ -367,22 +367,22 @@ public class TileObject
 			// The marker arrays are sized by the old tileSize and must be destroyed before the
 			// size changes. They are rebuilt at the new size below.
 			this.DestroyPlaceableMark();
-			int num = this.objectData.TileSizeX;
-			int num2 = this.objectData.TileSizeY;
+			int sizeX = this.objectData.TileSizeX;
+			int sizeY = this.objectData.TileSizeY;
 			if (rotate)
 			{
 				// Rotating shifts the anchor by the size difference and un-rotating shifts it
 				// back, so repeated toggles return to the start tile. Clamping uses the size after
 				// the toggle.
 				this.tileIndex.x -= this.objectData.TileSizeY - this.objectData.TileSizeX;
-				num = num2;
-				num2 = this.objectData.TileSizeX;
+				sizeX = sizeY;
+				sizeY = this.objectData.TileSizeX;
 			}
 			else
 			{
 				this.tileIndex.x += this.objectData.TileSizeY - this.objectData.TileSizeX;
 			}
-			SceneManager.instance.worldManager.CheckIndexValid(ref this.tileIndex, num, num2);
+			SceneManager.instance.worldManager.CheckIndexValid(ref this.tileIndex, sizeX, sizeY);
 		}
 		this.SetObjectData(this.objectData, rotate);
 		WorldUIScript.instance.ChangeProduceStatus(this);
@@ -404,19 +404,19 @@ public class TileObject
 		}
 		if (childTransform.gameObject.GetComponent<UIButtonMessage>() == null)
 		{
-			UIButtonMessage uIButtonMessage = childTransform.gameObject.AddComponent<UIButtonMessage>();
-			uIButtonMessage.target = childTransform.gameObject;
-			uIButtonMessage.functionName = "PickObject";
-			uIButtonMessage.trigger = UIButtonMessage.Trigger.OnClick;
-			UIButtonMessage uIButtonMessage2 = childTransform.gameObject.AddComponent<UIButtonMessage>();
-			uIButtonMessage2.target = childTransform.gameObject;
-			uIButtonMessage2.functionName = "PressureBuilding";
-			uIButtonMessage2.trigger = UIButtonMessage.Trigger.OnPress;
+			UIButtonMessage clickMessage = childTransform.gameObject.AddComponent<UIButtonMessage>();
+			clickMessage.target = childTransform.gameObject;
+			clickMessage.functionName = "PickObject";
+			clickMessage.trigger = UIButtonMessage.Trigger.OnClick;
+			UIButtonMessage pressMessage = childTransform.gameObject.AddComponent<UIButtonMessage>();
+			pressMessage.target = childTransform.gameObject;
+			pressMessage.functionName = "PressureBuilding";
+			pressMessage.trigger = UIButtonMessage.Trigger.OnPress;
 		}
 		if (childTransform.gameObject.GetComponent<UIDragCamera>() == null)
 		{
-			UIDragCamera uIDragCamera = childTransform.gameObject.AddComponent<UIDragCamera>();
-			uIDragCamera.draggableCamera = GameObject.Find("View Camera").GetComponent<UIDraggableCamera>();
+			UIDragCamera dragCamera = childTransform.gameObject.AddComponent<UIDragCamera>();
+			dragCamera.draggableCamera = GameObject.Find("View Camera").GetComponent<UIDraggableCamera>();
 		}
 		TileCollider tileCollider = childTransform.GetComponent("TileCollider") as TileCollider;
 		tileCollider.tileObject = this;
@@ -560,7 +560,7 @@ public class TileObject
 		}
 		// A stage only moves forward. The checks run in order, so a single pass can go SEED → GROW
 		// → RIPEN → FRUIT when the percentage has jumped.
-		int num = TSUtil.NowUnixTime();
+		int now = TSUtil.NowUnixTime();
 		float productionPercent = SceneManager.instance.worldManager.GetProductionPercent(this.sequentialNo);
 		switch (this.produceStatus)
 		{
@@ -585,7 +585,7 @@ public class TileObject
 			// DIscardTime is in minutes and issue_DT is the unix second the stage became FRUIT.
 			// Example: with DIscardTime 60, crops rot 3600 s after completion. Only types 3, 6 and
 			// 12 can rot.
-			if (this.produceStatus == PRODUCE_STATUS.FRUIT && t_Production.DIscardTime * 60 <= num - deploy.issue_DT)
+			if (this.produceStatus == PRODUCE_STATUS.FRUIT && t_Production.DIscardTime * 60 <= now - deploy.issue_DT)
 			{
 				if (this.objectData.WorldObjectType == 3 || this.objectData.WorldObjectType == 6 || this.objectData.WorldObjectType == 12)
 				{
@@ -609,8 +609,8 @@ public class TileObject
 		// The cheer-up countdown falls by real seconds elapsed since the last check. On the first
 		// check lastUnixTime is 0, so it drops by the full unix time, which allows a cheer-up
 		// straight away.
-		this.cheerUpTime -= num - this.lastUnixTime;
-		this.lastUnixTime = num;
+		this.cheerUpTime -= now - this.lastUnixTime;
+		this.lastUnixTime = now;
 		if (!SceneManager.instance.worldManager.isDesignMode)
 		{
 			this.CheckCheerUpWait();
@@ -622,8 +622,8 @@ public class TileObject
 		{
 			// Seconds left = end − (server time at fetch + local seconds since fetch). Cooperation
 			// is marked finished once this is more than 2 s past.
-			int num = MyPlayerInfo.coopManageRes.data.end_DT - (MyPlayerInfo.coopManageRes.data.current_DT + (TSUtil.NowUnixTime() - MyPlayerInfo.coopManageRes.data.time_DT));
-			if (num < -2)
+			int secondsLeft = MyPlayerInfo.coopManageRes.data.end_DT - (MyPlayerInfo.coopManageRes.data.current_DT + (TSUtil.NowUnixTime() - MyPlayerInfo.coopManageRes.data.time_DT));
+			if (secondsLeft < -2)
 			{
 				MyPlayerInfo.playerInfo.COOP_Stat = 1;
 			}
@@ -944,12 +944,12 @@ public class TileObject
 	public virtual void ChangeProducingImage()
 	{
 		this.FreeObject();
-		string text = "Object/" + this.objectData.Prefab;
+		string prefabPath = "Object/" + this.objectData.Prefab;
 		// The model path gets a stage suffix that depends on object type. Rotated models add "_"
 		// at the end, so every suffix variant must exist as a prefab, rotated or not.
 		if (this.produceStatus == PRODUCE_STATUS.ROT && this.objectData.WorldObjectType == 3)
 		{
-			text = "Object/Crop_Farm_Rot_Prefab";
+			prefabPath = "Object/Crop_Farm_Rot_Prefab";
 		}
 		else if (this.objectData.WorldObjectType == 5)
 		{
@@ -957,14 +957,14 @@ public class TileObject
 			{
 			case PRODUCE_STATUS.EMPTY:
 			case PRODUCE_STATUS.SEED:
-				text += "0";
+				prefabPath += "0";
 				break;
 			case PRODUCE_STATUS.GROW:
 			case PRODUCE_STATUS.RIPEN:
-				text += "1";
+				prefabPath += "1";
 				break;
 			case PRODUCE_STATUS.FRUIT:
-				text += "2";
+				prefabPath += "2";
 				break;
 			}
 		}
@@ -973,45 +973,45 @@ public class TileObject
 			switch (this.produceStatus)
 			{
 			case PRODUCE_STATUS.EMPTY:
-				text += "0";
+				prefabPath += "0";
 				break;
 			case PRODUCE_STATUS.SEED:
 			case PRODUCE_STATUS.GROW:
 			case PRODUCE_STATUS.RIPEN:
-				text += "1";
+				prefabPath += "1";
 				break;
 			case PRODUCE_STATUS.FRUIT:
-				text += "0";
+				prefabPath += "0";
 				break;
 			default:
-				text += "0";
+				prefabPath += "0";
 				break;
 			}
 		}
 		else if (this.objectData.WorldObjectType == 7)
 		{
-			int num;
+			int coopStat;
 			if (SceneManager.instance.sceneStatus == SCENE_STATUS.FRIEND_SCENE || SceneManager.instance.sceneStatus == SCENE_STATUS.INTRO_SCENE)
 			{
-				num = FriendPlayerInfo.playerInfo.COOP_Stat;
+				coopStat = FriendPlayerInfo.playerInfo.COOP_Stat;
 			}
 			else
 			{
-				num = MyPlayerInfo.playerInfo.COOP_Stat;
+				coopStat = MyPlayerInfo.playerInfo.COOP_Stat;
 			}
-			switch (num)
+			switch (coopStat)
 			{
 			case 0:
 			case 1:
 			case 3:
 			case 4:
-				text += "0";
+				prefabPath += "0";
 				break;
 			case 2:
-				text += "1";
+				prefabPath += "1";
 				break;
 			default:
-				text += "0";
+				prefabPath += "0";
 				break;
 			}
 		}
@@ -1021,13 +1021,13 @@ public class TileObject
 			{
 			case PRODUCE_STATUS.EMPTY:
 			case PRODUCE_STATUS.ADVENTURE_END:
-				text += "0";
+				prefabPath += "0";
 				break;
 			case PRODUCE_STATUS.ADVENTURE:
-				text += "1";
+				prefabPath += "1";
 				break;
 			default:
-				text += "0";
+				prefabPath += "0";
 				break;
 			}
 		}
@@ -1035,19 +1035,19 @@ public class TileObject
 		{
 			if (ScarecrowScript_NGUI.free)
 			{
-				text += "1";
+				prefabPath += "1";
 			}
 			else
 			{
-				text += "0";
+				prefabPath += "0";
 			}
 		}
 		if (this.isRotate)
 		{
-			text += "_";
+			prefabPath += "_";
 		}
-		this.objectModel = GameManager.instance.GetGameObject(text);
-		this.objectModelPath = text;
+		this.objectModel = GameManager.instance.GetGameObject(prefabPath);
+		this.objectModelPath = prefabPath;
 		if (this.objectModel == null)
 		{
 			return;
@@ -1056,11 +1056,11 @@ public class TileObject
 		this.SetObjectParent(this.objectModel.obj.transform, (OBJECT_LAYER)this.objectData.Layer);
 		if (this.produceStatus == PRODUCE_STATUS.UPGRADE)
 		{
-			float @float = DataEnum.GetFloat(T_GAMEFLOATDATA.BUILD33_HEIGHT);
-			float num3 = SceneManager.instance.worldManager.tileSize.y * (float)this.tileSize.y;
+			float storeyHeight = DataEnum.GetFloat(T_GAMEFLOATDATA.BUILD33_HEIGHT);
+			float rowsHeight = SceneManager.instance.worldManager.tileSize.y * (float)this.tileSize.y;
 			if (this.tileSize.x == 6)
 			{
-				@float *= 2f;
+				storeyHeight *= 2f;
 			}
 			GameObject gameObject = GameManager.instance.LoadPrefap(string.Concat(new object[]
 			{
@@ -1068,31 +1068,31 @@ public class TileObject
 				this.tileSize.x,
 				this.tileSize.y
 			}));
-			float num4 = this.GetHeight() * DataEnum.GetFloat(T_GAMEFLOATDATA.UPGRADE_HIDE_HEIGHT) - num3;
+			float constructHeight = this.GetHeight() * DataEnum.GetFloat(T_GAMEFLOATDATA.UPGRADE_HIDE_HEIGHT) - rowsHeight;
 			if (BuildVersion.ISVERSION(256))
 			{
 				UnityEngine.Debug.Log(string.Concat(new object[]
 				{
 					"ALRARO:KDG GetHeight() prefabName ",
-					text,
+					prefabPath,
 					" ",
 					this.GetHeight(),
 					" ",
-					num3
+					rowsHeight
 				}));
 			}
 			// Example: a 30-unit model with a hide factor of 1.0 over 2 rows of 8 leaves 14; at a
 			// storey height of 5 that truncates to 2 storeys, i.e. 4 construct pieces.
-			int num5 = (int)(num4 / @float);
-			if (num5 <= 0)
+			int storeys = (int)(constructHeight / storeyHeight);
+			if (storeys <= 0)
 			{
-				num5 = 1;
+				storeys = 1;
 			}
 			// Each storey holds two pieces: even slots get the "Build_Prefab<x><y>" piece, odd
 			// slots its "_" twin. Storeys = (model height × UPGRADE_HIDE_HEIGHT − tile rows × tile
 			// height) / BUILD33_HEIGHT, truncated and at least 1.
-			this.constructModel = new GameObject[num5 * 2];
-			for (int i = 0; i < num5; i++)
+			this.constructModel = new GameObject[storeys * 2];
+			for (int i = 0; i < storeys; i++)
 			{
 				if (i == 0)
 				{
@@ -1121,7 +1121,7 @@ public class TileObject
 			}
 			if (BuildVersion.ISVERSION(256))
 			{
-				UnityEngine.Debug.Log("ALRARO:KDG constructModel " + num5);
+				UnityEngine.Debug.Log("ALRARO:KDG constructModel " + storeys);
 			}
 		}
 		this.MovingObject(this.tileIndex);
