@@ -59,16 +59,16 @@ public class EventManager : MonoBehaviour
 			{
 				break;
 			}
-			string gCMID = AndroidManager.Instance.getGCMID();
-			if (gCMID == null || gCMID.Length == 0)
+			string gcmID = AndroidManager.Instance.getGCMID();
+			if (gcmID == null || gcmID.Length == 0)
 			{
 				break;
 			}
-			string text = MyPlayerInfo.playerID + " " + gCMID;
+			string text = MyPlayerInfo.playerID + " " + gcmID;
 			if (!PlayerPrefs.HasKey(SAVEKEY.GCM_ID) || !text.Equals(PlayerPrefs.GetString(SAVEKEY.GCM_ID)))
 			{
 				eEventState = EVENTSTATE.GCMID_WAIT;
-				StartCoroutine("gcmUpdateregidReq", gCMID);
+				StartCoroutine("gcmUpdateregidReq", gcmID);
 			}
 			break;
 		}

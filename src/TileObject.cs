@@ -496,13 +496,13 @@ public class TileObject
 		{
 			return false;
 		}
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
 		this.ChangeProducingImage();
 		if (this.objectData.WorldObjectType >= 3)
 		{
 			WorldUIScript.instance.ChangeProduceStatus(this);
 		}
-		this.MovingObject(dEPLOY_INFO.posX, dEPLOY_INFO.posY);
+		this.MovingObject(deploy.posX, deploy.posY);
 		this.isLoading = true;
 		return true;
 	}
@@ -729,8 +729,8 @@ public class TileObject
 		{
 			return;
 		}
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-		if (dEPLOY_INFO == null || dEPLOY_INFO.petSeq == 0)
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+		if (deploy == null || deploy.petSeq == 0)
 		{
 			return;
 		}
@@ -742,12 +742,12 @@ public class TileObject
 			this.SetCheerUpWaitState(false);
 			return;
 		}
-		Character character = SceneManager.instance.characterManager.GetCharacter(dEPLOY_INFO.petSeq);
+		Character character = SceneManager.instance.characterManager.GetCharacter(deploy.petSeq);
 		if (character == null)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
-				UnityEngine.Debug.Log("CheerUpCheck() petSequentialNo " + dEPLOY_INFO.petSeq + " Invalid");
+				UnityEngine.Debug.Log("CheerUpCheck() petSequentialNo " + deploy.petSeq + " Invalid");
 			}
 			return;
 		}
@@ -756,14 +756,14 @@ public class TileObject
 			// The prompt shows for CHEER_UP_VISIBLE_TIME. If the pet is already waiting or has no
 			// HP, it goes back to producing for CHEER_UP_DISABLE_TIME, or for a very long time
 			// when HP is 0.
-			if (!character.IsCheerUpWait() && SceneManager.instance.characterManager.GetPetHP(dEPLOY_INFO.petSeq) > 0)
+			if (!character.IsCheerUpWait() && SceneManager.instance.characterManager.GetPetHP(deploy.petSeq) > 0)
 			{
 				this.cheerUpTime = DataEnum.GetInt(T_GAMEINTDATA.CHEER_UP_VISIBLE_TIME);
 				this.SetCheerUpWaitState(true);
 			}
 			else
 			{
-				if (SceneManager.instance.characterManager.GetPetHP(dEPLOY_INFO.petSeq) > 0)
+				if (SceneManager.instance.characterManager.GetPetHP(deploy.petSeq) > 0)
 				{
 					this.cheerUpTime = DataEnum.GetInt(T_GAMEINTDATA.CHEER_UP_DISABLE_TIME);
 				}
@@ -797,17 +797,17 @@ public class TileObject
 		{
 			return;
 		}
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-		if (dEPLOY_INFO == null || dEPLOY_INFO.petSeq == 0)
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+		if (deploy == null || deploy.petSeq == 0)
 		{
 			return;
 		}
-		Character character = SceneManager.instance.characterManager.GetCharacter(dEPLOY_INFO.petSeq);
+		Character character = SceneManager.instance.characterManager.GetCharacter(deploy.petSeq);
 		if (character == null)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
-				UnityEngine.Debug.Log("ALRARO:KDG MovingConnectPet() petSequentialNo " + dEPLOY_INFO.petSeq + " Invalid");
+				UnityEngine.Debug.Log("ALRARO:KDG MovingConnectPet() petSequentialNo " + deploy.petSeq + " Invalid");
 			}
 			return;
 		}
@@ -842,22 +842,22 @@ public class TileObject
 		{
 			return false;
 		}
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
 		// Returns true without using pet HP when production completed in this same second.
-		if (dEPLOY_INFO != null && dEPLOY_INFO.issue_DT == TSUtil.NowUnixTime())
+		if (deploy != null && deploy.issue_DT == TSUtil.NowUnixTime())
 		{
 			return true;
 		}
-		if (dEPLOY_INFO == null || dEPLOY_INFO.petSeq == 0)
+		if (deploy == null || deploy.petSeq == 0)
 		{
 			return false;
 		}
-		Character character = SceneManager.instance.characterManager.GetCharacter(dEPLOY_INFO.petSeq);
+		Character character = SceneManager.instance.characterManager.GetCharacter(deploy.petSeq);
 		if (character == null)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
-				UnityEngine.Debug.Log("ALRARO:KDG CheerUpCheck() petSequentialNo " + dEPLOY_INFO.petSeq + " Invalid");
+				UnityEngine.Debug.Log("ALRARO:KDG CheerUpCheck() petSequentialNo " + deploy.petSeq + " Invalid");
 			}
 			return false;
 		}
@@ -874,9 +874,9 @@ public class TileObject
 		}
 		// The count is read before this write, so the stored count goes up by one. The effect
 		// index below then cycles 1..5 over cheer-ups 1, 2, … 5, 6.
-		dEPLOY_INFO.cheerUpCnt = character.petData.Group * 10000 + character.petData.Grade * 1000 + (this.GetCheerUpCount() + 1);
-		MainUIScript_NGUI.instance.CheckQuestProgress(7, int.Parse(dEPLOY_INFO.objCD));
-		this.SetDEPLOY_INFO(dEPLOY_INFO);
+		deploy.cheerUpCnt = character.petData.Group * 10000 + character.petData.Grade * 1000 + (this.GetCheerUpCount() + 1);
+		MainUIScript_NGUI.instance.CheckQuestProgress(7, int.Parse(deploy.objCD));
+		this.SetDEPLOY_INFO(deploy);
 		this.cheerUpTime = DataEnum.GetInt(T_GAMEINTDATA.CHEER_UP_DISABLE_TIME) + 1;
 		this.SetCheerUpWaitState(false);
 		this.FreeCheerUpEffect();
@@ -927,8 +927,8 @@ public class TileObject
 		this.produceStatus = PRODUCE_STATUS.EMPTY;
 		this.ChangeProducingImage();
 		WorldUIScript.instance.ChangeProduceStatus(this);
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-		dEPLOY_INFO.cheerUpCnt = 0;
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+		deploy.cheerUpCnt = 0;
 		// The deploy record is fetched a second time to save. The count reset above only persists
 		// if GetDeploy hands back the same instance.
 		this.SetDEPLOY_INFO(this.GetDEPLOY_INFO());
@@ -1152,8 +1152,8 @@ public class TileObject
 		}
 		if (this.objectData.WorldObjectType >= 3)
 		{
-			DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-			if (dEPLOY_INFO.petSeq != 0)
+			DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+			if (deploy.petSeq != 0)
 			{
 				return false;
 			}
@@ -1221,10 +1221,10 @@ public class TileObject
 	}
 	public void SetPet(int petSequentialNo)
 	{
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-		dEPLOY_INFO.pet_DT = TSUtil.NowUnixTime();
-		dEPLOY_INFO.petSeq = petSequentialNo;
-		this.SetDEPLOY_INFO(dEPLOY_INFO);
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+		deploy.pet_DT = TSUtil.NowUnixTime();
+		deploy.petSeq = petSequentialNo;
+		this.SetDEPLOY_INFO(deploy);
 		this.cheerUpTime = 0;
 		int productionReducingTime = SceneManager.instance.worldManager.GetProductionReducingTime(this.sequentialNo);
 		WorldUIScript.instance.ShowNumber(this.GetObjectMiddlePosition(), -productionReducingTime, 6);
@@ -1232,18 +1232,18 @@ public class TileObject
 	}
 	public bool DetachPet()
 	{
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
 		this.lastPetData = null;
-		if (dEPLOY_INFO.petSeq == 0)
+		if (deploy.petSeq == 0)
 		{
 			return false;
 		}
-		Character character = SceneManager.instance.characterManager.GetCharacter(dEPLOY_INFO.petSeq);
+		Character character = SceneManager.instance.characterManager.GetCharacter(deploy.petSeq);
 		if (character == null)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
-				UnityEngine.Debug.LogError("DetachPet() petSequentialNo " + dEPLOY_INFO.petSeq + " Invalid");
+				UnityEngine.Debug.LogError("DetachPet() petSequentialNo " + deploy.petSeq + " Invalid");
 			}
 			return false;
 		}
@@ -1259,11 +1259,11 @@ public class TileObject
 			}
 		}
 		character.DetachObject(index);
-		T_Production t_Production = DB.instance.GetT_Production(dEPLOY_INFO.productKey);
-		PET_INFO pet = MyPlayerInfo.GetPet(dEPLOY_INFO.petSeq);
+		T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
+		PET_INFO pet = MyPlayerInfo.GetPet(deploy.petSeq);
 		pet.AddExp(t_Production.PetExp);
-		dEPLOY_INFO.petSeq = 0;
-		this.SetDEPLOY_INFO(dEPLOY_INFO);
+		deploy.petSeq = 0;
+		this.SetDEPLOY_INFO(deploy);
 		character.ShowCheerUpMark(false);
 		character.ShowPowerUpEff(false);
 		this.FreeCheerUpEffect();
@@ -1275,8 +1275,8 @@ public class TileObject
 		// rebuilds the model with the construction stack.
 		this.Free();
 		this.produceStatus = PRODUCE_STATUS.UPGRADE;
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-		this.SetDEPLOY_INFO(dEPLOY_INFO);
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+		this.SetDEPLOY_INFO(deploy);
 		this.ChangeProducingImage();
 		WorldUIScript.instance.ChangeProduceStatus(this);
 	}
@@ -1292,14 +1292,14 @@ public class TileObject
 			return;
 		}
 		this.produceStatus = PRODUCE_STATUS.EMPTY;
-		DEPLOY_INFO dEPLOY_INFO = this.GetDEPLOY_INFO();
-		T_Production t_Production = DB.instance.GetT_Production(dEPLOY_INFO.productKey);
+		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
+		T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
 		// Upgrading assumes the next level's object code is the current numeric code + 1. The
 		// production row is read before the code changes, so the rewards come from the level that
 		// just finished.
-		dEPLOY_INFO.objCD = (int.Parse(dEPLOY_INFO.objCD) + 1).ToString();
-		this.SetDEPLOY_INFO(dEPLOY_INFO);
-		this.objectData = DB.instance.GetT_Object(dEPLOY_INFO.objCD);
+		deploy.objCD = (int.Parse(deploy.objCD) + 1).ToString();
+		this.SetDEPLOY_INFO(deploy);
+		this.objectData = DB.instance.GetT_Object(deploy.objCD);
 		if (this.objectData.WorldObjectType == 6 || this.objectData.WorldObjectType == 9)
 		{
 			if (this.objectData.WorldObjectType == 9)
@@ -1324,7 +1324,7 @@ public class TileObject
 		}
 		this.ChangeProducingImage();
 		WorldUIScript.instance.ChangeProduceStatus(this);
-		MainUIScript_NGUI.instance.CheckQuestProgress(2, DB.instance.ConvertToInt32(dEPLOY_INFO.objCD));
+		MainUIScript_NGUI.instance.CheckQuestProgress(2, DB.instance.ConvertToInt32(deploy.objCD));
 		MainUIScript_NGUI.instance.UpdateHappyPoint();
 		this.ShowUpgradeEffect();
 	}
