@@ -38,16 +38,16 @@ public class LevelupViralScript_NGUI : MonoBehaviour
 
 	private void ShowMainText()
 	{
-		Transform transform = this.mainPanel.transform.FindChild("MainPanel").FindChild("Contents");
-		UILabel component = transform.FindChild("Button (OK)").FindChild("Label").GetComponent<UILabel>();
-		UILabel component2 = transform.FindChild("Button (Cancel)").FindChild("Label").GetComponent<UILabel>();
-		UILabel component3 = transform.FindChild("Label (Desc)").GetComponent<UILabel>();
-		UILabel component4 = transform.FindChild("Label (Reward)").GetComponent<UILabel>();
+		Transform contents = this.mainPanel.transform.FindChild("MainPanel").FindChild("Contents");
+		UILabel okLabel = contents.FindChild("Button (OK)").FindChild("Label").GetComponent<UILabel>();
+		UILabel cancelLabel = contents.FindChild("Button (Cancel)").FindChild("Label").GetComponent<UILabel>();
+		UILabel descLabel = contents.FindChild("Label (Desc)").GetComponent<UILabel>();
+		UILabel rewardLabel = contents.FindChild("Label (Reward)").GetComponent<UILabel>();
 		this.title.text = StringManager.instance.GetString("LEVELUP_VIRAL_EVENT");
-		component.text = StringManager.instance.GetString("GUESTBOOK_VISIT");
-		component2.text = StringManager.instance.GetString("COMMON_CANCEL");
-		component3.text = StringManager.instance.GetString("LEVELUPVIRAL_STR1");
-		component4.text = StringManager.instance.GetString("LEVELUPVIRAL_STR2");
+		okLabel.text = StringManager.instance.GetString("GUESTBOOK_VISIT");
+		cancelLabel.text = StringManager.instance.GetString("COMMON_CANCEL");
+		descLabel.text = StringManager.instance.GetString("LEVELUPVIRAL_STR1");
+		rewardLabel.text = StringManager.instance.GetString("LEVELUPVIRAL_STR2");
 	}
 
 	private void SelectViral()
