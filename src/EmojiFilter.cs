@@ -11,8 +11,8 @@ public class EmojiFilter
 		return char.IsSurrogate(c) || (c >= '\u2600' && c <= '\u27BF') || c == '\u200D' || c == '\uFE0F';
 	}
 
-	// As every caller reads it (after filterEmoji): true when the text holds no emoji and may be used.
-	public static bool containsEmoji(string text)
+	// True when the text holds no emoji and may be used (callers check it after filterEmoji).
+	public static bool isEmojiFree(string text)
 	{
 		foreach(char c in text)
 		{

@@ -438,7 +438,7 @@ public class GuestBookScript_NGUI : MonoBehaviour {
 
 	/// <summary>
 	/// Reads the notice row's input. The text is trimmed and emoji-filtered, written back into the
-	/// field, and sent only if it is non-empty and passes the containsEmoji check. Otherwise the
+	/// field, and sent only if it is non-empty and passes the isEmojiFree check. Otherwise the
 	/// field is cleared and a toast is shown.
 	/// </summary>
 	void SelectNoticePost(UIDragPanelContents li)
@@ -450,7 +450,7 @@ public class GuestBookScript_NGUI : MonoBehaviour {
 		UILabel msg = li.transform.FindChild("NoticeBook").FindChild("Input").FindChild("Label").GetComponent<UILabel> ();
 		string popupMsg = msg.text.Trim ();
 		popupMsg = EmojiFilter.filterEmoji (popupMsg);
-		if (popupMsg.Length > 0 && EmojiFilter.containsEmoji (popupMsg)) {
+		if (popupMsg.Length > 0 && EmojiFilter.isEmojiFree (popupMsg)) {
 			bNetwork = true;
 			msg.text = popupMsg;
 			StartCoroutine ("GuestBookWriteNoticeReq", popupMsg);
@@ -473,7 +473,7 @@ public class GuestBookScript_NGUI : MonoBehaviour {
 		UILabel msg = li.transform.FindChild("GuestBook").FindChild("Input").FindChild("Label").GetComponent<UILabel> ();
 		string tempMsg = msg.text.Trim ();
 		tempMsg = EmojiFilter.filterEmoji (tempMsg);
-		if (tempMsg.Length > 0 && EmojiFilter.containsEmoji (tempMsg)) {
+		if (tempMsg.Length > 0 && EmojiFilter.isEmojiFree (tempMsg)) {
 			bNetwork = true;
 
 			GUESTBOOKWRITE_REQ reqPost = new GUESTBOOKWRITE_REQ ();

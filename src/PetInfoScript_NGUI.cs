@@ -221,9 +221,9 @@ public class PetInfoScript_NGUI : MonoBehaviour
 
 		//@Note : modify for emoji
 		sValue = EmojiFilter.filterEmoji(sValue);
-		// A name is kept only when it is non-empty after filtering and containsEmoji returns true.
+		// A name is kept only when it is non-empty after filtering and isEmojiFree returns true.
 		// Otherwise the field goes back to the stored name and a warning toast is shown.
-		if ( sValue.Length > 0 && EmojiFilter.containsEmoji(sValue) == true )
+		if ( sValue.Length > 0 && EmojiFilter.isEmojiFree(sValue) == true )
 		{
 			petName.value = sValue;
 			petInfo.petName = sValue;

@@ -93,7 +93,7 @@ public class ProfileScript_NGUI : MonoBehaviour
 		// accepted.
 		string validName = textFieldNicName.value.Trim();
 		validName = EmojiFilter.filterEmoji(validName);
-		if (validName.Length > 0 && EmojiFilter.containsEmoji (validName))
+		if (validName.Length > 0 && EmojiFilter.isEmojiFree (validName))
 		{
 			textFieldNicName.value = validName;
 			MyPlayerInfo.playerInfo.PlayerNM = validName;
