@@ -1337,8 +1337,8 @@ public class InventoryScript_NGUI : MonoBehaviour {
 	void MixEggPiece(int key){
 		T_Item item = DB.instance.GetT_Item(key.ToString());
 
-		// The egg is added through AddInventoryItem. When it does not fit, nothing changes and a
-		// popup for the item's inventory category shows.
+		// AddInventoryItem only checks that the egg fits; EggMixEffCor adds it. When it does not
+		// fit, nothing changes and a popup for the item's inventory category shows.
 		if(MyPlayerInfo.AddInventoryItem((int)InvenCategory.CHAR_INFO.CD_PET_ITEM, item.Egg.linkT_Item, 1) == true)
 		{
 			eggPiecePanel.gameObject.SetActive(false);
