@@ -130,11 +130,11 @@ public class LevelupScript_NGUI : MonoBehaviour
 		}
 		// The reward row is looked up by the level as a string. Nothing here checks for a missing
 		// row, so every reachable level needs an entry.
-		T_Levelup t_Levelup = DB.instance.GetT_Levelup(MyPlayerInfo.playerInfo.lvl.ToString());
-		this.gameMoney.text = t_Levelup.GameMoney.ToString();
+		T_Levelup levelup = DB.instance.GetT_Levelup(MyPlayerInfo.playerInfo.lvl.ToString());
+		this.gameMoney.text = levelup.GameMoney.ToString();
 		// Coins are granted on Start, so each time this panel is created the reward is granted
 		// again.
-		MyPlayerInfo.UpdateMoney(1, t_Levelup.GameMoney);
+		MyPlayerInfo.UpdateMoney(1, levelup.GameMoney);
 		// Offline, the label shows 50 with a different price icon (type 3), and one inventory item
 		// of the row's linked type is granted instead of the cash amount. Online, the row's
 		// CashMoney is granted with code 20.
@@ -142,32 +142,32 @@ public class LevelupScript_NGUI : MonoBehaviour
 		{
 			this.cashMoney.text = "50";
 			this.cashMark.spriteName = MainUIScript_NGUI.instance.GetPriceTypeIcon(3);
-			MyPlayerInfo.UpdateInventoryItemCnt(2, t_Levelup.Item.linkT_Item, 1);
+			MyPlayerInfo.UpdateInventoryItemCnt(2, levelup.Item.linkT_Item, 1);
 		}
 		else
 		{
-			this.cashMoney.text = t_Levelup.CashMoney.ToString();
+			this.cashMoney.text = levelup.CashMoney.ToString();
 			this.cashMark.spriteName = MainUIScript_NGUI.instance.GetPriceTypeIcon(2);
-			MyPlayerInfo.UpdateMoney(2, t_Levelup.CashMoney, 20);
+			MyPlayerInfo.UpdateMoney(2, levelup.CashMoney, 20);
 		}
 		// The loop runs Count times and calls MoveNext before each read, so each dictionary entry
 		// is visited once. Items are added before objects, which sets the order in the grid.
-		Dictionary<string, T_Item>.Enumerator enumerator = DB.instance.T_ItemDictionary.GetEnumerator();
+		Dictionary<string, T_Item>.Enumerator itemEnumerator = DB.instance.T_ItemDictionary.GetEnumerator();
 		for (int i = 0; i < DB.instance.T_ItemDictionary.Count; i++)
 		{
-			enumerator.MoveNext();
-			if (enumerator.Current.Value.ReqLevel == MyPlayerInfo.playerInfo.lvl)
+			itemEnumerator.MoveNext();
+			if (itemEnumerator.Current.Value.ReqLevel == MyPlayerInfo.playerInfo.lvl)
 			{
-				this.itemlist.Add(enumerator.Current.Value);
+				this.itemlist.Add(itemEnumerator.Current.Value);
 			}
 		}
-		Dictionary<string, T_Object>.Enumerator enumerator2 = DB.instance.T_ObjectDictionary.GetEnumerator();
+		Dictionary<string, T_Object>.Enumerator objectEnumerator = DB.instance.T_ObjectDictionary.GetEnumerator();
 		for (int j = 0; j < DB.instance.T_ObjectDictionary.Count; j++)
 		{
-			enumerator2.MoveNext();
-			if (enumerator2.Current.Value.ReqLevel == MyPlayerInfo.playerInfo.lvl)
+			objectEnumerator.MoveNext();
+			if (objectEnumerator.Current.Value.ReqLevel == MyPlayerInfo.playerInfo.lvl)
 			{
-				this.itemlist.Add(enumerator2.Current.Value);
+				this.itemlist.Add(objectEnumerator.Current.Value);
 			}
 		}
 		GameManager.instance.PlayEffectSound("SE_UI_LevelUp");
@@ -184,15 +184,15 @@ public class LevelupScript_NGUI : MonoBehaviour
 		string displayName = string.Empty;
 		for (int i = 0; i < this.itemlist.Count; i++)
 		{
-			GameObject gameObject = NGUITools.AddChild(this.grid.gameObject, this.levelupContainer);
-			T_Item t_Item = this.itemlist[i] as T_Item;
-			if (t_Item == null)
+			GameObject cell = NGUITools.AddChild(this.grid.gameObject, this.levelupContainer);
+			T_Item item = this.itemlist[i] as T_Item;
+			if (item == null)
 			{
-				T_Object t_Object = this.itemlist[i] as T_Object;
-				if (t_Object != null)
+				T_Object objectData = this.itemlist[i] as T_Object;
+				if (objectData != null)
 				{
-					iconName = t_Object.Icon;
-					displayName = t_Object.DisplayName;
+					iconName = objectData.Icon;
+					displayName = objectData.DisplayName;
 				}
 				else
 				{
@@ -201,12 +201,12 @@ public class LevelupScript_NGUI : MonoBehaviour
 			}
 			else
 			{
-				iconName = t_Item.Icon;
-				displayName = t_Item.DisplayName;
+				iconName = item.Icon;
+				displayName = item.DisplayName;
 			}
-			UISprite itemSlot = gameObject.transform.FindChild("Sprite (ItemIcon)").GetComponent<UISprite>();
+			UISprite itemSlot = cell.transform.FindChild("Sprite (ItemIcon)").GetComponent<UISprite>();
 			WorldUIScript.instance.SetIcon_NGUI(itemSlot, iconName);
-			UILabel label = gameObject.transform.FindChild("Label (Name)").GetComponent<UILabel>();
+			UILabel label = cell.transform.FindChild("Label (Name)").GetComponent<UILabel>();
 			label.text = DB.instance.GetString(displayName);
 		}
 		this.grid.Reposition();
