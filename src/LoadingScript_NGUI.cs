@@ -34,8 +34,8 @@ public class LoadingScript_NGUI : MonoBehaviour
 				this.titleTexture.mainTexture = GameManager.instance.ResourcesLoadTexture("Texture/Title");
 			}
 			// A missing MUSIC key reads as 0, so music shows as off until it is saved.
-			int @int = PlayerPrefs.GetInt(SAVEKEY.MUSIC);
-			if (@int == 0)
+			int music = PlayerPrefs.GetInt(SAVEKEY.MUSIC);
+			if (music == 0)
 			{
 				this.bgm.spriteName = "BGM_off";
 			}
