@@ -52,13 +52,13 @@ public class ItemListScript : MonoBehaviour {
 		{
 			enu.MoveNext();
 			
-			T_Item t_Item = DB.instance.GetT_Item(enu.Current.Key.ToString());
+			T_Item itemData = DB.instance.GetT_Item(enu.Current.Key.ToString());
 			
-			if(t_Item != null && t_Item.InvenCategory == (int)INVENTORY_CATEGORY.POCKET)
+			if(itemData != null && itemData.InvenCategory == (int)INVENTORY_CATEGORY.POCKET)
 			{
 				// Non-stacking items get one row per unit held, so 3 held gives 3 rows that share
 				// the same INVEN_INFO. Stacking items get a single row.
-				if(t_Item.StackSize == 1)
+				if(itemData.StackSize == 1)
 				{
 					for(int counter = 0; counter < enu.Current.Value.cnt; ++counter)
 						itemlist[index++] = enu.Current.Value;
@@ -141,19 +141,19 @@ public class ItemListScript : MonoBehaviour {
 				itemHappyPointMark.gameObject.SetActive(true);
 				itemHappyPoint.gameObject.SetActive(true);
 				
-				T_Item t_Item = DB.instance.GetT_Item(info.CD.ToString());
-				WorldUIScript.instance.SetIcon_NGUI(itemIcon, t_Item.Icon);
+				T_Item itemData = DB.instance.GetT_Item(info.CD.ToString());
+				WorldUIScript.instance.SetIcon_NGUI(itemIcon, itemData.Icon);
 								
 				// Non-stacking items show no count label text.
-				if(t_Item.StackSize != 1){
-					itemCount.text = MyPlayerInfo.GetInventoryItemCnt((int)INVENTORY_TYPE.ITEM, t_Item.KeyIndex).ToString()+"/"+t_Item.StackSize.ToString();
+				if(itemData.StackSize != 1){
+					itemCount.text = MyPlayerInfo.GetInventoryItemCnt((int)INVENTORY_TYPE.ITEM, itemData.KeyIndex).ToString()+"/"+itemData.StackSize.ToString();
 				}
 				
-				itemName.text = StringManager.instance.GetString(t_Item.DisplayName);
+				itemName.text = StringManager.instance.GetString(itemData.DisplayName);
 				
 				WorldUIScript.instance.SetIcon_NGUI(itemHappyPointMark, "exp");
 				
-				itemHappyPoint.text = t_Item.PetExp.ToString();
+				itemHappyPoint.text = itemData.PetExp.ToString();
 				
 				itemBtn.text = StringManager.instance.GetString("CHOICE_ITEM");
 				item.Target.GetComponent<Object_Data>().data = info;
