@@ -966,9 +966,9 @@ public class MainUIScript_NGUI : MonoBehaviour
 	/// </summary>
 	public void OnCheatSubmit()
 	{
-		string text = cheatTextField.value;
+		string command = cheatTextField.value;
 		
-		string[] cmdInfo = text.Split(' ');
+		string[] cmdInfo = command.Split(' ');
 		
 		if(cmdInfo[0] == "test")
 		{
@@ -991,53 +991,53 @@ public class MainUIScript_NGUI : MonoBehaviour
 			{
 				if(cmdInfo[1] == "level")
 				{
-					int num = int.Parse(cmdInfo[2]);
+					int level = int.Parse(cmdInfo[2]);
 
 					// A value of 0 is ignored for the level and currency commands, so these
 					// commands cannot set a stat to zero.
-					if(num != 0)
+					if(level != 0)
 					{
-						MyPlayerInfo.playerInfo.lvl = num;
+						MyPlayerInfo.playerInfo.lvl = level;
 						instance.UpdateLevel();
 						LocalDB.instance.SavePlayerInfo();
 					}
 				}
 				else if(cmdInfo[1] == "c")
 				{
-					int num = int.Parse(cmdInfo[2]);
+					int amount = int.Parse(cmdInfo[2]);
 					
-					if(num != 0)
+					if(amount != 0)
 					{
 						// The first argument of UpdateMoney selects the currency. The same codes
 						// appear in GetPriceTypeIcon.
-						MyPlayerInfo.UpdateMoney(1, num);
+						MyPlayerInfo.UpdateMoney(1, amount);
 					}
 				}
 				else if(cmdInfo[1] == "e")
 				{
-					int num = int.Parse(cmdInfo[2]);
+					int amount = int.Parse(cmdInfo[2]);
 					
-					if(num != 0)
+					if(amount != 0)
 					{
-						MyPlayerInfo.UpdateMoney(2, num, 1);
+						MyPlayerInfo.UpdateMoney(2, amount, 1);
 					}
 				}
 				else if(cmdInfo[1] == "f")
 				{
-					int num = int.Parse(cmdInfo[2]);
+					int amount = int.Parse(cmdInfo[2]);
 					
-					if(num != 0)
+					if(amount != 0)
 					{
-						MyPlayerInfo.UpdateMoney(3, num);
+						MyPlayerInfo.UpdateMoney(3, amount);
 					}
 				}
 				else if(cmdInfo[1] == "h")
 				{
-					int num = int.Parse(cmdInfo[2]);
+					int happyPoint = int.Parse(cmdInfo[2]);
 
-					if(num != 0)
+					if(happyPoint != 0)
 					{
-						MyPlayerInfo.playerInfo.happyPoint = num;
+						MyPlayerInfo.playerInfo.happyPoint = happyPoint;
 						instance.UpdateHappyPoint();
 					}
 				}
@@ -2801,14 +2801,14 @@ public class MainUIScript_NGUI : MonoBehaviour
 		for(int i = 0; i < result.item.Count; i++)
 		{
 			string key = (string)result.item[i];
-			int num = (int)result.itemCount[i];
+			int count = (int)result.itemCount[i];
 			
 			T_Item item = DB.instance.GetT_Item(key);
 			
 			// 인벤토리에 전부 들어갈 수 있으면
-			if(item != null && MyPlayerInfo.AddInventoryItem((int)INVEN_TYPE.ITEM, item, num))
+			if(item != null && MyPlayerInfo.AddInventoryItem((int)INVEN_TYPE.ITEM, item, count))
 			{
-				MyPlayerInfo.UpdateInventoryItemCnt((int)INVEN_TYPE.ITEM, item, num);
+				MyPlayerInfo.UpdateInventoryItemCnt((int)INVEN_TYPE.ITEM, item, count);
 			}
 			else if(item != null)
 			{
