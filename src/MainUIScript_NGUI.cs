@@ -1443,9 +1443,7 @@ public class MainUIScript_NGUI : MonoBehaviour
 		{
 			// The object code must be at least two characters long and end in two digits, or this
 			// throws.
-			int num = int.Parse(info.objCD.Substring(info.objCD.Length - 2)) + 1;
-			
-			return num;
+			return int.Parse(info.objCD.Substring(info.objCD.Length - 2)) + 1;
 		}
 		return 1;
 	}
