@@ -2218,22 +2218,22 @@ public class WorldUIScript : MonoBehaviour
                 break;
         }
 
-        UILabel text = obj.transform.FindChild("Number").GetComponent<UILabel>();
+        UILabel numberLabel = obj.transform.FindChild("Number").GetComponent<UILabel>();
         if (number >= 0) {
-            text.color = Variable.GetColor(0, 0, 1f);
+            numberLabel.color = Variable.GetColor(0, 0, 1f);
             if (pointType == 7) {
-                text.text = number.ToString();
+                numberLabel.text = number.ToString();
             } else {
-                text.text = "+" + number.ToString();
+                numberLabel.text = "+" + number.ToString();
             }
         } else {
-            text.color = Variable.GetColor(1f, 0, 0);
+            numberLabel.color = Variable.GetColor(1f, 0, 0);
             if(pointType == 6) { //타이머 표시인출력 방식
                 // Type 6 shows the magnitude as a time string with a minus sign instead of a raw
                 // number.
-                text.text = "-" + MainUIScript_NGUI.instance.GetTimeString(-number);
+                numberLabel.text = "-" + MainUIScript_NGUI.instance.GetTimeString(-number);
             } else {
-                text.text = number.ToString();
+                numberLabel.text = number.ToString();
             }
         }
     }
@@ -2282,7 +2282,7 @@ public class WorldUIScript : MonoBehaviour
         for (int i = 0; i < progressBar.Count; i++) {
             UISlider icon = (UISlider)progressBar[i].GetComponent<UISlider>();
             UISlider slider = icon.transform.GetComponent<UISlider>();
-            UILabel num = icon.transform.FindChild("Per").GetComponent<UILabel>();
+            UILabel percentLabel = icon.transform.FindChild("Per").GetComponent<UILabel>();
             UILabel stage = icon.transform.FindChild("State").GetComponent<UILabel>();
             BubbleIconInfo tempData = (BubbleIconInfo)slider.GetComponent<Object_Data>().data;
             icon.transform.localScale = Vector3.one;
@@ -2298,7 +2298,7 @@ public class WorldUIScript : MonoBehaviour
             // Fill fraction is elapsed time divided by _time. With _time at 1, after 0.5 s the bar
             // reads 50%.
             slider.value = (Time.time - tempData.time) / _time;
-            num.text = ((int)(slider.value * 100f)).ToString() + "%";
+            percentLabel.text = ((int)(slider.value * 100f)).ToString() + "%";
 
             PRODUCE_STATUS produceStatus = tempData.state;
 
@@ -2486,10 +2486,10 @@ public class WorldUIScript : MonoBehaviour
     /// </summary>
     void DestroyNumber()
     {
-        GameObject[] num = GameObject.FindGameObjectsWithTag("Number");
-        if (num.Length > 0) {
-            for (int i = 0; i < num.Length; i++) {
-                Destroy(num[i]);
+        GameObject[] numbers = GameObject.FindGameObjectsWithTag("Number");
+        if (numbers.Length > 0) {
+            for (int i = 0; i < numbers.Length; i++) {
+                Destroy(numbers[i]);
             }
         }
     }
