@@ -557,7 +557,7 @@ public static class TUTORIAL_TABLE
 	/// </summary>
 	private static Index2 GetFarmAwayPosition( Index2 petMoveIndex, int tileSizeX )
 	{
-		if( SceneManager.instance.worldManager.IsPlaceableCharacter( (int)( petMoveIndex.x + 3 ), (int)( petMoveIndex.y + 3 ) ) )
+		if( SceneManager.instance.worldManager.IsPlaceableCharacter( petMoveIndex.x + 3, petMoveIndex.y + 3 ) )
 		{
 			petMoveIndex.SetIndex( petMoveIndex.x + 3, petMoveIndex.y + 3 );
 		}

@@ -2122,7 +2122,7 @@ public class WorldUIScript : MonoBehaviour
         }
 
         for (int i = 0; i < progressBar.Count; i++) {
-            UISlider icon = (UISlider)progressBar[i].GetComponent<UISlider>();
+            UISlider icon = progressBar[i].GetComponent<UISlider>();
             icon.gameObject.SetActive(true);
 
             TweenAlpha.Begin(icon.gameObject, 1f, 1f);
@@ -2148,7 +2148,7 @@ public class WorldUIScript : MonoBehaviour
         }
 
         for (int i = 0; i < progressBar.Count; i++) {
-            UISlider icon = (UISlider)progressBar[i].GetComponent<UISlider>();
+            UISlider icon = progressBar[i].GetComponent<UISlider>();
             icon.gameObject.SetActive(false);
             
             TweenAlpha.Begin(icon.gameObject, 1f, 0f);
@@ -2280,7 +2280,7 @@ public class WorldUIScript : MonoBehaviour
     private void UpdateProgressBar()
     {
         for (int i = 0; i < progressBar.Count; i++) {
-            UISlider icon = (UISlider)progressBar[i].GetComponent<UISlider>();
+            UISlider icon = progressBar[i].GetComponent<UISlider>();
             UISlider slider = icon.transform.GetComponent<UISlider>();
             UILabel percentLabel = icon.transform.FindChild("Per").GetComponent<UILabel>();
             UILabel stage = icon.transform.FindChild("State").GetComponent<UILabel>();
