@@ -77,21 +77,21 @@ public class PetInfoScript_NGUI : MonoBehaviour
 		UILabel labelHP = ct.FindChild("1.HappyPoint").FindChild("Label").GetComponent<UILabel>();
 		UILabel labelProdTime = ct.FindChild("2.ProTime").FindChild("Label").GetComponent<UILabel>();
 		UILabel labelIncHP = ct.FindChild("3.CheerUp").FindChild("Label").GetComponent<UILabel>();
-		UILabel labelBtn0 = ct.FindChild("Button (Love_Happiness)").FindChild("Label").GetComponent<UILabel>();
-		UILabel labelBtn1 = ct.FindChild("Button (Sell)").FindChild("Label").GetComponent<UILabel>();
-		UILabel labelBtn2 = ct.FindChild("Button (Star)").FindChild("Label").GetComponent<UILabel>();
-		UILabel labelBtn3 = ct.FindChild("Button (Upgrade)").FindChild("Label").GetComponent<UILabel>();
-		UILabel labelBtn4 = ct.FindChild("Button (Work)").FindChild("Label").GetComponent<UILabel>();
+		UILabel labelLove = ct.FindChild("Button (Love_Happiness)").FindChild("Label").GetComponent<UILabel>();
+		UILabel labelSell = ct.FindChild("Button (Sell)").FindChild("Label").GetComponent<UILabel>();
+		UILabel labelStar = ct.FindChild("Button (Star)").FindChild("Label").GetComponent<UILabel>();
+		UILabel labelUpgrade = ct.FindChild("Button (Upgrade)").FindChild("Label").GetComponent<UILabel>();
+		UILabel labelWork = ct.FindChild("Button (Work)").FindChild("Label").GetComponent<UILabel>();
 		
 		// Label set
 		labelHP.text = StringManager.instance.GetString("STR034");
 		labelProdTime.text = StringManager.instance.GetString("PRODUCTION_STR7");
 		labelIncHP.text = StringManager.instance.GetString("PRODUCTION_STR5");
-		labelBtn0.text = StringManager.instance.GetString("STR039");
-		labelBtn1.text = StringManager.instance.GetString("STR018");
-		labelBtn2.text = StringManager.instance.GetString("PETINFO_STR1");
-		labelBtn3.text = StringManager.instance.GetString("STR040");
-		labelBtn4.text = StringManager.instance.GetString("PETINFO_STR2");
+		labelLove.text = StringManager.instance.GetString("STR039");
+		labelSell.text = StringManager.instance.GetString("STR018");
+		labelStar.text = StringManager.instance.GetString("PETINFO_STR1");
+		labelUpgrade.text = StringManager.instance.GetString("STR040");
+		labelWork.text = StringManager.instance.GetString("PETINFO_STR2");
 		
 		WorldUIScript.instance.SetIcon_NGUI(petIcon, pet.Icon);
 		
@@ -652,9 +652,9 @@ public class PetInfoScript_NGUI : MonoBehaviour
 			
 		} else {
 			// Find Object and Active True Add Btn.
-			Transform go2 = lastClickDpc.transform.FindChild("Button (Add Btn)");
+			Transform addBtn = lastClickDpc.transform.FindChild("Button (Add Btn)");
 			
-			go2.gameObject.SetActive(true);
+			addBtn.gameObject.SetActive(true);
 			HideLabel(dpc);
 		}
 	}
