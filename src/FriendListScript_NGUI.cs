@@ -603,19 +603,19 @@ public class FriendListScript_NGUI : MonoBehaviour
 		
 		if( friendRequestCount > 0)
 		{
-			string str = "0";
+			string countText = "0";
 			// Capped so the badge never shows more than two digits plus "+". 150 pending items
 			// show "99+".
 			if( friendRequestCount > 99 )
 			{
-				str = "99+";
+				countText = "99+";
 			}
 			else
 			{
-				str = friendRequestCount.ToString();
+				countText = friendRequestCount.ToString();
 			}
 			
-			MailCount.text = str;
+			MailCount.text = countText;
 			
 			MailCount.gameObject.SetActive(true);
 			numberSprite.gameObject.SetActive(true);
