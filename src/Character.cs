@@ -775,19 +775,19 @@ public class Character
 		collider.character			= this;
 		childTransform.tag			= "Character";
 		
-		UIButtonMessage messageController = childTransform.gameObject.AddComponent<UIButtonMessage>();
-		messageController.trigger = UIButtonMessage.Trigger.OnClick;
-		messageController.functionName = "SelectIcon";
+		UIButtonMessage clickMessage = childTransform.gameObject.AddComponent<UIButtonMessage>();
+		clickMessage.trigger = UIButtonMessage.Trigger.OnClick;
+		clickMessage.functionName = "SelectIcon";
 		
-		UIButtonMessage messageController2 = childTransform.gameObject.AddComponent<UIButtonMessage>();
-		messageController2.trigger = UIButtonMessage.Trigger.OnPressure;		
-		messageController2.functionName = "PresureCharacter";
+		UIButtonMessage pressureMessage = childTransform.gameObject.AddComponent<UIButtonMessage>();
+		pressureMessage.trigger = UIButtonMessage.Trigger.OnPressure;		
+		pressureMessage.functionName = "PresureCharacter";
 		
-		UIButtonMessage messageController3 = childTransform.gameObject.AddComponent<UIButtonMessage>();
-		messageController3.trigger = UIButtonMessage.Trigger.OnRelease;		
-		messageController3.functionName = "ReleaseCharacter";
+		UIButtonMessage releaseMessage = childTransform.gameObject.AddComponent<UIButtonMessage>();
+		releaseMessage.trigger = UIButtonMessage.Trigger.OnRelease;		
+		releaseMessage.functionName = "ReleaseCharacter";
 		
-		messageController.target = messageController2.target = messageController3.target = childTransform.gameObject;
+		clickMessage.target = pressureMessage.target = releaseMessage.target = childTransform.gameObject;
 		
 		// Lets a drag that starts on the pet scroll the world camera.
 		childTransform.gameObject.AddComponent<UIDragCamera>().draggableCamera = GameObject.Find("View Camera").GetComponent<UIDraggableCamera>();
