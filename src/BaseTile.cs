@@ -162,15 +162,15 @@ public class BaseTile{
 		{
 			fogObject.AddComponent("TileCollider");
 			TileCollider bc = (fogObject.GetComponent("TileCollider")as TileCollider);
-			UIButtonMessage message = fogObject.AddComponent<UIButtonMessage>();
-			message.target = bc.gameObject;
-			message.functionName = "ReleaseTile";
-			message.trigger = UIButtonMessage.Trigger.OnRelease;
+			UIButtonMessage releaseMessage = fogObject.AddComponent<UIButtonMessage>();
+			releaseMessage.target = bc.gameObject;
+			releaseMessage.functionName = "ReleaseTile";
+			releaseMessage.trigger = UIButtonMessage.Trigger.OnRelease;
 
-			UIButtonMessage messag2 = fogObject.AddComponent<UIButtonMessage>();
-			messag2.target = bc.gameObject;
-			messag2.functionName = "PressTile";
-			messag2.trigger = UIButtonMessage.Trigger.OnPress;
+			UIButtonMessage pressMessage = fogObject.AddComponent<UIButtonMessage>();
+			pressMessage.target = bc.gameObject;
+			pressMessage.functionName = "PressTile";
+			pressMessage.trigger = UIButtonMessage.Trigger.OnPress;
 
 			UIDragCamera ddrag = fogObject.AddComponent<UIDragCamera>();
 			// GameObject.Find runs every time a fog object is made; the scene has to contain an
@@ -260,26 +260,26 @@ public class BaseTile{
 		// while it is fading.
 		fogObject = null;
 		isOpenTile = true;
-		WorldManager temp = SceneManager.instance.worldManager;
-		var wEnum = temp.tileObjectDictionary.GetEnumerator();
+		WorldManager worldManager = SceneManager.instance.worldManager;
+		var wEnum = worldManager.tileObjectDictionary.GetEnumerator();
 		// The enumerator is advanced Count times, which relies on the dictionary not changing
 		// during the loop.
-		for(int i = 0; i< temp.tileObjectDictionary.Count; i++)
+		for(int i = 0; i< worldManager.tileObjectDictionary.Count; i++)
 		{
 			wEnum.MoveNext();
 			TileObject to =  wEnum.Current.Value;
 
-			Index2 temp1 = temp.GetTileFromIndex(to.tileIndex.x,to.tileIndex.y).GetBaseTileIndex();
+			Index2 objectBaseTileIndex = worldManager.GetTileFromIndex(to.tileIndex.x,to.tileIndex.y).GetBaseTileIndex();
 
 			// Index2 is a struct, so Equals compares x and y field by field.
-			if(this.baseTileIndex.Equals(temp1))
+			if(this.baseTileIndex.Equals(objectBaseTileIndex))
 			{
 				to.GetDEPLOY_INFO().StatrProduction();
 				to.ChangeProducingImage();
 				WorldUIScript.instance.ChangeProduceStatus(to);
 				if(BuildVersion.ISVERSION(BUILD_KEY.QA))
 				{
-					Debug.Log("ALRARO:" + "QAT " + Time.frameCount.ToString() + " " + temp1.x.ToString() + " " + temp1.y.ToString() + " " + StackTraceUtility.ExtractStackTrace());
+					Debug.Log("ALRARO:" + "QAT " + Time.frameCount.ToString() + " " + objectBaseTileIndex.x.ToString() + " " + objectBaseTileIndex.y.ToString() + " " + StackTraceUtility.ExtractStackTrace());
 				}
 			}
 				
