@@ -156,9 +156,9 @@ public class ItemInfoScript_NGUI : MonoBehaviour {
 				System.Reflection.FieldInfo fieldInfo = production.GetType().GetField(fieldName);
 				T_ItemLink itemLink = (T_ItemLink)fieldInfo.GetValue(production);
 				
-				string fieldName2 = "MixCount"+(idx+1).ToString();
-				System.Reflection.FieldInfo fieldInfo2 = production.GetType().GetField(fieldName2);
-				int mixCount = (int)fieldInfo2.GetValue(production);
+				string countFieldName = "MixCount"+(idx+1).ToString();
+				System.Reflection.FieldInfo countFieldInfo = production.GetType().GetField(countFieldName);
+				int mixCount = (int)countFieldInfo.GetValue(production);
 												
 				// Empty ingredient links leave their slot hidden.
 				if(itemLink.linkT_Item != null)
@@ -180,13 +180,13 @@ public class ItemInfoScript_NGUI : MonoBehaviour {
 					{
 						enu.MoveNext();
 						
-						T_Production production2 = enu.Current.Value;
+						T_Production sourceProduction = enu.Current.Value;
 						
 						// This labels the ingredient with the object that produces it. If none
 						// matches, the default ITEMINFO_OBJNAME text stays.
-						if(production2.ProItem.key == itemLink.linkT_Item.KeyIndex)
+						if(sourceProduction.ProItem.key == itemLink.linkT_Item.KeyIndex)
 						{
-							infoObjName.text = StringManager.instance.GetString(production2.Object_Ref0.linkT_Object.DisplayName);
+							infoObjName.text = StringManager.instance.GetString(sourceProduction.Object_Ref0.linkT_Object.DisplayName);
 							break;
 						}
 					}
