@@ -70,7 +70,7 @@ public class FriendList_CommonScript_NGUI : MonoBehaviour
 
 	private IEnumerator FriendReceivedReq()
 	{
-		string empty = "{}";
+		string reqStr = "{}";
 		if (BuildVersion.ISVERSION(256))
 		{
 			Debug.Log(string.Concat(new object[]
@@ -78,11 +78,11 @@ public class FriendList_CommonScript_NGUI : MonoBehaviour
 				"ALRARO === ",
 				MethodBase.GetCurrentMethod().DeclaringType,
 				" Send : ",
-				empty
+				reqStr
 			}));
 		}
 		Encoding encoding = Encoding.UTF8;
-		byte[] mess = encoding.GetBytes(empty);
+		byte[] mess = encoding.GetBytes(reqStr);
 		WWWManager.instance.SetMD5ChecksumHeaders(mess);
 		WWW www = new WWW(URL_TABLE.friend_getlist, mess, WWWManager.instance.headers);
 		float delayTime = 0f;
