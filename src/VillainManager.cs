@@ -128,7 +128,7 @@ public class VillainManager {
 		for (int loop = 0; loop < DB.instance.T_VillainCreateDictionary.Count; loop++) {
 			enumerator.MoveNext();
 			
-			T_VillainCreate villainCreate = (T_VillainCreate)enumerator.Current.Value;
+			T_VillainCreate villainCreate = enumerator.Current.Value;
 			if (loop == 0 || MyPlayerInfo.IsCompleteQuest(villainCreate.QuestIndex)) {
 				totalWeight += villainCreate.CreateWeight;
 				firstWeight.Add(villainCreate.KeyIndex);
