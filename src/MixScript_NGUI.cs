@@ -107,11 +107,11 @@ public class MixScript_NGUI : MonoBehaviour {
 		if(deployInfo.objstatus==(int)OBJECT_STATUS.OST_UPDATE)
 		{
 			bool isFind = false;
-			var item = DB.instance.T_ProductionDictionary.GetEnumerator();
+			var upgradingProEnum = DB.instance.T_ProductionDictionary.GetEnumerator();
 			for(int i=0;i<DB.instance.T_ProductionDictionary.Count;i++)
 			{
-				item.MoveNext();
-				T_Production pro = item.Current.Value;
+				upgradingProEnum.MoveNext();
+				T_Production pro = upgradingProEnum.Current.Value;
 				// Only Object_Ref0 is matched while the building is mid-upgrade, unlike the
 				// non-upgrade search below, which checks Object_Ref0 to Object_Ref2. The
 				// UpgradeObject link must be non-null because ShowUpgradePanel reads its name and
@@ -130,12 +130,12 @@ public class MixScript_NGUI : MonoBehaviour {
 		}
 		
 		bool isFind1 = false;
-		var item1 = DB.instance.T_ProductionDictionary.GetEnumerator();
+		var proEnum = DB.instance.T_ProductionDictionary.GetEnumerator();
 		for(int i=0;i<DB.instance.T_ProductionDictionary.Count;i++)
 		{
-			item1.MoveNext();
+			proEnum.MoveNext();
 			
-			T_Production _pro = item1.Current.Value;
+			T_Production _pro = proEnum.Current.Value;
 			// The fields Object_Ref0, Object_Ref1 and Object_Ref2 are read by name through
 			// reflection, so renaming or removing any of them in T_Production makes GetField
 			// return null and this line throw.
@@ -204,12 +204,12 @@ public class MixScript_NGUI : MonoBehaviour {
 		} 
 		
 		listItem.Clear();
-		var item = DB.instance.T_ProductionDictionary.GetEnumerator();
+		var proEnum = DB.instance.T_ProductionDictionary.GetEnumerator();
 		for(int i=0;i<DB.instance.T_ProductionDictionary.Count;i++)
 		{
-			item.MoveNext();
+			proEnum.MoveNext();
 			
-			T_Production _pro = item.Current.Value;
+			T_Production _pro = proEnum.Current.Value;
 			for(int j=0; j<3; j++)
 			{
 				string mixStr = "Object_Ref"+ j;
@@ -219,7 +219,7 @@ public class MixScript_NGUI : MonoBehaviour {
 				{
 					// A production that links this object in more than one Object_Ref slot is
 					// added once per matching slot, so it appears several times in the list.
-					listItem.Add(item.Current.Key);
+					listItem.Add(proEnum.Current.Key);
 				}
 			}
 		}
