@@ -1580,11 +1580,11 @@ public class WorldManager : MonoBehaviour
 	            break;
 				
 				case WORLD_OBJECT_TYPE.LANDMARK:		
-					T_Production tTProduction = DB.instance.GetT_Production(deployInfo.productKey);
+					T_Production landmarkProduction = DB.instance.GetT_Production(deployInfo.productKey);
 					// Landmarks report time only while producing; otherwise 0.
 					if(deployInfo.objstatus == (byte)PRODUCE_STATUS.PRODUCING)
 					{
-						remainTime = tTProduction.ProTime - (TSUtil.NowUnixTime() - deployInfo.issue_DT);
+						remainTime = landmarkProduction.ProTime - (TSUtil.NowUnixTime() - deployInfo.issue_DT);
 					}
 				break;
 			}
@@ -1797,8 +1797,8 @@ public class WorldManager : MonoBehaviour
 				 break;
 	
 	            case WORLD_OBJECT_TYPE.LANDMARK:
-					T_Production rTProduction = DB.instance.GetT_Production(deployInfo.productKey);
-					percent = ((currentTime - deployInfo.issue_DT) * 100.0f / rTProduction.ProTime);
+					T_Production landmarkProduction = DB.instance.GetT_Production(deployInfo.productKey);
+					percent = ((currentTime - deployInfo.issue_DT) * 100.0f / landmarkProduction.ProTime);
 	                break;
 	        }
 		}
