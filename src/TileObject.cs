@@ -138,10 +138,10 @@ public class TileObject
 	}
 	public bool MovingObject(int indexX, int indexY)
 	{
-		Index2 index2;
-		index2.x = indexX;
-		index2.y = indexY;
-		return this.MovingObject(index2);
+		Index2 index;
+		index.x = indexX;
+		index.y = indexY;
+		return this.MovingObject(index);
 	}
 	public virtual bool MovingObject(Index2 index)
 	{
@@ -198,12 +198,12 @@ public class TileObject
 		{
 			return;
 		}
-		float @float = DataEnum.GetFloat(T_GAMEFLOATDATA.BUILD33_HEIGHT);
+		float storeyHeight = DataEnum.GetFloat(T_GAMEFLOATDATA.BUILD33_HEIGHT);
 		// A 6-wide footprint uses double storey height, the same rule ChangeProducingImage applies
 		// when counting storeys. The two must stay in step or the pieces will not stack evenly.
 		if (this.tileSize.x == 6)
 		{
-			@float *= 2f;
+			storeyHeight *= 2f;
 		}
 		for (int i = 0; i < this.constructModel.Length; i++)
 		{
@@ -211,7 +211,7 @@ public class TileObject
 			// Integer division pairs slots: slots 0 and 1 sit at storey 0, slots 2 and 3 one
 			// BUILD33_HEIGHT up, and so on. Even slots move 0.5 toward the camera and odd slots
 			// 0.5 away, so each pair wraps the model.
-			position.y += (float)(i / 2) * @float;
+			position.y += (float)(i / 2) * storeyHeight;
 			if (i % 2 == 0)
 			{
 				position.z -= 0.5f;
@@ -549,8 +549,8 @@ public class TileObject
 		{
 			return;
 		}
-		T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
-		if (t_Production.ProTime <= 0)
+		T_Production production = DB.instance.GetT_Production(deploy.productKey);
+		if (production.ProTime <= 0)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
@@ -585,7 +585,7 @@ public class TileObject
 			// DIscardTime is in minutes and issue_DT is the unix second the stage became FRUIT.
 			// Example: with DIscardTime 60, crops rot 3600 s after completion. Only types 3, 6 and
 			// 12 can rot.
-			if (this.produceStatus == PRODUCE_STATUS.FRUIT && t_Production.DIscardTime * 60 <= now - deploy.issue_DT)
+			if (this.produceStatus == PRODUCE_STATUS.FRUIT && production.DIscardTime * 60 <= now - deploy.issue_DT)
 			{
 				if (this.objectData.WorldObjectType == 3 || this.objectData.WorldObjectType == 6 || this.objectData.WorldObjectType == 12)
 				{
@@ -640,8 +640,8 @@ public class TileObject
 		{
 			return;
 		}
-		T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
-		if (t_Production.ProTime <= 0)
+		T_Production production = DB.instance.GetT_Production(deploy.productKey);
+		if (production.ProTime <= 0)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
@@ -701,12 +701,12 @@ public class TileObject
 		{
 			return;
 		}
-		T_Adventure t_Adventure = DB.instance.GetT_Adventure(deploy.productKey);
-		if (t_Adventure == null)
+		T_Adventure adventure = DB.instance.GetT_Adventure(deploy.productKey);
+		if (adventure == null)
 		{
 			return;
 		}
-		if (t_Adventure.AdventureTime <= 0)
+		if (adventure.AdventureTime <= 0)
 		{
 			if (BuildVersion.ISVERSION(256))
 			{
@@ -901,8 +901,8 @@ public class TileObject
 			}
 			TUTORIAL_TABLE.TutorialFinishCheck(TUTORIAL_STEP.STEP_2_7);
 		}
-		T_Pet t_Pet = DB.instance.GetT_Pet(pet.petCD);
-		float petCheerUpIncreaseTime = SceneManager.instance.characterManager.GetPetCheerUpIncreaseTime(this.objectData, t_Pet);
+		T_Pet petData = DB.instance.GetT_Pet(pet.petCD);
+		float petCheerUpIncreaseTime = SceneManager.instance.characterManager.GetPetCheerUpIncreaseTime(this.objectData, petData);
 		WorldUIScript.instance.ShowNumber(this.GetObjectMiddlePosition(), -(int)petCheerUpIncreaseTime, 6);
 		return true;
 	}
@@ -1062,7 +1062,7 @@ public class TileObject
 			{
 				storeyHeight *= 2f;
 			}
-			GameObject gameObject = GameManager.instance.LoadPrefap(string.Concat(new object[]
+			GameObject firstPiece = GameManager.instance.LoadPrefap(string.Concat(new object[]
 			{
 				"Object/Build_Prefab",
 				this.tileSize.x,
@@ -1098,7 +1098,7 @@ public class TileObject
 				{
 					// The first even slot reuses the prefab loaded above, so no extra instance is
 					// created for storey 0.
-					this.constructModel[i * 2] = gameObject;
+					this.constructModel[i * 2] = firstPiece;
 				}
 				else
 				{
@@ -1191,9 +1191,9 @@ public class TileObject
 		}
 		else if (this.originalTransparent != -1f)
 		{
-			Color color2 = this.objectModel.obj.renderer.material.color;
-			color2.a = this.originalTransparent;
-			this.objectModel.obj.renderer.material.color = color2;
+			Color color = this.objectModel.obj.renderer.material.color;
+			color.a = this.originalTransparent;
+			this.objectModel.obj.renderer.material.color = color;
 			if (BuildVersion.ISVERSION(256))
 			{
 				UnityEngine.Debug.Log(string.Concat(new object[]
@@ -1259,9 +1259,9 @@ public class TileObject
 			}
 		}
 		character.DetachObject(index);
-		T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
+		T_Production production = DB.instance.GetT_Production(deploy.productKey);
 		PET_INFO pet = MyPlayerInfo.GetPet(deploy.petSeq);
-		pet.AddExp(t_Production.PetExp);
+		pet.AddExp(production.PetExp);
 		deploy.petSeq = 0;
 		this.SetDEPLOY_INFO(deploy);
 		character.ShowCheerUpMark(false);
@@ -1293,7 +1293,7 @@ public class TileObject
 		}
 		this.produceStatus = PRODUCE_STATUS.EMPTY;
 		DEPLOY_INFO deploy = this.GetDEPLOY_INFO();
-		T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
+		T_Production production = DB.instance.GetT_Production(deploy.productKey);
 		// Upgrading assumes the next level's object code is the current numeric code + 1. The
 		// production row is read before the code changes, so the rewards come from the level that
 		// just finished.
@@ -1310,15 +1310,15 @@ public class TileObject
 			{
 				MainUIScript_NGUI.instance.CheckQuestProgress(30, int.Parse(this.objectData.KeyIndex));
 			}
-			if (t_Production != null)
+			if (production != null)
 			{
-				WorldUIScript.instance.AddDropQueue(WorldUIScript.WORLDUI_TYPE.WT_EXP, t_Production.Exp, this.GetPetPlacePosition());
-				MyPlayerInfo.AddEXP(t_Production.Exp, false);
-				MyPlayerInfo.UpdateMoney(t_Production.UpgradeRewardType, t_Production.UpgradeRewardCount);
-				if (t_Production.ProItem.linkT_Item != null)
+				WorldUIScript.instance.AddDropQueue(WorldUIScript.WORLDUI_TYPE.WT_EXP, production.Exp, this.GetPetPlacePosition());
+				MyPlayerInfo.AddEXP(production.Exp, false);
+				MyPlayerInfo.UpdateMoney(production.UpgradeRewardType, production.UpgradeRewardCount);
+				if (production.ProItem.linkT_Item != null)
 				{
-					WorldUIScript.instance.AddDropQueue(WorldUIScript.WORLDUI_TYPE.WT_ITEM, t_Production.ProItem.linkT_Item, this.GetPetPlacePosition());
-					MyPlayerInfo.UpdateInventoryItemCnt(2, t_Production.ProItem.linkT_Item, t_Production.ProCount);
+					WorldUIScript.instance.AddDropQueue(WorldUIScript.WORLDUI_TYPE.WT_ITEM, production.ProItem.linkT_Item, this.GetPetPlacePosition());
+					MyPlayerInfo.UpdateInventoryItemCnt(2, production.ProItem.linkT_Item, production.ProCount);
 				}
 			}
 		}
@@ -1475,10 +1475,10 @@ public class TileObject
 		{
 		case 3:
 		{
-			T_Production t_Production = DB.instance.GetT_Production(deploy.productKey);
+			T_Production production = DB.instance.GetT_Production(deploy.productKey);
 			// A farm whose stored product belongs to another object has its production cleared.
 			// The change is only made when the object is registered in the world.
-			if (t_Production != null && t_Production.Object_Ref0.key != deploy.objCD)
+			if (production != null && production.Object_Ref0.key != deploy.objCD)
 			{
 				TileObject tileObject = SceneManager.instance.worldManager.GetTileObject(deploy.seqno);
 				if (tileObject != null)
