@@ -64,8 +64,8 @@ public class EventManager : MonoBehaviour
 			{
 				break;
 			}
-			string text = MyPlayerInfo.playerID + " " + gcmID;
-			if (!PlayerPrefs.HasKey(SAVEKEY.GCM_ID) || !text.Equals(PlayerPrefs.GetString(SAVEKEY.GCM_ID)))
+			string playerGcmID = MyPlayerInfo.playerID + " " + gcmID;
+			if (!PlayerPrefs.HasKey(SAVEKEY.GCM_ID) || !playerGcmID.Equals(PlayerPrefs.GetString(SAVEKEY.GCM_ID)))
 			{
 				eEventState = EVENTSTATE.GCMID_WAIT;
 				StartCoroutine("gcmUpdateregidReq", gcmID);
@@ -373,12 +373,12 @@ public class EventManager : MonoBehaviour
 
 	private IEnumerator eventGetListReq()
 	{
-		string text = "{}";
+		string reqStr = "{}";
 		if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 		{
-			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + text);
+			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + reqStr);
 		}
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reqStr);
 		WWWManager.instance.SetMD5ChecksumHeaders(bytes);
 		WWW www = new WWW(URL_TABLE.event_getlist, bytes, WWWManager.instance.headers);
 		float fDelayTime = 0f;
@@ -459,17 +459,17 @@ public class EventManager : MonoBehaviour
 
 	private IEnumerator eventEngageReq(int addCash)
 	{
-		EVENTENGAGE_REQ obj = new EVENTENGAGE_REQ
+		EVENTENGAGE_REQ req = new EVENTENGAGE_REQ
 		{
 			eventID = res.EVENT_BASE_INFO[iEventCurrentCursor].eventID,
 			addCash = addCash
 		};
-		string text = Newtonsoft.Json.JsonConvert.SerializeObject(obj);
+		string reqStr = Newtonsoft.Json.JsonConvert.SerializeObject(req);
 		if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 		{
-			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + text);
+			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + reqStr);
 		}
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reqStr);
 		WWWManager.instance.SetMD5ChecksumHeaders(bytes);
 		WWW www = new WWW(URL_TABLE.event_engage, bytes, WWWManager.instance.headers);
 		float fDelayTime = 0f;
@@ -603,16 +603,16 @@ public class EventManager : MonoBehaviour
 			req.snsType = 24;
 		}
 		req.snsID = gcmregID;
-		string text = Newtonsoft.Json.JsonConvert.SerializeObject(req);
+		string reqStr = Newtonsoft.Json.JsonConvert.SerializeObject(req);
 		if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 		{
-			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + text);
+			Debug.Log("ALRARO === " + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType + " Send : " + reqStr);
 		}
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(reqStr);
 		WWWManager.instance.SetMD5ChecksumHeaders(bytes);
 		if (BuildVersion.ISVERSION(Define.BUILD_KIND.CATHOLIC_ALL))
 		{
-			Debug.Log(text);
+			Debug.Log(reqStr);
 		}
 		WWW www = new WWW(URL_TABLE.updatesnsdata, bytes, WWWManager.instance.headers);
 		float fDelayTime = 0f;
