@@ -1170,7 +1170,8 @@ public class LocalDB : MonoBehaviour {
             MyPlayerInfo.playerInfo.lvl = AES_decrypt(playerRow.lvl, "L");
             MyPlayerInfo.playerInfo.PlayerNM = playerRow.PlayerNM;
             MyPlayerInfo.playerInfo.LandmarkLvl = SecureInt(playerRow.LandmarkLvl);
-			if(PatchVersion.countryType == CountryType.USA)
+			// Login gives these in a HONGKONG build (NetworkManager.LoginSuccessInit); without a login, or in any other build, they come from here.
+			if(PatchVersion.countryType != CountryType.HONGKONG || !MyPlayerInfo.login)
 			{
             	MyPlayerInfo.playerInfo.Exp = AES_decrypt(playerRow.Exp, "E");
             	MyPlayerInfo.playerInfo.coin = AES_decrypt(playerRow.coin, "C");

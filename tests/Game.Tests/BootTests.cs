@@ -182,7 +182,7 @@ namespace Game.Tests
 
 				Assert.False(run.Get(() => MyPlayerInfo.login));
 				Assert.Contains("Build_Landmark_Prefab_(Clone)", run.Screen());
-				Assert.Matches("player .*: level 1,", run.Screen());
+				Assert.Matches("player .*: level 1, coins 500,", run.Screen());
 			}
 		}
 
