@@ -45,6 +45,7 @@ public class AndroidManager : MonoBehaviour {
 		}
 		
 		AndroidNative.CallNativeFunc( "initUnity" );
+		activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 		
 		DontDestroyOnLoad (this);
 	}

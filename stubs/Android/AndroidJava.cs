@@ -1,4 +1,4 @@
-// Stand-in for the device's Java bridge (Unity's AndroidJavaObject / AndroidJNI): there is no Java VM here, so
+// Stand-in for the device's Java bridge (Unity's AndroidJavaObject / AndroidJavaClass / AndroidJNI): there is no Java VM here, so
 // objects only remember their class, calls return the type's default and JNI handles are zero.
 using System;
 
@@ -23,6 +23,17 @@ namespace UnityEngine
 		public IntPtr GetRawClass() { return IntPtr.Zero; }
 		public IntPtr GetRawObject() { return IntPtr.Zero; }
 		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+
+		// A static object field is an object named after it (such as the player's currentActivity); other fields are defaults.
+		public T GetStatic<T>(string fieldName)
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default(T);
+		}
 	}
 
 	public static class AndroidJNI
