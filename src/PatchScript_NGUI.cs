@@ -987,13 +987,9 @@ public class PatchScript_NGUI : MonoBehaviour
 
 				string[] liveVersion = strReader.ReadLine().Split(new char[]{'='});
 
-				string[] stableaVersion = strReader.ReadLine().Split(new char[]{'='});
-
-				string[] limitVersion = strReader.ReadLine().Split(new char[]{'='});
-
 				string[] liveDataVersion = strReader.ReadLine().Split(new char[]{'='});
 
-				stableaVersion = strReader.ReadLine().Split(new char[]{'='});
+				string[] stableaVersion = strReader.ReadLine().Split(new char[]{'='});
 
 
 

@@ -70,6 +70,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AfterTheStorePromptAStartWithoutTheServerAsksForTheNetwork()
+		{
+			Environment.SetEnvironmentVariable("GAME_STABLE_VERSION", "1.0.1.19.0");
+			try
+			{
+				// A device that has the game's data from an earlier patch.
+				using (GameRun run = new GameRun(folder => File.WriteAllText(Path.Combine(folder, "currentVersion.txt"), GameServer.Server.LiveDataVersion)))
+				{
+					Assert.Contains("Please update the game from the store. | Install | Quit", run.Screen());
+					run.Server.Stop();
+					run.Restart();
+					Assert.Contains("An Internet connection is required for the first login.", run.Started + run.Do("wait 2"));
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_STABLE_VERSION", null);
+			}
+		}
+
+		[Fact]
 		public void AListedHackToolOnTheDeviceShowsTheWarningWhoseButtonStopsTheGame()
 		{
 			try
