@@ -1251,6 +1251,7 @@ public class PatchScript_NGUI : MonoBehaviour
 
 			}
 			patchProgress = PatchProgress.PATCH_FAIL_END;
+			StartCoroutine(OffLineProgress());
 
 		}
 
